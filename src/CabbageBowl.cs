@@ -1,0 +1,94 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using System.Collections;
+using System.Collections.Generic;
+
+public class CabbageBowl : MonoBehaviour
+{
+	public GameObject CabbageFalling1;
+	public GameObject CabbageFalling2;
+	public GameObject CabbageFalling3;
+	public GameObject CabbageFalling4;
+	public GameObject CabbageFalling5;
+	public SpriteRenderer SRCabbage1;
+	public SpriteRenderer SRCabbage2;
+	public SpriteRenderer SRCabbage3;
+	public SpriteRenderer SRCabbage4;
+	public SpriteRenderer SRCabbage5;
+	public GameObject ParitcleCelebrate;
+	public AudioClip ClipFinish;
+
+	private GameObject goFalling;
+	private SpriteRenderer SRCurrent;
+	
+	void Start()
+	{
+		NotificationCenter.DefaultCenter().AddObserver(this, "CabbageBowl_CreateFallingCabbage");	
+	}
+
+	public void CabbageBowl_CreateFallingCabbage(Notification noti)
+	{
+		string text = (string)noti.data;
+		float Torque = 0;
+		if (text =="LeftLeafOuterRotate")
+		{
+            SRCurrent = SRCabbage1;
+            Torque = Random.Range(-30f, 0f);
+            goFalling = Instantiate(CabbageFalling1) as GameObject;
+			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
+			StartCoroutine(Delay1Second());
+		}else if (text =="RightLeafOuterRotate")
+		{
+		    SRCurrent = SRCabbage2;
+            Torque = Random.Range(0f, 30f);
+            goFalling = Instantiate(CabbageFalling2) as GameObject;
+			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
+			StartCoroutine(Delay1Second());
+		}else if (text =="LeftLeafInnerRotate")
+		{
+		    SRCurrent = SRCabbage3;
+            Torque = Random.Range(-30f, 0f);
+            goFalling = Instantiate(CabbageFalling3) as GameObject;
+			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
+			StartCoroutine(Delay1Second());
+		}else if (text =="RightLeafInnerRotate")
+		{
+		    SRCurrent = SRCabbage4;
+            Torque = Random.Range(0f, 30f);
+            goFalling = Instantiate(CabbageFalling4) as GameObject;
+			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
+			StartCoroutine(Delay1Second());
+		}else if (text =="CenterLeafScreeze")
+		{
+		    SRCurrent = SRCabbage5;
+            Torque = 0;
+            goFalling = Instantiate(CabbageFalling5) as GameObject;
+			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
+			StartCoroutine(DelayFinish());
+		}
+	}
+
+	IEnumerator Delay1Second()
+	{
+		yield return new WaitForSeconds(0.5f);
+		Destroy(goFalling);
+	    SRCurrent.enabled = true;
+	    
+
+    }
+
+	IEnumerator DelayFinish()
+	{
+		yield return new WaitForSeconds(0.5f);
+		Destroy(goFalling);
+		Instantiate(ParitcleCelebrate);
+		SoundManager.instance.PlaySingle(ClipFinish);
+		SRCurrent.enabled = true;
+		SceneManager.LoadScene("SaladPutTogether");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+
+public class MoveToPos : MonoBehaviour {
+
+    public Vector3 startPos;
+    public Vector3 endPos;
+    private Vector3 tempPos1;
+    private Vector3 tempPos2;
+    public string methodName;
+
+    public GameObject goParticles;
+    public AudioClip clipEffect;
+
+	// Use this for initialization
+	void Start () {
+        tempPos1 = new Vector3(startPos.x, 8, -1);
+        tempPos2 = new Vector3(endPos.x, 8, -1);
+        StartCoroutine(MoveToPosition());
+    }
+	
+	// Update is called once per frame
+	void Update () {
+
+    }
+
+    IEnumerator MoveToPosition()
+    {
+        bool isExecuted = false;
+        yield return new WaitForSeconds(0.8f);
+        while (gameObject.transform.localPosition != tempPos1)
+        {
+            gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, tempPos1, 20 * Time.deltaTime);
+            float distance = Vector3.Distance(gameObject.transform.localPosition, tempPos1);
+            if (distance <= 0.1f && !isExecuted)
+            {
+                isExecuted = true;
+            }
+
+            yield return 0;
+        }
+
+        gameObject.transform.localPosition = tempPos2;
+
+        while (gameObject.transform.localPosition != endPos)
+        {
+            gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, endPos, 20 * Time.deltaTime);
+            float distance = Vector3.Distance(gameObject.transform.localPosition, endPos);
+            if (distance <= 0.1f && !isExecuted)
+            {
+                isExecuted = true;
+            }
+
+            yield return 0;
+        }
+        SoundManager.instance.PlaySingle(clipEffect);
+        if (!string.IsNullOrEmpty(methodName))
+        {
+            GameObject audio = Instantiate(goParticles) as GameObject;
+            audio.transform.position = gameObject.transform.position;
+
+            NotificationCenter.DefaultCenter().PostNotification(this, methodName);
+        }
+    }
+}

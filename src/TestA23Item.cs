@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class TestA23Item : MonoBehaviour {
+
+	public bool IsAnswer;
+	public AudioClip ClipWrong;
+
+	Animator animator;
+	void Start()
+	{
+		animator = this.gameObject.GetComponent<Animator> ();
+	}
+
+	bool isMouseDown = false;
+	private bool isCollided=false;
+	private string whowasclicked;
+	
+	
+	private Vector3 lastMousePosition = Vector3.zero;
+	private Vector3 originalPosition = Vector3.zero;
+	void Update()
+	{
+		
+		if ((Input.GetMouseButtonDown(0))) {
+			RaycastHit2D raycastHit = Physics2D.Raycast( (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector2.zero);
+			if(raycastHit.collider!= null){
+				isMouseDown = true;
+				whowasclicked = raycastHit.collider.name;
+			}
+		}
+		if (whowasclicked != this.gameObject.name) {
+			return;
+		}
+		
+		if (Input.GetMouseButtonUp (0) && isMouseDown == true)
+		{
+			isMouseDown = false;
+			lastMousePosition = Vector3.zero;
+			if(!IsAnswer)
+			{
+				this.gameObject.GetComponent<Animator>().SetTrigger("NotMe");
+				SoundManager.instance.PlayChannel2(ClipWrong);
+			}
+			else
+			{
+				NotificationCenter.DefaultCenter().PostNotification(this, "TestA23Manager_Right");
+			}
+		} 
+		
+	}
+}

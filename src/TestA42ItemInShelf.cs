@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TestA42ItemInShelf : MonoBehaviour
+{
+	public int Number;
+}

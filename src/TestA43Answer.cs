@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class TestA43Answer : MonoBehaviour
+{
+    public int AnswerType = 0;
+    private GameObject[] Goes;
+    public float TipMinDistance = 0.25f;
+    
+	// Use this for initialization
+	void Start () {
+        Goes = GameObject.FindGameObjectsWithTag("Player");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        foreach (GameObject Go in Goes)
+        {
+            if (Go.GetComponent<TestA43Player>().PlayerType == this.AnswerType)
+            {
+                float distance = Vector2.Distance(gameObject.transform.position, Go.transform.position);
+                if (distance <= TipMinDistance)
+                {
+                    if (Go.GetComponent<TestA43Player>().PlayerType == AnswerType)
+                    {
+                        gameObject.GetComponent<SpriteRenderer>().enabled = true;
+                    }
+                    else
+                    {
+                        gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                    }
+                }
+                else
+                {
+                    gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                }
+                
+            }
+        }
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TestAShopItemShow : MonoBehaviour
+{
+
+
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
