@@ -24,7 +24,7 @@ public class DragIngrediant : MonoBehaviour
 
     void Awake()
     {
-        NotificationCenter.DefaultCenter().AddObserver(this, "");
+        NotificationCenter.DefaultCenter().AddObserver(this, "DragIngrediant_DisableMe");
     }
 
     void DragIngrediant_DisableMe(Notification noti)

@@ -38,8 +38,8 @@ public class HarvestingFruitManager : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("AgainLevelindex") != 0)
         {
-            LevelBtn(PlayerPrefs.GetInt("AgainLevelindex"));
-            _fruitUI.SetLevelUI(PlayerPrefs.GetInt("AgainLevelindex"));
+            LevelBtn(PlayerPrefs.GetInt("AgainLevelindex") - 1);
+            _fruitUI.SetLevelUI(PlayerPrefs.GetInt("AgainLevelindex") - 1);
             _fruitUI.SetLevelBtnUI(false);
             PlayerPrefs.SetInt("AgainLevelindex", 0);
         }
@@ -114,7 +114,7 @@ public class HarvestingFruitManager : MonoBehaviour
     }
     public void AgainLevel()
     {
-        PlayerPrefs.SetInt("AgainLevelindex", _index);
+        PlayerPrefs.SetInt("AgainLevelindex", _index + 1);
 
         SceneManager.LoadScene("HarvestingFruit");
     }

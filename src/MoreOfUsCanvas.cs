@@ -44,7 +44,7 @@ public class MoreOfUsCanvas : MonoBehaviour
 
         Debug.LogWarning("MoreOfUsCanvas_OpenApp不是首次展示,正式跳转" + packageName);
         _goShowOnce.SetActive(false);
-        ajc.Call("RateUs", packageName);
+        ajc.Call("RateUs", "", packageName);
     }
 
     void InitAnimation()

@@ -34,7 +34,7 @@ public class MovingObject : MonoBehaviour {
         originalPosition = originalPos;
 
         NotificationCenter.DefaultCenter().AddObserver(this, "Enter");
-        NotificationCenter.DefaultCenter().AddObserver(this, "Levea");
+        NotificationCenter.DefaultCenter().AddObserver(this, "Leave");
     }
 
     void Enter()
@@ -42,7 +42,7 @@ public class MovingObject : MonoBehaviour {
         isCollided = true;
     }
 
-    void Levea()
+    void Leave()
     {
         isCollided = false;
     }

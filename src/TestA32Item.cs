@@ -35,7 +35,7 @@ public class TestA32Item : MonoBehaviour {
 			isMouseDown = false;
 			lastMousePosition = Vector3.zero;
 
-			Collider2D[] colliders =Physics2D.OverlapCircleAll (this.gameObject.transform.position,DistanceMin,LayerMask.NameToLayer("InteractObject"));
+			Collider2D[] colliders =Physics2D.OverlapCircleAll (this.gameObject.transform.position,DistanceMin,LayerMask.GetMask("InteractObject"));
 
 			SortedList<float,GameObject> Gos = new SortedList<float,GameObject>();
 			

@@ -107,7 +107,7 @@ public class TestA61Item : MonoBehaviour
         {
             dur += Time.deltaTime;
             currentScaleX = Mathf.Lerp(currentScaleX, targetScaleX, (dur / time));
-            currentScaleY = Mathf.Lerp(currentScaleX, targetScaleY, (dur / time));
+            currentScaleY = Mathf.Lerp(currentScaleY, targetScaleY, (dur / time));
             gameObject.transform.localScale = new Vector3(currentScaleX, currentScaleY, originalScaleZ);
 
             yield return null;

@@ -248,7 +248,7 @@ public class UICommon : MonoBehaviour
     //胜利后下一关再这里实现
     private void WinTheGame()
     {
-        StopCountDown = false;
+        StopCountDown = true;
         PanelClear.gameObject.SetActive(true);
         //判断星级
         int starNum = 0;

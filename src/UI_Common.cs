@@ -60,6 +60,5 @@ public class UI_Common : MonoBehaviour
         }
         NotificationCenter.DefaultCenter().PostNotification(this, "UI_Menu_Init");
         GetComponentInChildren<Canvas>().enabled = false;
-        Time.timeScale = 0;
     }
 }

@@ -10,6 +10,7 @@ public class UI_Play : MonoBehaviour {
 	public AudioClip clipClick;
 	// Use this for initialization
 	void Start () {
+		PlayerPrefs.SetInt("GamePlayTimes", PlayerPrefs.GetInt("GamePlayTimes") + 1);
 	}
 	public void Play(){
 		SoundManager.instance.PlaySingle (clipClick);
