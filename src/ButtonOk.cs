@@ -54,7 +54,7 @@ public class ButtonOk : MonoBehaviour
                 {
                     SoundManager.instance.PlayChannel2(ClipWrongVocice[Random.Range(0, ClipWrongVocice.Length)]);
                 }
-                CameraMain.GetComponent<ShakeCamera>().StartShake(0.1f, 0.2f);
+                CameraMain.GetComponent<CameraShake>().ShakeCamera(0.1f, 0.2f);
 
                 Debug.Log("回答错误");
             }

@@ -73,8 +73,8 @@ public class EightFrames : MonoBehaviour {
 		}
 	}
 	void RandomInit(){
-		int[] rdn_number = RandomUtil.NonRepetitiveRange (0, 8, 8);
-		int[] rdn = RandomUtil.NonRepetitiveRange (0, 9, 9);
+		int[] rdn_number = IndexRandomNum.GetIndexRandomNum (0, 8);
+		int[] rdn = IndexRandomNum.GetIndexRandomNum (0, 9);
 		CardList [rdn_number [0]].GetComponent<FruitFrame> ().InitSprite (rdn[0]);
 		CardList [rdn_number [1]].GetComponent<FruitFrame> ().InitSprite (rdn[0]);
 		CardList [rdn_number [2]].GetComponent<FruitFrame> ().InitSprite (rdn[1]);

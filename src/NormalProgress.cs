@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using DG.Tweening;
 
 public class NormalProgress : MonoBehaviour
 {

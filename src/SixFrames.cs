@@ -122,9 +122,9 @@ public class SixFrames : MonoBehaviour
 
     void RandomInit()
     {
-        int[] order = RandomUtil.NonRepetitiveRange(0, 6, 6);
+        int[] order = IndexRandomNum.GetIndexRandomNum(0, 6);
 
-        int[] FruitNumbers = RandomUtil.NonRepetitiveRange(0, 9, 9);
+        int[] FruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
 
 
         CardList[order[0]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);

@@ -120,9 +120,9 @@ public class SixteenFrames : MonoBehaviour
 
     void RandomInit()
     {
-        int[] order = RandomUtil.NonRepetitiveRange(0, 16, 16);
+        int[] order = IndexRandomNum.GetIndexRandomNum(0, 16);
 
-        int[] FruitNumbers = RandomUtil.NonRepetitiveRange(0, 9, 9);
+        int[] FruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
 
 
         CardList[order[0]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);

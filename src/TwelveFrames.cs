@@ -121,9 +121,9 @@ public class TwelveFrames : MonoBehaviour
 
     void RandomInit()
     {
-        int[] order = RandomUtil.NonRepetitiveRange(0, 12, 12);
+        int[] order = IndexRandomNum.GetIndexRandomNum(0, 12);
 
-        int[] FruitNumbers = RandomUtil.NonRepetitiveRange(0, 9, 9);
+        int[] FruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
 
 
         CardList[order[0]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);

@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine (UnityEngine): the Android Java bridge; calls are recorded, nothing runs.
+using System;
+
+namespace UnityEngine
+{
+    public partial class AndroidJavaObject : IDisposable
+    {
+        internal readonly string StandInClassName;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            StandInClassName = className;
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            StandIn.Host.AndroidCalls.Add((methodName, args ?? new object[0]));
+        }
+
+        public ReturnType Call<ReturnType>(string methodName, params object[] args)
+        {
+            StandIn.Host.AndroidCalls.Add((methodName, args ?? new object[0]));
+            return default(ReturnType);
+        }
+
+        public FieldType GetStatic<FieldType>(string fieldName)
+        {
+            if (typeof(FieldType) == typeof(AndroidJavaObject) && fieldName == "currentActivity")
+                return (FieldType)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+            return default(FieldType);
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public partial class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className)
+        {
+        }
+    }
+}
