@@ -77,6 +77,8 @@ namespace DragonBones
 
         internal AnimationState StandInState => state;
 
+        public string lastAnimationName => lastName;
+
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {
             if (animationName == null) animationName = lastName ?? "";
