@@ -627,6 +627,9 @@ namespace UnityEngine
             var go = to.gameObject;
             if (go == null || go.StandInDestroyed) return;
             StandIn.Host.SendMessage(go, method, arg);
+            // Unity also tells the object of the collider's Rigidbody2D when that sits on a parent (SliceManager's knife child).
+            var rb = to.attachedRigidbody;
+            if (rb != null && rb.gameObject != go && !rb.gameObject.StandInDestroyed) StandIn.Host.SendMessage(rb.gameObject, method, arg);
         }
     }
 }

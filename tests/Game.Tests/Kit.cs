@@ -1,6 +1,8 @@
 // Shared test helpers: a fresh world per test and the pieces most scenes need.
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using StandIn;
@@ -10,14 +12,20 @@ using Xunit;
 
 public abstract class GameTest
 {
+    // The game's static run state as the program starts, put back before each test.
+    static readonly (FieldInfo, object)[] Statics = Array.ConvertAll(
+        Array.FindAll(typeof(GameData2).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic),
+            f => !f.IsLiteral && !f.IsInitOnly).Concat(
+        typeof(NotificationCenter).GetFields(BindingFlags.Static | BindingFlags.NonPublic)).ToArray(),
+        f => (f, f.GetValue(null) is NotificationCenter ? null : f.GetValue(null)));
+
     protected GameTest()
     {
         var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         Host.Reset();
-        foreach (var t in new[] { typeof(GameData2), typeof(NotificationCenter) })
-            t.TypeInitializer?.Invoke(null, null);
+        foreach (var (f, v) in Statics) f.SetValue(null, v);
     }
 
     public static GameObject Go(string name, Transform parent = null)
