@@ -23,9 +23,6 @@ public class JiSpy : MonoBehaviour
 
 public class JuiceIceCreamTests : GameTest
 {
-    static string Scene => SceneManager.GetActiveScene().name;
-    static GameObject Find(string n) => GameObject.Find(n);
-    static int Count(string n) => Host.SceneObjects.Count(o => o.name == n);
     static bool Fired(Animator a, string t) => Host.Triggers.Any(x => x.Animator == a && x.Trigger == t);
     static GameObject Pre(string name, string path = null, params System.Type[] comps)
     {

@@ -28,6 +28,10 @@ public abstract class GameTest
         foreach (var (f, v) in Statics) f.SetValue(null, v);
     }
 
+    public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+    public static GameObject Find(string name) => GameObject.Find(name);
+    public static int Count(string name) => System.Linq.Enumerable.Count(Host.SceneObjects, o => o.name == name);
+
     public static GameObject Go(string name, Transform parent = null)
     {
         var go = new GameObject(name);
@@ -117,6 +121,13 @@ public abstract class GameTest
         }
         Host.PointerUp();
         Host.Step();
+    }
+
+    // Inspector values of [SerializeField] private fields, set as the scene file would: name, value, ...
+    public static void Set(object o, params object[] kv)
+    {
+        for (int i = 0; i < kv.Length; i += 2)
+            o.GetType().GetField((string)kv[i], BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, kv[i + 1]);
     }
 
     public static void Post(string name, object data = null)

@@ -11,12 +11,9 @@ using Xunit;
 
 public class MiniGameTests : GameTest
 {
-    static GameObject Find(string n) => GameObject.Find(n);
-    static string Scene => SceneManager.GetActiveScene().name;
     static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(_ => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
     static AudioClip[] Clips(string n, int k) => Enumerable.Range(0, k).Select(i => Clip(n + i, 0.3f)).ToArray();
     public MiniGameTests() { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
-    static void Set(object o, params object[] kv) { for (int i = 0; i < kv.Length; i += 2) o.GetType().GetField((string)kv[i], BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, kv[i + 1]); }
     static System.Collections.Generic.List<string> Fx => Singleton<AudioManager>.Instance.PlayedEffects;
     static int Ads => Singleton<UI_ShowAd>.Instance.ShowIntervalCount;
     static void Click(Button b) => StandIn.Ui.Click(b);

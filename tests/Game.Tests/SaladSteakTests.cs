@@ -8,9 +8,6 @@ using Xunit;
 
 public partial class SaladSteakTests : GameTest
 {
-    static string Scene => SceneManager.GetActiveScene().name;
-    static GameObject Find(string n) => GameObject.Find(n);
-    static int Count(string n) => Host.SceneObjects.Count(o => o.name == n);
     static GameObject Pre(GameObject go, string res = null) => Host.MakePrefab(go, res);
     static GameObject Pre(string name) => Host.MakePrefab(Go(name));
     static Sprite Spr() => Sprite.Create(new Texture2D(4, 4), new UnityEngine.Rect(0, 0, 4, 4), Vector2.zero);

@@ -8,7 +8,6 @@ using Xunit;
 public class ShellTests : GameTest
 {
     static readonly Color Grey = new Color(0.5f, 0.5f, 0.5f, 1), Gold = new Color(1, 0.8f, 0.2f, 1);
-    static string Scene => SceneManager.GetActiveScene().name;
     static SoundManager Snd => SoundManager.instance != null ? SoundManager.instance : Sound();
     static AudioClip Efx => SoundManager.instance.efxSource.clip;
     static AudioClip Ch2 => SoundManager.instance.efxSourceChannel2.clip;

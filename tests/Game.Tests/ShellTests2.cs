@@ -12,7 +12,6 @@ public class ShellTests2 : GameTest
 {
     public ShellTests2() { MessageCenter.ClearMsgListener(); }
 
-    static string Scene => SceneManager.GetActiveScene().name;
     static List<string> Played => Singleton<AudioManager>.Instance.PlayedEffects;
     static object[] Last(string m) => Host.AndroidCalls.Last(c => c.Method == m).Args;
     static bool NoErrors => !Host.Log.Any(l => l.StartsWith("Error"));
@@ -21,13 +20,6 @@ public class ShellTests2 : GameTest
     static void Click(Transform t) => t.GetComponent<EventTriggerListener>().OnPointerClick(null);
     static List<SpreadUINode> Entries(string path) => ConfigManagerByJson.AnalysisJson<SpreadUIData>(path).SpreadUIList;
     static string[] Names(Transform t) => Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).name).ToArray();
-
-    // An inspector value of a [SerializeField] private field, set as the scene file would.
-    static T Set<T>(T c, string field, object v) where T : Component
-    {
-        c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(c, v);
-        return c;
-    }
 
     static GameObject Off(GameObject g) { g.SetActive(false); return g; }
     static GameObject UiAt(string n, float x, float y) { var g = Ui<Image>(n).gameObject; g.transform.localPosition = new Vector3(x, y, 0); return g; }
