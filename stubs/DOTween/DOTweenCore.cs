@@ -9,16 +9,11 @@ namespace DG.Tweening
     public enum Ease
     {
         Unset, Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InBack, OutBack, InOutBack
+        OutQuad,
+        OutBack
     }
 
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { }
 
     public interface IDOTweenInit { }
 
@@ -188,38 +183,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return p;
-                case Ease.InSine: return 1f - MathF.Cos(p * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(p * MathF.PI / 2f);
-                case Ease.InOutSine: return -(MathF.Cos(MathF.PI * p) - 1f) / 2f;
-                case Ease.InQuad: return p * p;
-                case Ease.InOutQuad: return p < 0.5f ? 2f * p * p : 1f - 2f * (1f - p) * (1f - p);
-                case Ease.InCubic: return p * p * p;
-                case Ease.OutCubic: { float q = 1f - p; return 1f - q * q * q; }
-                case Ease.InOutCubic: return p < 0.5f ? 4f * p * p * p : 1f - 4f * (1f - p) * (1f - p) * (1f - p);
-                case Ease.InQuart: return p * p * p * p;
-                case Ease.OutQuart: { float q = 1f - p; return 1f - q * q * q * q; }
-                case Ease.InOutQuart: { float q = 1f - p; return p < 0.5f ? 8f * p * p * p * p : 1f - 8f * q * q * q * q; }
-                case Ease.InExpo: return p <= 0f ? 0f : MathF.Pow(2f, 10f * (p - 1f));
-                case Ease.OutExpo: return p >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * p);
-                case Ease.InOutExpo:
-                    if (p <= 0f) return 0f;
-                    if (p >= 1f) return 1f;
-                    return p < 0.5f ? MathF.Pow(2f, 20f * p - 10f) / 2f : (2f - MathF.Pow(2f, -20f * p + 10f)) / 2f;
-                case Ease.InCirc: return 1f - MathF.Sqrt(MathF.Max(0f, 1f - p * p));
-                case Ease.OutCirc: { float q = p - 1f; return MathF.Sqrt(MathF.Max(0f, 1f - q * q)); }
-                case Ease.InOutCirc:
-                    return p < 0.5f
-                        ? (1f - MathF.Sqrt(MathF.Max(0f, 1f - 4f * p * p))) / 2f
-                        : (MathF.Sqrt(MathF.Max(0f, 1f - (2f * p - 2f) * (2f * p - 2f))) + 1f) / 2f;
-                case Ease.InBack: return p * p * ((BackS + 1f) * p - BackS);
                 case Ease.OutBack: { float q = p - 1f; return q * q * ((BackS + 1f) * q + BackS) + 1f; }
-                case Ease.InOutBack:
-                    {
-                        float s = BackS * 1.525f;
-                        if (p < 0.5f) { float a = 2f * p; return a * a * ((s + 1f) * a - s) / 2f; }
-                        float b = 2f * p - 2f;
-                        return (b * b * ((s + 1f) * b + s) + 2f) / 2f;
-                    }
                 default: return p * (2f - p); // OutQuad (the default, also for Unset)
             }
         }

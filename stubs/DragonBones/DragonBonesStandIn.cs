@@ -11,7 +11,6 @@ namespace DragonBones
     {
         public const string COMPLETE = "complete";
 
-        public string type;
         public AnimationState animationState;
     }
 
@@ -131,7 +130,7 @@ namespace DragonBones
         internal void StandInDispatch(string type, AnimationState state)
         {
             if (listeners == null || !listeners.TryGetValue(type, out var list) || list.Count == 0) return;
-            var e = new EventObject { type = type, animationState = state };
+            var e = new EventObject { animationState = state };
             foreach (var l in list.ToArray())
             {
                 try

@@ -24,7 +24,6 @@ namespace StandIn
         {
             if (dt < 0f) throw new ArgumentOutOfRangeException(nameof(dt));
             Frame++;
-            UnscaledDelta = dt;
             DeltaTime = dt * TimeScale;
             TimeNow += DeltaTime;
             RealNow += dt;
@@ -142,7 +141,7 @@ namespace StandIn
             MousePos = default; MouseHeld = MouseDownNow = MouseUpNow = pendingMouseDown = pendingMouseUp = false;
             KeysHeld.Clear(); KeysDownNow.Clear(); KeysUpNow.Clear(); pendingKeysDown.Clear(); pendingKeysUp.Clear();
             TimeNow = RealNow = 0; Frame = 0; fixedAcc = 0;
-            TimeScale = 1f; FixedDelta = 0.02f; DeltaTime = UnscaledDelta = 0f; InFixedStep = false;
+            TimeScale = 1f; FixedDelta = 0.02f; DeltaTime = 0f; InFixedStep = false;
             Screen.orientation = ScreenOrientation.LandscapeLeft;
             Physics2D.StandInReset();
             DG.Tweening.DOTween.StandInReset();

@@ -29,7 +29,7 @@ namespace StandIn
         internal static long Frame;
         internal static double TimeNow, RealNow;
         static double fixedAcc;
-        internal static float TimeScale = 1f, FixedDelta = 0.02f, DeltaTime, UnscaledDelta;
+        internal static float TimeScale = 1f, FixedDelta = 0.02f, DeltaTime;
         internal static bool InFixedStep;
         internal static string PendingScene;
         internal static string ActiveScene = "";
@@ -99,7 +99,7 @@ namespace StandIn
             try
             {
                 var r = c[0].Invoke(m, BindingFlags.DoNotWrapExceptions, null, null, null);
-                if (r is IEnumerator e && !m.StandInDestroyed) StartRoutine(m, e, method);
+                if (r is IEnumerator e && !m.StandInDestroyed) StartRoutine(m, e);
             }
             catch (Exception e) { LogException(e, m.GetType().Name + "." + method); }
             return true;
@@ -278,7 +278,7 @@ namespace StandIn
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator e, string method)
+        internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator e)
         {
             var go = m.StandInGameObject;
             if (m.StandInDestroyed || go == null || go.StandInAsset || !go.activeInHierarchy)
@@ -286,7 +286,7 @@ namespace StandIn
                 Write("Error: Coroutine couldn't be started because the the game object '" + m.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { StandInOwner = m, StandInRoot = e, StandInMethod = method };
+            var co = new Coroutine { StandInOwner = m };
             co.StandInStack.Push(e);
             Coroutines.Add(co);
             Resume(co);
@@ -374,15 +374,6 @@ namespace StandIn
             if (m.StandInDestroyed) return;
             Invokes.Add(new InvokeEntry { Owner = m, Method = method, Due = TimeNow + Math.Max(0f, time), Rate = rate });
         }
-
-        internal static void CancelInvokes(MonoBehaviour m, string method)
-        {
-            foreach (var e in Invokes)
-                if (ReferenceEquals(e.Owner, m) && (method == null || e.Method == method)) e.Dead = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour m, string method) =>
-            Invokes.Any(e => !e.Dead && ReferenceEquals(e.Owner, m) && (method == null || e.Method == method));
 
         static void RunInvokes()
         {

@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the Android Java bridge; calls are recorded, nothing runs.
-using System;
-
 namespace UnityEngine
 {
-    public partial class AndroidJavaObject : IDisposable
+    public partial class AndroidJavaObject
     {
         internal readonly string StandInClassName;
 
@@ -28,10 +26,6 @@ namespace UnityEngine
             if (typeof(FieldType) == typeof(AndroidJavaObject) && fieldName == "currentActivity")
                 return (FieldType)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
             return default(FieldType);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value ?? ""; }
 
-        public int GetInstanceID() => StandInId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : other == null && StandInDestroyed;
         public override int GetHashCode() => StandInId;
@@ -40,16 +39,11 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) => Host.CloneObject(original, null, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.CloneObject(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Transform parent) => Host.CloneObject(original, parent, false, default, default);
         public static T Instantiate<T>(T original) where T : Object => (T)Host.CloneObject(original, null, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.CloneObject(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Host.CloneObject(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.CloneObject(original, parent, false, default, default);
 
         public static void Destroy(Object obj) => Host.ScheduleDestroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Host.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -71,19 +65,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var r = new List<T>();
-            foreach (var go in Host.Objects.ToArray())
-            {
-                if (go.StandInDestroyed || !go.activeInHierarchy) continue;
-                if (go is T g) r.Add(g);
-                foreach (var c in go.StandInComponents)
-                    if (c is T t && !c.StandInDestroyed) r.Add(t);
-            }
-            return r.ToArray();
-        }
     }
 
     public sealed partial class GameObject : Object
@@ -93,7 +74,6 @@ namespace UnityEngine
         internal bool StandInActive = true, StandInAsset, StandInKeep;
         string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Type[])null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -123,7 +103,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
-        public bool CompareTag(string tag) => _tag == tag;
         public bool activeSelf => StandInActive;
         public bool activeInHierarchy
         {
@@ -166,11 +145,6 @@ namespace UnityEngine
             foreach (var c in StandInComponents) if (c is T t) return t;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in StandInComponents) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             var r = new List<T>();
@@ -190,16 +164,6 @@ namespace UnityEngine
             var r = new List<T>();
             Collect(this, includeInactive, r, false);
             return r.ToArray();
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = StandInTransform; t != null; t = t.StandInParent)
-            {
-                if (!t.StandInGameObject.activeInHierarchy) continue;
-                var c = t.StandInGameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
         }
         static bool Collect<T>(GameObject go, bool inactive, List<T> r, bool first)
         {
@@ -242,7 +206,6 @@ namespace UnityEngine
                 if (!go.StandInDestroyed && go._tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var r = new List<GameObject>();
@@ -264,15 +227,10 @@ namespace UnityEngine
             get => StandInGameObject is null ? base.name : StandInGameObject.name;
             set { if (StandInGameObject is null) base.name = value; else StandInGameObject.name = value; }
         }
-        public bool CompareTag(string tag) => StandInGameObject.CompareTag(tag);
         public T GetComponent<T>() => StandInGameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => StandInGameObject.GetComponent(type);
-        public T[] GetComponents<T>() => StandInGameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => StandInGameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => StandInGameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => StandInGameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => StandInGameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => StandInGameObject.GetComponentInParent<T>();
 
         internal virtual void StandInAfterClone(Component original) { }
         internal virtual void StandInOnAdded() { }
@@ -304,7 +262,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            return Host.StartRoutine(this, routine, null);
+            return Host.StartRoutine(this, routine);
         }
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -317,19 +275,11 @@ namespace UnityEngine
                 return null;
             }
             var e = (IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 0 ? null : new[] { value });
-            return Host.StartRoutine(this, e, methodName);
+            return Host.StartRoutine(this, e);
         }
-        public void StopCoroutine(Coroutine routine) => Host.StopRoutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Host.StopRoutines(this, c => c.StandInRoot == routine);
-        public void StopCoroutine(string methodName) => Host.StopRoutines(this, c => c.StandInMethod == methodName);
-        public void StopAllCoroutines() => Host.StopRoutines(this, c => true);
 
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelInvokes(this, methodName);
-        public bool IsInvoking() => Host.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -340,8 +290,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour StandInOwner;
         internal readonly Stack<IEnumerator> StandInStack = new Stack<IEnumerator>();
-        internal IEnumerator StandInRoot;
-        internal string StandInMethod;
         internal double StandInWaitUntil;
         internal long StandInResumeFrame;
         internal Coroutine StandInWaitingFor;
@@ -364,13 +312,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public partial class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public partial class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 }

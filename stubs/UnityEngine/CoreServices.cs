@@ -9,11 +9,8 @@ namespace UnityEngine
     public partial class Time
     {
         public static float deltaTime => Host.InFixedStep ? Host.FixedDelta : Host.DeltaTime;
-        public static float unscaledDeltaTime => Host.UnscaledDelta;
         public static float time => (float)Host.TimeNow;
-        public static float unscaledTime => (float)Host.RealNow;
         public static float realtimeSinceStartup => (float)Host.RealNow;
-        public static int frameCount => (int)Host.Frame;
         public static float timeScale
         {
             get => Host.TimeScale;
@@ -24,23 +21,13 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
+        Escape = 27,
+        Mouse0 = 323,
     }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public partial struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public partial class Input
@@ -52,13 +39,9 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 ? Host.MouseDownNow : Host.KeysDownNow.Contains(key);
         public static bool GetKeyUp(KeyCode key) => key == KeyCode.Mouse0 ? Host.MouseUpNow : Host.KeysUpNow.Contains(key);
         public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 ? Host.MouseHeld : Host.KeysHeld.Contains(key);
-        public static int touchCount => 0;
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Touch GetTouch(int index)
         {
-            var p = Host.MousePos;
-            var ph = Host.MouseDownNow ? TouchPhase.Began : Host.MouseUpNow ? TouchPhase.Ended : Host.MouseHeld ? TouchPhase.Moved : TouchPhase.Canceled;
-            return new Touch { fingerId = index, position = new Vector2(p.x, p.y), phase = ph, tapCount = 1 };
+            return new Touch { fingerId = index };
         }
     }
 
@@ -66,12 +49,7 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
         public float farClipPlane { get; set; } = 1000f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public bool orthographic { get; set; } = true;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main
         {
@@ -102,13 +80,12 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4 }
 
     public partial class Screen
     {
         public static int width => 1920;
         public static int height => 1080;
-        public static float dpi => 160f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 
@@ -136,28 +113,15 @@ namespace UnityEngine
             return null;
         }
         public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            var o = Load(path);
-            return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-        }
     }
 
     public partial class Debug
     {
         static string Text(object m) => m == null ? "Null" : m.ToString();
         public static void Log(object message) => Host.Write(Text(message));
-        public static void Log(object message, Object context) => Host.Write(Text(message));
-        public static void LogFormat(string format, params object[] args) => Host.Write(string.Format(format, args));
         public static void LogWarning(object message) => Host.Write("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Host.Write("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => Host.LogException(exception, null);
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 }
 
@@ -168,8 +132,6 @@ namespace UnityEngine.SceneManagement
         readonly string _name;
         internal Scene(string name) { _name = name; }
         public string name => _name ?? "";
-        public bool IsValid() => true;
-        public bool isLoaded => true;
     }
 
     public partial class SceneManager

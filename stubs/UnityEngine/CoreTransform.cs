@@ -6,7 +6,7 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public partial class Transform : Component, IEnumerable
+    public partial class Transform : Component
     {
         internal Vector3 StandInLocalPos;
         internal Quaternion StandInLocalRot = new Quaternion(0f, 0f, 0f, 1f);
@@ -31,9 +31,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => CoreMath.ToEuler(rotation); set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => CoreMath.ToEuler(StandInLocalRot); set => StandInLocalRot = Quaternion.Euler(value); }
         public Vector3 lossyScale => StandInParent == null ? StandInLocalScale : CoreMath.Scale(StandInParent.lossyScale, StandInLocalScale);
-        public Vector3 right => CoreMath.Rotate(rotation, new Vector3(1f, 0f, 0f));
-        public Vector3 up => CoreMath.Rotate(rotation, new Vector3(0f, 1f, 0f));
-        public Vector3 forward => CoreMath.Rotate(rotation, new Vector3(0f, 0f, 1f));
 
         public Transform parent { get => StandInParent; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.StandInParent != null) t = t.StandInParent; return t; } }
@@ -44,9 +41,6 @@ namespace UnityEngine
             if (index < 0 || index >= StandInChildren.Count) throw new UnityException("Transform child out of bounds");
             return StandInChildren[index];
         }
-        public int GetSiblingIndex() => StandInParent == null ? 0 : Host.IndexRef(StandInParent.StandInChildren, this);
-        public void SetAsLastSibling() { if (StandInParent != null) { Host.RemoveRef(StandInParent.StandInChildren, this); StandInParent.StandInChildren.Add(this); } }
-        public void SetAsFirstSibling() { if (StandInParent != null) { Host.RemoveRef(StandInParent.StandInChildren, this); StandInParent.StandInChildren.Insert(0, this); } }
 
         public Transform Find(string n)
         {
@@ -71,8 +65,6 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays) => Host.Reparent(this, p, worldPositionStays);
 
         public void Rotate(Vector3 eulers) => StandInLocalRot = CoreMath.Mul(StandInLocalRot, Quaternion.Euler(eulers));
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
-        public void Translate(Vector3 translation) => position = CoreMath.Add(position, CoreMath.Rotate(rotation, translation));
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -85,9 +77,6 @@ namespace UnityEngine
             v = CoreMath.Rotate(CoreMath.Inverse(StandInLocalRot), CoreMath.Sub(v, StandInLocalPos));
             return CoreMath.Divide(v, StandInLocalScale);
         }
-        public Vector3 TransformDirection(Vector3 d) => CoreMath.Rotate(rotation, d);
-
-        public IEnumerator GetEnumerator() => StandInChildren.ToArray().GetEnumerator();
     }
 
     public partial class RectTransform : Transform

@@ -29,21 +29,9 @@ namespace UnityEngine
             set { _color = value; }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public void SetTexture(string name, Texture value)
         {
             _textures[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            return _textures.TryGetValue(name, out t) ? t : null;
         }
 
         public void SetTextureOffset(string name, Vector2 value)
@@ -151,18 +139,6 @@ namespace UnityEngine
     {
         private Vector3[] _positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get { return _positions.Length; }
-            set
-            {
-                int n = value < 0 ? 0 : value;
-                var p = new Vector3[n];
-                for (int i = 0; i < n && i < _positions.Length; i++) p[i] = _positions[i];
-                _positions = p;
-            }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= _positions.Length)
@@ -245,10 +221,6 @@ namespace UnityEngine
     public partial class TextAsset : Object
     {
         private readonly string _text;
-
-        public TextAsset() : this("")
-        {
-        }
 
         public TextAsset(string text)
         {

@@ -10,13 +10,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        private int _mask;
-
-        public int value { get { return _mask; } set { _mask = value; } }
-
-        public static implicit operator int(LayerMask mask) => mask._mask;
-        public static implicit operator LayerMask(int mask) => new LayerMask { _mask = mask };
-
         private static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "InteractObject" };
 
         public static int NameToLayer(string layerName)
@@ -24,8 +17,6 @@ namespace UnityEngine
             for (int i = 0; i < Names.Length; i++) if (Names[i] != null && Names[i] == layerName) return i;
             return -1;
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < Names.Length ? Names[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {
@@ -44,43 +35,23 @@ namespace UnityEngine
     {
         private Collider2D _collider;
         private Vector2 _point;
-        private Vector2 _normal;
-        private float _distance;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance)
+        internal RaycastHit2D(Collider2D collider, Vector2 point)
         {
-            _collider = collider; _point = point; _normal = normal; _distance = distance;
+            _collider = collider; _point = point;
         }
 
         public Collider2D collider => _collider;
         public Vector2 point { get { return _point; } set { _point = value; } }
-        public Vector2 normal { get { return _normal; } set { _normal = value; } }
-        public float distance { get { return _distance; } set { _distance = value; } }
         public Transform transform => _collider != null ? _collider.transform : null;
-        public Rigidbody2D rigidbody => _collider != null ? _collider.attachedRigidbody : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit._collider != null;
     }
 
     public partial class Collision2D
     {
         internal Collider2D StandInCollider;
-        internal Collider2D StandInOtherCollider;
 
-        public Collider2D collider => StandInCollider;
-        public Collider2D otherCollider => StandInOtherCollider;
         public GameObject gameObject => (object)StandInCollider == null ? null : StandInCollider.gameObject;
         public Transform transform => (object)StandInCollider == null ? null : StandInCollider.transform;
-        public Rigidbody2D rigidbody => (object)StandInCollider == null ? null : StandInCollider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => (object)StandInOtherCollider == null ? null : StandInOtherCollider.attachedRigidbody;
-        public Vector2 relativeVelocity
-        {
-            get
-            {
-                Rigidbody2D a = rigidbody, b = otherRigidbody;
-                return (a != null ? a.velocity : Vector2.zero) - (b != null ? b.velocity : Vector2.zero);
-            }
-        }
     }
 
     public partial class Rigidbody2D : Component
@@ -92,12 +63,6 @@ namespace UnityEngine
         public float mass = 1f;
         public bool simulated = true;
         internal Vector2 StandInForce;
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
 
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 
@@ -175,8 +140,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) => StandInLive && StandInPickable && StandInShape().Contains(point);
-
         internal bool StandInLive => !StandInDestroyed && enabled && gameObject != null && !gameObject.StandInDestroyed && gameObject.activeInHierarchy;
 
         internal virtual bool StandInPickable => true;
@@ -196,7 +159,6 @@ namespace UnityEngine
     public partial class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1f, 1f);
-        public float edgeRadius;
 
         internal override Shape2D StandInShape()
         {
@@ -227,10 +189,6 @@ namespace UnityEngine
             set { _points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
         }
 
-        public int pathCount => 1;
-        public Vector2[] GetPath(int index) => points;
-        public void SetPath(int index, Vector2[] path) { points = path; }
-
         internal override Shape2D StandInShape()
         {
             var w = new Vector2[_points.Length];
@@ -242,15 +200,6 @@ namespace UnityEngine
     public partial class EdgeCollider2D : Collider2D
     {
         private Vector2[] _points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-
-        public Vector2[] points
-        {
-            get { return (Vector2[])_points.Clone(); }
-            set { _points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
-        public int pointCount => _points.Length;
-        public int edgeCount => Math.Max(0, _points.Length - 1);
 
         internal override bool StandInPickable => false;
 
@@ -411,7 +360,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers = true;
@@ -428,7 +376,6 @@ namespace UnityEngine
         internal static void StandInReset() { _contacts.Clear(); }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
@@ -437,26 +384,6 @@ namespace UnityEngine
         }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers).ToArray();
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => Cast(origin, direction, distance, DefaultRaycastLayers).ToArray();
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => Cast(origin, direction, distance, layerMask).ToArray();
-
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-        {
-            var hits = Cast(point, Vector2.zero, 0f, layerMask);
-            return hits.Count > 0 ? hits[0].collider : null;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point) => Cast(point, Vector2.zero, 0f, DefaultRaycastLayers).ConvertAll(h => h.collider).ToArray();
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
-        {
-            var all = OverlapCircleAll(point, radius, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
 
@@ -502,7 +429,7 @@ namespace UnityEngine
                 foreach (var c in candidates)
                     if (c.StandInPickable && c.StandInShape().Contains(origin)) hit.Add(c);
                 SortByDepth(hit);
-                foreach (var c in hit) result.Add(new RaycastHit2D(c, origin, Vector2.zero, 0f));
+                foreach (var c in hit) result.Add(new RaycastHit2D(c, origin));
                 return result;
             }
             Vector2 d = direction.normalized;
@@ -510,9 +437,9 @@ namespace UnityEngine
             var hits = new List<(float t, int order, RaycastHit2D h)>();
             for (int i = 0; i < candidates.Count; i++)
             {
-                float t = candidates[i].StandInShape().RayEnter(origin, d, out var n);
+                float t = candidates[i].StandInShape().RayEnter(origin, d, out _);
                 if (t < 0f || t > distance) continue;
-                hits.Add((t, i, new RaycastHit2D(candidates[i], origin + d * t, n, t)));
+                hits.Add((t, i, new RaycastHit2D(candidates[i], origin + d * t)));
             }
             hits.Sort((a, b) => a.t != b.t ? a.t.CompareTo(b.t) : a.order.CompareTo(b.order));
             foreach (var h in hits) result.Add(h.h);
@@ -616,8 +543,8 @@ namespace UnityEngine
             else
             {
                 string m = "OnCollision" + phase + "2D";
-                Deliver(c.A, m, new Collision2D { StandInCollider = c.B, StandInOtherCollider = c.A });
-                Deliver(c.B, m, new Collision2D { StandInCollider = c.A, StandInOtherCollider = c.B });
+                Deliver(c.A, m, new Collision2D { StandInCollider = c.B });
+                Deliver(c.B, m, new Collision2D { StandInCollider = c.A });
             }
         }
 

@@ -109,31 +109,8 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => key != null && Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) { Set(key, value); }
 
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => key != null && Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) { Set(key, value); }
-
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => key != null && Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-
-        public static bool HasKey(string key) => key != null && Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (key != null && Values.Remove(key)) Write();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Write();
-        }
-
-        public static void Save()
-        {
-            Write();
-        }
     }
 
     public static partial class JsonUtility

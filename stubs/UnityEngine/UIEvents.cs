@@ -22,16 +22,6 @@ namespace UnityEngine.Events
             _calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            _calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            _calls.Clear();
-        }
-
         public void Invoke()
         {
             foreach (var call in _calls.ToArray()) call();
@@ -50,16 +40,6 @@ namespace UnityEngine.Events
         {
             if (call == null) throw new ArgumentNullException("call");
             _calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            _calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            _calls.Clear();
         }
 
         public void Invoke(T0 arg0)
@@ -138,11 +118,6 @@ namespace UnityEngine.EventSystems
             base.OnDisable();
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            return IsPointerOverGameObject(-1);
-        }
-
         public bool IsPointerOverGameObject(int pointerId)
         {
             Vector3 p = Input.mousePosition;
@@ -179,14 +154,5 @@ namespace UnityEngine.EventSystems
 
     public partial struct RaycastResult
     {
-        private GameObject _gameObject;
-
-        public GameObject gameObject
-        {
-            get { return _gameObject; }
-            set { _gameObject = value; }
-        }
-
-        public int index;
     }
 }

@@ -151,7 +151,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class Toggle : Selectable, IPointerClickHandler
+    public partial class Toggle : Selectable
     {
         public partial class ToggleEvent : UnityEvent<bool>
         {
@@ -169,12 +169,6 @@ namespace UnityEngine.UI
                 _isOn = value;
                 onValueChanged.Invoke(value);
             }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
         }
 
         internal override void StandInAfterClone(Component original)
@@ -220,9 +214,8 @@ namespace UnityEngine.UI
             var hits = new List<Graphic>();
             foreach (var g in canvas.GetComponentsInChildren<Graphic>())
                 if (g.StandInCanvas() == canvas && g.StandInHit(p.x, p.y)) hits.Add(g);
-            // Later in the hierarchy draws on top, so it comes first.
             for (int i = hits.Count - 1; i >= 0; i--)
-                resultAppendList.Add(new RaycastResult { gameObject = hits[i].gameObject, index = resultAppendList.Count });
+                resultAppendList.Add(new RaycastResult());
         }
     }
 }
