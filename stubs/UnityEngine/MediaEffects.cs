@@ -9,8 +9,6 @@ namespace UnityEngine
         internal const float StandInPlaySeconds = 1f;
         private float _startTime;
         private bool _stopped = true;
-        private float _startRotation;
-        private Color _startColor = Color.white;
 
         private bool StandInActive
         {
@@ -81,18 +79,10 @@ namespace UnityEngine
         }
 
         [Obsolete("startRotation property is deprecated. Use main.startRotation or main.startRotationMultiplier instead.")]
-        public float startRotation
-        {
-            get { return _startRotation; }
-            set { _startRotation = value; }
-        }
+        public float startRotation { get; set; }
 
         [Obsolete("startColor property is deprecated. Use main.startColor instead.")]
-        public Color startColor
-        {
-            get { return _startColor; }
-            set { _startColor = value; }
-        }
+        public Color startColor { get; set; } = Color.white;
     }
 
     public partial class Animator : Behaviour

@@ -48,21 +48,11 @@ namespace UnityEngine
 
     public partial class Renderer : Component
     {
-        private bool _enabled = true;
-        private int _sortingOrder;
         private Material[] _materials = new Material[] { new Material() };
 
-        public bool enabled
-        {
-            get { return _enabled; }
-            set { _enabled = value; }
-        }
+        public bool enabled { get; set; } = true;
 
-        public int sortingOrder
-        {
-            get { return _sortingOrder; }
-            set { _sortingOrder = value; }
-        }
+        public int sortingOrder { get; set; }
 
         public Material material
         {
@@ -111,14 +101,9 @@ namespace UnityEngine
 
     public partial class SpriteRenderer : Renderer
     {
-        private Sprite _sprite;
         private Color _color = Color.white;
 
-        public Sprite sprite
-        {
-            get { return _sprite; }
-            set { _sprite = value; }
-        }
+        public Sprite sprite { get; set; }
 
         public Color color
         {

@@ -8,14 +8,9 @@ namespace UnityEngine.UI
 {
     public abstract partial class Graphic : UIBehaviour
     {
-        private Color _color = Color.white;
         private Material _material = new Material();
 
-        public virtual Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
+        public virtual Color color { get; set; } = Color.white;
 
         public virtual Material material
         {
@@ -195,13 +190,8 @@ namespace UnityEngine.UI
 
     public partial class CanvasScaler : UIBehaviour
     {
-        private Vector2 _referenceResolution = new Vector2(800f, 600f);
 
-        public Vector2 referenceResolution
-        {
-            get { return _referenceResolution; }
-            set { _referenceResolution = value; }
-        }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
     }
 
     public partial class GraphicRaycaster : UIBehaviour
