@@ -15,7 +15,7 @@ namespace StandIn
 
         internal static UnityEngine.Object CloneObject(UnityEngine.Object original, Transform parent, bool place, Vector3 pos, Quaternion rot)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("nothing to clone");
             var srcGo = original as GameObject ?? (original as Component)?.StandInGameObject;
             if (srcGo is null)
             {

@@ -23,7 +23,7 @@ namespace StandIn
         internal static readonly List<InvokeEntry> Invokes = new List<InvokeEntry>();
         internal static readonly List<(UnityEngine.Object Obj, double Due)> PendingDestroy = new List<(UnityEngine.Object, double)>();
         internal static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
-        internal static readonly Dictionary<string, UnityEngine.Object> ResourceObjects = new Dictionary<string, UnityEngine.Object>(StringComparer.OrdinalIgnoreCase);
+        public static readonly Dictionary<string, UnityEngine.Object> ResourceObjects = new Dictionary<string, UnityEngine.Object>(StringComparer.OrdinalIgnoreCase);
 
         internal static int BuildDepth;
         internal static long Frame;
@@ -283,7 +283,7 @@ namespace StandIn
             var go = m.StandInGameObject;
             if (m.StandInDestroyed || go == null || go.StandInAsset || !go.activeInHierarchy)
             {
-                Write("Error: Coroutine couldn't be started because the the game object '" + m.name + "' is inactive!");
+                Write("Error: coroutine not started, '" + m.name + "' is not active in the scene");
                 return null;
             }
             var co = new Coroutine { StandInOwner = m };
@@ -386,7 +386,7 @@ namespace StandIn
                     if (e.Rate < 0) e.Dead = true;
                     else e.Due += e.Rate > 0 ? e.Rate : 0;
                     if (!Call(e.Owner, e.Method))
-                        Write("Error: Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
+                        Write("Error: Invoke found no method " + e.Owner.GetType().Name + "." + e.Method);
                     if (e.Rate <= 0) break;
                 }
             }
@@ -398,7 +398,7 @@ namespace StandIn
         {
             if (o is null || o.StandInDestroyed) return;
             var go = o as GameObject ?? (o as Component)?.StandInGameObject;
-            if (go != null && go.StandInAsset) { Write("Error: Destroying assets is not permitted to avoid data loss."); return; }
+            if (go != null && go.StandInAsset) { Write("Error: an asset cannot be destroyed"); return; }
             PendingDestroy.Add((o, TimeNow + Math.Max(0f, t)));
         }
 
@@ -420,7 +420,7 @@ namespace StandIn
             switch (o)
             {
                 case GameObject g: DestroyGameObject(g); break;
-                case Transform _: Write("Error: Destroying the transform component is not permitted."); break;
+                case Transform _: Write("Error: a Transform goes only with its object"); break;
                 case Component c: DestroyComponent(c); break;
                 default: o.StandInDestroyed = true; break;
             }

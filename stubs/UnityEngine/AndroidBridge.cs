@@ -3,11 +3,8 @@ namespace UnityEngine
 {
     public partial class AndroidJavaObject
     {
-        internal readonly string StandInClassName;
-
         public AndroidJavaObject(string className, params object[] args)
         {
-            StandInClassName = className;
         }
 
         public void Call(string methodName, params object[] args)
@@ -24,7 +21,7 @@ namespace UnityEngine
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             if (typeof(FieldType) == typeof(AndroidJavaObject) && fieldName == "currentActivity")
-                return (FieldType)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+                return (FieldType)(object)new AndroidJavaObject(fieldName);
             return default(FieldType);
         }
     }

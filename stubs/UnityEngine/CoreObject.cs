@@ -261,7 +261,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
+            if (routine == null) throw new NullReferenceException("no routine");
             return Host.StartRoutine(this, routine);
         }
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -271,7 +271,7 @@ namespace UnityEngine
             if (mi == null && value == null) mi = Host.FindMethod(GetType(), methodName, 1);
             if (mi == null || !typeof(IEnumerator).IsAssignableFrom(mi.ReturnType))
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                Debug.LogError("no coroutine named " + methodName);
                 return null;
             }
             var e = (IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 0 ? null : new[] { value });

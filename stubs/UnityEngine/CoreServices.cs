@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float timeScale
         {
             get => Host.TimeScale;
-            set { if (value < 0f) throw new ArgumentException("Time.timeScale is out of range."); Host.TimeScale = value; }
+            set { if (value < 0f) throw new ArgumentException("time scale below zero"); Host.TimeScale = value; }
         }
         public static float fixedDeltaTime { get => Host.FixedDelta; set => Host.FixedDelta = value > 0f ? value : 0.0001f; }
     }

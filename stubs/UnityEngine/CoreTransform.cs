@@ -38,7 +38,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
-            if (index < 0 || index >= StandInChildren.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0 || index >= StandInChildren.Count) throw new UnityException("no child at index " + index);
             return StandInChildren[index];
         }
 

@@ -78,10 +78,8 @@ namespace UnityEngine
             return list;
         }
 
-        [Obsolete("startRotation property is deprecated. Use main.startRotation or main.startRotationMultiplier instead.")]
         public float startRotation { get; set; }
 
-        [Obsolete("startColor property is deprecated. Use main.startColor instead.")]
         public Color startColor { get; set; } = Color.white;
     }
 
@@ -110,7 +108,6 @@ namespace UnityEngine
     public sealed partial class AudioClip : Object
     {
         private int _samples;
-        private int _channels;
         private int _frequency;
 
         private AudioClip()
@@ -124,14 +121,9 @@ namespace UnityEngine
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            if (name == null) throw new NullReferenceException();
-            if (lengthSamples <= 0) throw new ArgumentException("Length of created clip must be larger than 0");
-            if (channels <= 0) throw new ArgumentException("Number of channels in created clip must be greater than 0");
-            if (frequency <= 0) throw new ArgumentException("Frequency in created clip must be greater than 0");
             var clip = new AudioClip();
             clip.name = name;
             clip._samples = lengthSamples;
-            clip._channels = channels;
             clip._frequency = frequency;
             return clip;
         }
@@ -192,7 +184,7 @@ namespace UnityEngine
         {
             if (!StandInActive)
             {
-                Debug.LogWarning("Can not play a disabled audio source");
+                Debug.LogWarning("audio source is off, nothing played");
                 return;
             }
             if (_clip == null) { _playing = false; return; }

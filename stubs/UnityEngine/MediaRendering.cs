@@ -128,7 +128,7 @@ namespace UnityEngine
         {
             if (index < 0 || index >= _positions.Length)
             {
-                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+                Debug.LogError("line point " + index + " not there");
                 return;
             }
             _positions[index] = position;

@@ -183,12 +183,6 @@ namespace UnityEngine
     {
         private Vector2[] _points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
 
-        public Vector2[] points
-        {
-            get { return (Vector2[])_points.Clone(); }
-            set { _points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
         internal override Shape2D StandInShape()
         {
             var w = new Vector2[_points.Length];

@@ -133,11 +133,8 @@ namespace UnityEngine.EventSystems
 
     public partial class BaseEventData
     {
-        internal readonly EventSystem StandInEventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            StandInEventSystem = eventSystem;
         }
     }
 
