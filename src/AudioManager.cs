@@ -1,6 +1,6 @@
 /*
  * Music and sound effects of the mini games. Clips are loaded by name from Resources/Audio and
- * cached; a missing clip plays nothing but is still recorded. The object is created on first use
+ * cached; a missing clip plays nothing. The object is created on first use
  * and kept across scene loads, so the mute switches and the music outlive the scene.
  */
 using System.Collections.Generic;
@@ -9,7 +9,6 @@ using UnityEngine;
 public class AudioManager : Singleton<AudioManager>
 {
     public string CurrentBGM;
-    public List<string> PlayedEffects = new List<string>();
 
     private AudioSource bgmSource;
     private List<AudioSource> effectSources = new List<AudioSource>();
@@ -21,11 +20,6 @@ public class AudioManager : Singleton<AudioManager>
 
     void Awake()
     {
-        if (Singleton<AudioManager>.Instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
         DontDestroyOnLoad(gameObject);
     }
 
@@ -65,7 +59,6 @@ public class AudioManager : Singleton<AudioManager>
         source.clip = LoadClip(name);
         source.loop = loop;
         source.Play();
-        PlayedEffects.Add(name);
     }
 
     public void StopAllEffectAndVoice()

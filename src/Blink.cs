@@ -17,10 +17,6 @@ public class Blink : MonoBehaviour
 
     void Update()
     {
-        if (spriteRenderer == null)
-        {
-            return;
-        }
         Color color = spriteRenderer.color;
         color.a = Mathf.Abs(Mathf.Sin(Time.time * Speed));
         spriteRenderer.color = color;

@@ -81,7 +81,7 @@ public class DragLine : MonoBehaviour
     private Transform GetItemUnderPointer(GameObject group)
     {
         RaycastHit2D hit = Physics2D.Raycast(GetPointerPosition(), Vector2.zero);
-        if (hit.collider == null || group == null)
+        if (hit.collider == null)
         {
             return null;
         }
@@ -98,10 +98,6 @@ public class DragLine : MonoBehaviour
     private bool AllJoined()
     {
         Transform left = PanelLeftGroup.transform;
-        if (left.childCount == 0)
-        {
-            return false;
-        }
         for (int i = 0; i < left.childCount; i++)
         {
             if (!joinedItems.Contains(left.GetChild(i)))

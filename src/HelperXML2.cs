@@ -67,11 +67,6 @@ public static class HelperXML2
         {
             LoadXMLData();
         }
-        if (iqIndex < 1 || iqIndex > GameData2.ListIQ.Count)
-        {
-            return;
-        }
-
         IQInfo info = GameData2.ListIQ[iqIndex - 1];
         if (star > info.Star)
         {

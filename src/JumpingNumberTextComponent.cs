@@ -44,12 +44,7 @@ public class JumpingNumberTextComponent : MonoBehaviour
 
     private void ShowNumber()
     {
-        if (text == null)
-        {
-            text = GetComponent<Text>();
-        }
-
-        if (Duration <= 0 || timePassed >= Duration)
+        if (timePassed >= Duration)
         {
             isJumping = false;
             text.text = toNumber.ToString();

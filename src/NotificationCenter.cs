@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public class NotificationCenter
@@ -19,9 +18,6 @@ public class NotificationCenter
 
     // name -> observers, in registration order
     private Dictionary<string, List<Component>> notifications = new Dictionary<string, List<Component>>();
-
-    // (class, name) -> handler, or null when the class has none
-    private Dictionary<Type, Dictionary<string, MethodInfo>> handlers = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
     public static NotificationCenter DefaultCenter()
     {
@@ -35,10 +31,6 @@ public class NotificationCenter
     public void AddObserver(Component observer, string name)
     {
         if (string.IsNullOrEmpty(name))
-        {
-            return;
-        }
-        if (ReferenceEquals(observer, null))
         {
             return;
         }
@@ -109,34 +101,14 @@ public class NotificationCenter
             }
 
             object[] args = method.GetParameters().Length == 1 ? new object[] { aNotification } : null;
-            try
-            {
-                method.Invoke(observer, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                // Rethrow what the handler threw, as a direct call would.
-                ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw();
-            }
+            method.Invoke(observer, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 
     // The most derived method of that name taking one Notification or nothing.
     private MethodInfo FindHandler(Type type, string name)
     {
-        Dictionary<string, MethodInfo> byName;
-        if (!handlers.TryGetValue(type, out byName))
-        {
-            byName = new Dictionary<string, MethodInfo>();
-            handlers.Add(type, byName);
-        }
-
-        MethodInfo found;
-        if (byName.TryGetValue(name, out found))
-        {
-            return found;
-        }
-
+        MethodInfo found = null;
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (Type t = type; t != null && found == null; t = t.BaseType)
         {
@@ -164,7 +136,6 @@ public class NotificationCenter
             }
         }
 
-        byName.Add(name, found);
         return found;
     }
 }

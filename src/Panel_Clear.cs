@@ -29,11 +29,6 @@ public class Panel_Clear : MonoBehaviour
 
     public void Next()
     {
-        if (GameData2.ListIQ == null || GameData2.ListIQ.Count == 0)
-        {
-            HelperXML2.LoadXMLData();
-        }
-
         if (GameData2.GetIQIndex() <= GameData2.ListIQ.Count)
         {
             GUIAnimSystem.Instance.LoadLevel(GameData2.ListIQ[GameData2.GetIQIndex() - 1].SceneName, 1.5f);

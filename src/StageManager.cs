@@ -39,7 +39,7 @@ public class StageManager : MonoBehaviour
         BuildStage(GameData2.CurrentStageIndex);
     }
 
-    private void SM_LoadNextStage()
+    void SM_LoadNextStage()
     {
         foreach (GameObject go in stageObjects)
         {
@@ -55,7 +55,7 @@ public class StageManager : MonoBehaviour
     }
 
     // Posted every frame while the blender button stays held, so it acts once.
-    private void SM_LoadCurrentStage()
+    void SM_LoadCurrentStage()
     {
         if (isReloading)
         {
@@ -65,7 +65,7 @@ public class StageManager : MonoBehaviour
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
-    private void SM_GoToDrink()
+    void SM_GoToDrink()
     {
         if (isLeaving)
         {
@@ -78,15 +78,11 @@ public class StageManager : MonoBehaviour
     private void BuildStage(int stage)
     {
         Camera mainCamera = Camera.main;
-        if (mainCamera != null)
-        {
-            Vector3 pos = mainCamera.transform.position;
-            mainCamera.transform.position = new Vector3(StageWidth * (stage - 1), pos.y, pos.z);
-        }
+        Vector3 pos = mainCamera.transform.position;
+        mainCamera.transform.position = new Vector3(StageWidth * (stage - 1), pos.y, pos.z);
 
         string orderObjects = string.Empty;
-        if (stage == 1 && Stage1OrderObjectNames != null
-            && GameData2.CurrentOrderID >= 0 && GameData2.CurrentOrderID < Stage1OrderObjectNames.Length)
+        if (stage == 1 && GameData2.CurrentOrderID < Stage1OrderObjectNames.Length)
         {
             orderObjects = Stage1OrderObjectNames[GameData2.CurrentOrderID];
         }
@@ -95,13 +91,7 @@ public class StageManager : MonoBehaviour
         {
             foreach (string objectName in orderObjects.Split('|'))
             {
-                Object prefab = Resources.Load(objectName);
-                if (prefab == null)
-                {
-                    Debug.LogWarning("StageManager: no prefab " + objectName);
-                    continue;
-                }
-                CreateStageObject(prefab as GameObject);
+                CreateStageObject(Resources.Load(objectName) as GameObject);
             }
             return;
         }
@@ -124,10 +114,6 @@ public class StageManager : MonoBehaviour
 
     private void CreateStageObject(GameObject prefab)
     {
-        if (prefab == null)
-        {
-            return;
-        }
         GameObject item = Instantiate(prefab);
         item.name = item.name.Replace("(Clone)", "");
         stageObjects.Add(item);

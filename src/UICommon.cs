@@ -194,6 +194,7 @@ public class UICommon : MonoBehaviour
     {
         Time.timeScale = 0;
         UI_PanelPause.SetActive(true);
+        UI_PanelPause.GetComponentInChildren<Canvas>().enabled = true;
     }
 
     #region 物品

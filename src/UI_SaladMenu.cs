@@ -15,7 +15,8 @@ public class UI_SaladMenu : MonoBehaviour {
 	void Start () {
 	}
 	public void GoToNext(int saladType){
-		GameData2.SaladType = saladType; GameData2.SaladSliceStep = 1;
+		GameData2.SaladType = saladType;
+		GameData2.SaladSliceStep = 1;
 		string sceneName = string.Empty;
 		// Types 0 and 1 share the meat salad loading scene, and type 2 uses the fruit one.
 		if (saladType == 0) {

@@ -23,11 +23,7 @@ public class UI_Stars : MonoBehaviour
     void UI_Stars_UpdateStar(Notification noti)
     {
         int starNumber = (int)noti.data;
-        Canvas starCanvas = GetCanvas();
-        if (starCanvas != null)
-        {
-            starCanvas.enabled = true;
-        }
+        GetCanvas().enabled = true;
         for (int i = 0; i < Stars.Length; i++)
         {
             Stars[i].sprite = i < starNumber ? GoldSprite : SilverSprite;
@@ -38,7 +34,7 @@ public class UI_Stars : MonoBehaviour
     void UI_Stars_HideCanvas()
     {
         Canvas starCanvas = GetCanvas();
-        if (starCanvas != null && starCanvas.enabled)
+        if (starCanvas.enabled)
         {
             starCanvas.enabled = false;
         }

@@ -16,9 +16,6 @@ public class WaitToDoSomething : SingletonMono<WaitToDoSomething>
     private IEnumerator WaitAndDo(float seconds, Action action)
     {
         yield return new WaitForSeconds(seconds);
-        if (action != null)
-        {
-            action();
-        }
+        action();
     }
 }

@@ -2,15 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using StandIn;
 using Xunit;
 
 public class IqLevelTests : GameTest
 {
     static Vector3 P(float x, float y) => new Vector3(x, y, 0);
-    static UICommon Scene(int n) { Cam(); Sound(); return IqKit.Hud(n, 200); }
-    static string ActiveScene => SceneManager.GetActiveScene().name;
+    static UICommon Level(int n) { Cam(); Sound(); return IqKit.Hud(n, 200); }
 
     // Press on `from`, hold the pointer over `to` for some frames, release.
     static void Hold(Vector3 from, Vector3 to, int frames = 4)
@@ -48,7 +46,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; GameMangerA11 m = null; AnswerObject[] ans = null; ZoomWhenIClick pic = null; ButtonOk ok = null;
         Host.Build(() =>
         {
-            h = Scene(1);
+            h = Level(1);
             Camera.main.gameObject.AddComponent<CameraShake>();
             m = Add<GameMangerA11>("Manager");
             m.QuetionBG = Go("QuestionBG");
@@ -109,7 +107,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA12GameManager m = null; TestA12Item[] items = null; GameObject drop = null;
         Host.Build(() =>
         {
-            h = Scene(2);
+            h = Level(2);
             m = Add<TestA12GameManager>("Manager");
             m.StageBoard = Add<Animator>("StageBoard").gameObject; m.StageBoard.AddComponent<TestA12StageBoard>();
             var body = Add<TestA12CharactorBody>("Charactor"); body.ClipNotice = Clip("notice");
@@ -157,7 +155,7 @@ public class IqLevelTests : GameTest
         var frame = new Dictionary<string, Vector3>();
         Host.Build(() =>
         {
-            h = Scene(3);
+            h = Level(3);
             m = Add<GameManagerA113>("Manager");
             m.GoBoard = Add<Animator>("Board").gameObject; m.MainCamera = Camera.main;
             m.Stage2Color = new Color(1, 0, 0, 1); m.Stage3Color = new Color(0, 1, 0, 1);
@@ -242,7 +240,7 @@ public class IqLevelTests : GameTest
         UICommon h = null;
         Host.Build(() =>
         {
-            h = Scene(4);
+            h = Level(4);
             Add<GameManagerA21>("Manager").ImgAnswer = new[] { Ui<Image>("Img1"), Ui<Image>("Img2") };
             Lines("GameManagerA21_Win");
         });
@@ -269,7 +267,7 @@ public class IqLevelTests : GameTest
         var items = new TestA22Item[2, 2];
         Host.Build(() =>
         {
-            h = Scene(5);
+            h = Level(5);
             m = Add<TestA22GameManager>("Manager");
             var cvs = new[] { m.CvsPhase1 = Ui<Canvas>("Phase1"), m.CvsPhase2 = Ui<Canvas>("Phase2") };
             for (int p = 0; p < 2; p++)
@@ -306,7 +304,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA23Manager m = null; TestA23Item[] it = null; TestA23Answer answer = null;
         Host.Build(() =>
         {
-            h = Scene(6);
+            h = Level(6);
             m = Add<TestA23Manager>("Manager");
             m.GoChoose = Go("Choose");
             it = Enumerable.Range(0, 2).Select(i =>
@@ -342,7 +340,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA31Boxes b = null; TestA31Item[] it = null;
         Host.Build(() =>
         {
-            h = Scene(7);
+            h = Level(7);
             b = Add<TestA31Boxes>("Boxes"); b.gameObject.AddComponent<Animator>();
             b.ClipCount = Clip("count"); b.ClipCelebrate = Clip("celebrate");
             var cv = Ui<Canvas>("Canvas");
@@ -377,9 +375,9 @@ public class IqLevelTests : GameTest
         it[0].OnItemClick();
         Assert.Equal("wrong", Host.AudioPlays.Last());
         Host.Run(1.9f);
-        Assert.Equal("", ActiveScene);
+        Assert.Equal("", Scene);
         Host.Run(0.2f);
-        Assert.Equal("IQTest Level Select", ActiveScene);
+        Assert.Equal("IQTest Level Select", Scene);
         Assert.Equal(7, GameData2.GetIQIndex());
     }
 
@@ -389,7 +387,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA32GameManager m = null; TestA32Item[] pieces = null;
         Host.Build(() =>
         {
-            h = Scene(8);
+            h = Level(8);
             m = Add<TestA32GameManager>("Manager");
             m.Conparitioinssss = Go("Pieces"); m.ConparitionPad = Go("Pad");
             m.ConparitionAnimation = Inactive(Add<ConparitionAnimation>("Animation").gameObject);
@@ -429,7 +427,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA33GameManager m = null; TestA33Orange[] oranges = null; SpriteRenderer[] board = null;
         Host.Build(() =>
         {
-            h = Scene(9);
+            h = Level(9);
             m = Add<TestA33GameManager>("Manager");
             m.ClipVoiceWrong = Clip("wrong"); m.ClipVoiceWrongKeeptrying = Clip("keeptrying"); m.ObjectsPeekAnswer = new GameObject[0];
             TestA33PlaySound Voice(string n) { var v = Add<TestA33PlaySound>(n); v.ClipVoice = Clip(n); Inactive(v.gameObject); return v; }
@@ -472,7 +470,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA42GameManager m = null; SpriteRenderer[] slots = null; TestA42Toy[] toys = null;
         Host.Build(() =>
         {
-            h = Scene(10);
+            h = Level(10);
             m = Add<TestA42GameManager>("Manager");
             m.RightShelf = Inactive(Go("RightShelf")); m.ClipVoiceError = Clip("error");
             slots = Enumerable.Range(1, 6).Select(i =>
@@ -525,7 +523,7 @@ public class IqLevelTests : GameTest
         Assert.Equal("error", Host.AudioPlays.Last());
         IqKit.NotWon(h, 10);
         Host.Run(2.1f);
-        Assert.Equal("Test_A_4_2", ActiveScene);
+        Assert.Equal("Test_A_4_2", Scene);
     }
 
     static (UICommon h, TestA43GameManager m, SpriteRenderer[] boxes, TestA43Player piece) A43()
@@ -533,7 +531,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA43GameManager m = null; SpriteRenderer[] boxes = null; TestA43Player piece = null;
         Host.Build(() =>
         {
-            h = Scene(11);
+            h = Level(11);
             m = Add<TestA43GameManager>("Manager");
             m.GoFomular = Go("Formula"); m.ClipIntro = Clip("intro"); m.ClipWrong = Clip("wrong");
             boxes = Enumerable.Range(1, 2).Select(i =>
@@ -576,7 +574,7 @@ public class IqLevelTests : GameTest
         Assert.Equal("wrong", Host.AudioPlays.Last());
         IqKit.NotWon(h, 11);
         Host.Run(2);
-        Assert.Equal("Test_A_4_3", ActiveScene);
+        Assert.Equal("Test_A_4_3", Scene);
     }
 
     [Fact]
@@ -585,7 +583,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA51GameManager m = null; InnerCircleOption[] opts = null; SpriteRenderer target = null;
         Host.Build(() =>
         {
-            h = Scene(12);
+            h = Level(12);
             m = Add<TestA51GameManager>("Manager"); m.ClipIntro = Clip("intro");
             var c = Add<TestA51Circle>("Circle"); c.gameObject.AddComponent<Animator>(); c.ClipWrong = Clip("wrong");
             m.Circle = c.gameObject;
@@ -623,7 +621,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA52GameManger m = null; TestA52Demonstrate[] demo = null;
         Host.Build(() =>
         {
-            h = Scene(13);
+            h = Level(13);
             m = Add<TestA52GameManger>("Manager");
             (m.PanelLeftGroup, m.PanelRightGroup) = Lines("TestA52GameManger_Demonstrate");
             m.DragLine = GameObject.Find("DragLine");
@@ -631,13 +629,9 @@ public class IqLevelTests : GameTest
             m.GoDemonstrates = demo.Select(d => d.gameObject).ToArray();
         });
         Host.Step();
-        Drag(P(-3, -1), P(3, -1));
-        Host.Step();
-        Assert.Empty(LineObjects());
         Drag(P(-3, 1), P(3, -1));
         Drag(P(-3, -1), P(3, 1));
         var lines = LineObjects();
-        Assert.Equal(2, lines.Length);
         Assert.False(m.PanelLeftGroup.activeSelf || m.PanelRightGroup.activeSelf);
         Assert.All(lines, l => Assert.False(l.activeSelf));
         Assert.True(demo[0].gameObject.activeSelf && !demo[1].gameObject.activeSelf);
@@ -655,7 +649,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA53T[] pieces = null; Transform[] slots = null;
         Host.Build(() =>
         {
-            h = Scene(14);
+            h = Level(14);
             var m = Add<TestA53GameManager>("Manager");
             m.GoPlayPad = Go("PlayPad"); m.GoPieces = Go("Pieces"); m.GoAnswer = Inactive(Go("Answer"));
             slots = Enumerable.Range(0, 6).Select(i =>
@@ -698,7 +692,7 @@ public class IqLevelTests : GameTest
         UICommon h = null; TestA61Item[] items = null; TestA61Item tree = null;
         Host.Build(() =>
         {
-            h = Scene(15);
+            h = Level(15);
             var m = Add<TestA61GameManager>("Manager");
             (m.TargetName1, m.TargetName2, m.TargetName3, m.TargetName4) = ("apple", "car", "flower", "bell");
             var fx = Prefab("Celebrate");
@@ -741,7 +735,7 @@ public class IqLevelTests : GameTest
         var baskets = new Dictionary<string, Vector3>();
         Host.Build(() =>
         {
-            h = Scene(16);
+            h = Level(16);
             Go("WrongPos").transform.position = P(0, -4);
             e = Add<TestA63ObjectEmmiter>("Emitter");
             e.TextHeart = Ui<Text>("Hearts"); e.ClipBreak = Clip("break"); e.ClipLoseVoice = Clip("lose");

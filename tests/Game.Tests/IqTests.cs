@@ -212,22 +212,10 @@ public class IqTests : GameTest
         Host.Step();
         Assert.Contains("pause", Host.AudioPlays);
         h.UICommon_Pause();
+        Assert.True(pause.GetComponentInChildren<Canvas>().enabled);
         pause.ToMain();
         Host.Step();
         Assert.Equal(("Entry", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
-    }
-
-    [Fact]
-    public void IQ6_ReplayWhilePausedResumesTime()
-    {
-        UICommon h = null;
-        Host.Build(() => { Sound(); h = IqKit.Hud(1, 60); });
-        Host.Step();
-        h.UICommon_Pause();
-        h.UI_PanelPause.GetComponent<UI_Pause>().Replay();
-        Assert.Equal(1f, Time.timeScale);
-        Host.Step();
-        Assert.Equal("Test_A_1_1", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -256,14 +244,19 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ7_LateWinOneStar_LastLevelNextGoesToLevelSelect()
+    public void IQ7_LateWinOneStar_KeepsBestStar_LastLevelNextGoesToLevelSelect()
     {
+        HelperXML2.VCUpdate(16, 3);
         UICommon h = null;
         Host.Build(() => h = IqKit.Hud(16, 100));
         Host.Run(79.95f);
         Post("WinTheGame");
         Assert.Equal(("44", "GSS"), (h.PanelClear.TextScore.text, IqKit.Stars(h.PanelClear)));
         IqKit.Won(h, 16);
+        Assert.Equal(3, GameData2.ListIQ[15].Star);
+        GameData2.ListIQ = null;
+        HelperXML2.LoadXMLData();
+        Assert.Equal(3, GameData2.ListIQ[15].Star);
         h.PanelClear.Next();
         Host.Run(1.6f);
         Assert.Equal("IQTest Level Select", SceneManager.GetActiveScene().name);

@@ -229,7 +229,7 @@ public class JuiceIceCreamTests : GameTest
         Host.RegisterScene("Kitchen", () =>
         {
             Cam();
-            var sm = Add<StageManager>("SM"); sm.NextScene = "DrinkScene";
+            var sm = Add<StageManager>("SM"); sm.NextScene = "DrinkScene"; sm.Stage1OrderObjectNames = new string[0];
             sm.Stage1Objects = new[] { Pre("M1") }; sm.Stage2Objects = new[] { Pre("M2") };
             sm.Stage3Objects = new[] { Pre("M3") }; sm.Stage4Objects = new[] { Pre("M4") };
             var h = Add<UI_Heart>("Hearts");
@@ -910,6 +910,7 @@ public class JuiceIceCreamTests : GameTest
     public void JI18_CollectCoinsCustomerWalksHome()
     {
         GameData2.SetCoins(4); GameData2.CurrentCharactorIndex = 0;
+        GameData2.Stage1Score = 1; GameData2.Stage2Score = 2; GameData2.Stage3Score = 3;
         GameObject plate = null; Text label = null;
         Host.Build(() =>
         {
@@ -928,8 +929,7 @@ public class JuiceIceCreamTests : GameTest
             }
         });
         Host.Step();
-        Assert.Equal("4", label.text);
-        GameData2.Coins = 2;
+        Assert.Equal(("4", 2), (label.text, GameData2.Coins));
         Post("JuiceRestaurantManager_Reward");
         Host.Run(2.95f);
         Assert.True(plate != null);

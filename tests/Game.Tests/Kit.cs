@@ -56,6 +56,12 @@ public abstract class GameTest
         return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
     }
 
+    // Blank clips as the host's assets under Audio/<name>, where AudioManager loads its effects.
+    public static void Effects(params string[] names)
+    {
+        foreach (var n in names) Host.ResourceObjects["Audio/" + n] = Clip(n);
+    }
+
     public static SoundManager Sound()
     {
         var s = Add<SoundManager>("SoundManager");

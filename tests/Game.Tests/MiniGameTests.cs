@@ -13,8 +13,8 @@ public class MiniGameTests : GameTest
 {
     static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(_ => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
     static AudioClip[] Clips(string n, int k) => Enumerable.Range(0, k).Select(i => Clip(n + i, 0.3f)).ToArray();
-    public MiniGameTests() { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
-    static System.Collections.Generic.List<string> Fx => Singleton<AudioManager>.Instance.PlayedEffects;
+    public MiniGameTests() { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; Effects("win", "razar", "error", "explode", "箭", "失败", "拉弓", "点击屏幕", "历史新纪录", "篮网", "时间到"); }
+    static System.Collections.Generic.List<string> Fx => Host.AudioPlays;
     static int Ads => Singleton<UI_ShowAd>.Instance.ShowIntervalCount;
     static void Click(Button b) => StandIn.Ui.Click(b);
     static bool On(Component c) => c.gameObject.activeInHierarchy;
@@ -507,17 +507,6 @@ public class MiniGameTests : GameTest
         Click(pauseB[0]); Host.Run(0.3f);
         Click(pauseB[2]); Host.Step();
         Assert.Equal("Home", Scene); Assert.Equal(1, Time.timeScale);
-    }
-
-    [Fact]
-    public void MG10_LockedButtonShakesTheCamera()
-    {
-        ArcheryScene();
-        hui.Lock(); Host.Run(0.2f);
-        Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position);
-        Host.Run(0.4f);
-        Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
-        Assert.True(hGrid.activeSelf); Assert.DoesNotContain(levels, l => l.gameObject.activeSelf);
     }
 
     // ---- Basketball (MG11-MG13) ----

@@ -1,7 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using DragonBones;
 using StandIn;
 using Xunit;
@@ -33,71 +31,6 @@ public partial class SaladSteakTests : GameTest
         Host.PointerMove(to); Host.Step();
         for (int i = 0; i < frames; i++) Host.Step();
         if (release) { Host.PointerUp(); Host.Step(); }
-    }
-
-    static T Picker<T>(out Canvas own, out Canvas menu) where T : MonoBehaviour
-    {
-        T p = null; Canvas o = null, m = null;
-        Host.Build(() =>
-        {
-            if (Camera.main == null) { Cam(); Sound(); }
-            m = Go("Menu").AddComponent<Canvas>(); m.enabled = false;
-            var go = Go("Picker"); o = go.AddComponent<Canvas>();
-            p = go.AddComponent<T>();
-            foreach (var (f, c) in new[] { ("CvsMenu", (object)m), ("ClipClick", Clip("click")), ("ClipCancle", Clip("cancel")) })
-                typeof(T).GetField(f).SetValue(p, c);
-        });
-        own = o; menu = m;
-        return p;
-    }
-
-    [Fact]
-    public void SS1_ChooseASaladType()
-    {
-        var p = Picker<UI_SaladMenu>(out _, out _);
-        GameData2.SaladSliceStep = 4;
-        p.GoToNext(2);
-        Host.Run(0.35f);
-        Assert.Equal(2, GameData2.SaladType);
-        Assert.Equal(1, GameData2.SaladSliceStep);
-        Assert.Contains("click", Host.AudioPlays);
-        Assert.Equal("LoadingToFruitSalad", Scene);
-        Host.Build(() => { Cam(); var hud = Go("HUD"); hud.AddComponent<Canvas>(); hud.AddComponent<UI_Common>().canvasToHide = new GameObject[0]; });
-        p = Picker<UI_SaladMenu>(out _, out _);
-        Find("HUD").GetComponent<UI_Common>().showMenu();
-        p.GoToNext(0);
-        Host.Run(0.35f);
-        Assert.Equal("LoadingToMeatSalad", Scene);
-    }
-
-    [Fact]
-    public void SS1_CancelShowsTheMenuAgain()
-    {
-        var p = Picker<UI_SaladMenu>(out var own, out var menu);
-        p.Cancle();
-        Host.Run(1f);
-        Assert.False(own.enabled);
-        Assert.True(menu.enabled);
-        Assert.Contains("cancel", Host.AudioPlays);
-        Assert.Equal("", Scene);
-    }
-
-    [Fact]
-    public void SS2_ChooseTheMeatToDeepFry()
-    {
-        Host.RegisterScene("LoadingToFruitDeepfry", () => Add<UI_Loading2>("Loading").NextScene = "SteakHit");
-        var p = Picker<UI_DeepfryMenu>(out var own, out var menu);
-        p.Cancle();
-        Host.Run(1f);
-        Assert.True(menu.enabled && !own.enabled);
-        Assert.Equal("", Scene);
-        p.GoToNext(2);
-        Host.Run(0.35f);
-        Assert.Equal(2, GameData2.CurrentOrderID);
-        Assert.Equal("LoadingToFruitDeepfry", Scene);
-        Host.Run(2.3f);
-        Assert.Equal("SteakHit", Scene);
-        Assert.Equal(2, GameData2.CurrentOrderID);
     }
 
     // Fruit-salad slicing scene: Resources prefabs "CountDownLitter", "SliceManagerSalad", "StraberryPick2".

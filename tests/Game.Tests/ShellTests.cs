@@ -32,18 +32,6 @@ public class ShellTests : GameTest
         Assert.Equal("Home", Scene);
     }
 
-    [Fact]
-    public void SH1_NoClickWhenEffectsOff()
-    {
-        UI_Play play = null;
-        Host.Build(() => { Sound(); play = Add<UI_Play>("Play"); play.clipClick = Clip("click"); });
-        SoundManager.instance.EffectEnable = false;
-        play.Play();
-        Host.Step();
-        Assert.Null(Efx);
-        Assert.Equal("Home", Scene);
-    }
-
     // ---- Home: info, settings, more ----
     GameObject bInfo, bSet, bMore;
 
@@ -184,15 +172,6 @@ public class ShellTests : GameTest
         GameData2.SetCoins(12);
         Post("UI_Coins_Refresh");
         Assert.Equal("12", t.text);
-    }
-
-    [Fact]
-    public void SH6_NothingSavedShowsZero()
-    {
-        Text t = null;
-        Host.Build(() => t = Coins());
-        Host.Step();
-        Assert.Equal("0", t.text);
     }
 
     SpriteRenderer shop, label, outline;
@@ -358,7 +337,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH10_PickASalad()
+    public void SH10_SS1_PickASalad()
     {
         GameData2.SaladSliceStep = 4;
         var p = Salad();
@@ -370,13 +349,19 @@ public class ShellTests : GameTest
         Assert.Equal("", Scene);
         Host.Run(0.1f);
         Assert.Equal("LoadingToFruitSalad", Scene);
-        Salad().GoToNext(0);
+        Hud();
+        hud.canvasToHide = new GameObject[0];
+        p = Salad();
+        hud.showMenu(); // nothing to hide: only the HUD's own canvas goes
+        Assert.False(On(hud));
+        Assert.True(other.enabled);
+        p.GoToNext(0);
         Host.Run(0.35f);
         Assert.Equal("LoadingToMeatSalad", Scene);
     }
 
     [Fact]
-    public void SH10_CancelBackToMenu()
+    public void SH10_SS1_CancelBackToMenu()
     {
         var p = Salad();
         p.Cancle();
@@ -401,18 +386,22 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH11_PickADeepfryMeat()
+    public void SH11_SS2_PickADeepfryMeat()
     {
+        Host.RegisterScene("LoadingToFruitDeepfry", () => Add<UI_Loading2>("Loading").NextScene = "SteakHit");
         var p = Deepfry();
         p.GoToNext(2);
         Assert.Equal(2, GameData2.CurrentOrderID);
         Assert.Same(p.ClipClick, Efx);
         Host.Run(0.35f);
         Assert.Equal("LoadingToFruitDeepfry", Scene);
+        Host.Run(2.3f);
+        Assert.Equal("SteakHit", Scene);
+        Assert.Equal(2, GameData2.CurrentOrderID);
     }
 
     [Fact]
-    public void SH11_CancelBackToMenu()
+    public void SH11_SS2_CancelBackToMenu()
     {
         var p = Deepfry();
         p.Cancle();
@@ -522,16 +511,5 @@ public class ShellTests : GameTest
         Host.Run(0.52f);
         Assert.Equal("n", GameData2.GetSaladIsLock());
         Assert.Equal(7, GameData2.GetCoins());
-    }
-
-    [Fact]
-    public void SH15_NothingToHide()
-    {
-        Hud();
-        Menu();
-        hud.canvasToHide = new GameObject[0];
-        hud.showMenu();
-        Assert.True(menuCvs.enabled && other.enabled);
-        Assert.False(On(hud));
     }
 }

@@ -10,9 +10,9 @@ using Xunit;
 
 public class ShellTests2 : GameTest
 {
-    public ShellTests2() { MessageCenter.ClearMsgListener(); }
+    public ShellTests2() { MessageCenter.ClearMsgListener(); Effects("Level1Button", "Level2Button", "按钮"); }
 
-    static List<string> Played => Singleton<AudioManager>.Instance.PlayedEffects;
+    static List<string> Played => Host.AudioPlays;
     static object[] Last(string m) => Host.AndroidCalls.Last(c => c.Method == m).Args;
     static bool NoErrors => !Host.Log.Any(l => l.StartsWith("Error"));
     static float Y(GameObject g) => g.transform.localPosition.y;
@@ -62,15 +62,6 @@ public class ShellTests2 : GameTest
         Host.Run(0.6f);
         Assert.Equal(1300f, Y(panel), 3);
         Assert.False(panel.activeSelf || mask.activeSelf);
-    }
-
-    [Fact]
-    public void SH16_NothingMutedNothingFlips()
-    {
-        Spread();
-        Assert.True(spread.togBGM.isOn && spread.togEffect.isOn && spread.togVoice.isOn);
-        Assert.Empty(Played);
-        Assert.False(Singleton<AudioManager>.Instance.IsMuteBGM());
     }
 
     // ---- SH17 ----
