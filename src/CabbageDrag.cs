@@ -150,7 +150,7 @@ public class CabbageDrag : MonoBehaviour
             Debug.Log("percentageY:" + percentageY);
 
 
-            if (percentageY >= 1)
+            if (tempLeaf != null && percentageY >= 1)
             {
                 percentageY = 0;
                 tempLeaf.enabled = false;
@@ -166,7 +166,7 @@ public class CabbageDrag : MonoBehaviour
                 strSkinReverse = string.Empty;
 
             }
-            else
+            else if (tempLeaf != null)
             {
                 DragonBones.AnimationState stateD = ArmatureCabbage.animation.FadeIn(strSkin, -1, 1, 0, strSkin);
                 stateD.currentTime = percentageY * stateD.totalTime;

@@ -302,6 +302,16 @@ public partial class SaladSteakTests : GameTest
         Assert.Equal(0, Count("CabbageFalling1(Clone)"));
     }
 
+    [Fact]
+    public void SS6_PullOnAnEmptiedSideTakesNoLeaf()
+    {
+        CabbageScene(out var bowl);
+        foreach (var x in new float[] { -2, -2, -2, 2 }) { Pull(x); Host.Run(0.55f); }
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+        Assert.True(Find("RI").GetComponent<MeshRenderer>().enabled && Find("C").GetComponent<MeshRenderer>().enabled);
+        Assert.True(bowl.SRCabbage2.enabled);
+    }
+
     static readonly string[] Fruits = { "Mangos", "Apples", "Pineapples", "Strawberrys" };
     static SaladIngrediantBowl BowlScene()
     {
