@@ -60,6 +60,16 @@ public class PizzaCutManager : MonoBehaviour {
                 go1.name = go1.name.Replace("(Clone)", string.Empty);
             }
         }
+        else if (GameData2.SaladType == 2) {
+            if (Flavor3GOS[step] != null) {
+                GameObject go = Instantiate(Flavor3GOS[step]);
+                go.name = go.name.Replace("(Clone)", string.Empty);
+            }
+            if (Flavor3Knife[step] != null) {
+                GameObject go1 = Instantiate(Flavor3Knife[step]);
+                go1.name = go1.name.Replace("(Clone)", string.Empty);
+            }
+        }
         step++;
     }
 

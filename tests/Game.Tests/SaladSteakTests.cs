@@ -237,6 +237,21 @@ public partial class SaladSteakTests : GameTest
         Assert.Equal("SaladCabbage", Scene);
     }
 
+    [Fact]
+    public void SS5_PizzaCutThirdFlavourBringsItsFoodAndKnife()
+    {
+        GameData2.SaladType = 2;
+        Host.Build(() =>
+        {
+            Cam(); Sound();
+            var m = Add<PizzaCutManager>("PizzaCutManager");
+            m.Flavor1GOS = m.Flavor1Knife = m.Flavor2GOS = m.Flavor2Knife = new GameObject[2];
+            m.Flavor3GOS = new[] { null, Pre("Pizza3") }; m.Flavor3Knife = new[] { null, Pre("Knife3") };
+        });
+        Host.Run(1.1f);
+        Assert.NotNull(Find("Pizza3")); Assert.NotNull(Find("Knife3"));
+    }
+
     static void CabbageScene(out CabbageBowl bowl)
     {
         CabbageBowl cb = null;
