@@ -421,6 +421,7 @@ public class SliceManagerSalad : MonoBehaviour
 		Debug.Log("tempTotalScore" + tempTotalScore);
 
 		GameData2.Stage2Score += tempTotalScore;
+		tempTotalScore = 0;
 
 
 		Debug.Log("GameData2.Stage2Score" + GameData2.Stage2Score);
