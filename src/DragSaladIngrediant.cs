@@ -56,8 +56,8 @@ public class DragSaladIngrediant : MonoBehaviour
         }
                 
 
-        //这句话只能保证，你移动的是你点击的物体
-        if (whowasclicked != this.gameObject.name)
+        //这句话只能保证，你移动的是你点击的物体，且它不在移动中
+        if (whowasclicked != this.gameObject.name || dontTouchMe)
         {
             return;
         }

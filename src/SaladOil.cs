@@ -34,7 +34,7 @@ public class SaladOil : MonoBehaviour {
                 whowasclicked = hitinfo.collider.name;
             }
         }
-        if (whowasclicked != gameObject.name) { return; }
+        if (whowasclicked != gameObject.name || dontTouchMe) { return; }
 
         if (Input.GetMouseButtonUp(0) && isMouseDown == true)
         {
