@@ -70,20 +70,24 @@ public class CabbageBowl : MonoBehaviour
 
 	IEnumerator Delay1Second()
 	{
+		GameObject go = goFalling;
+		SpriteRenderer sr = SRCurrent;
 		yield return new WaitForSeconds(0.5f);
-		Destroy(goFalling);
-	    SRCurrent.enabled = true;
+		Destroy(go);
+	    sr.enabled = true;
 	    
 
     }
 
 	IEnumerator DelayFinish()
 	{
+		GameObject go = goFalling;
+		SpriteRenderer sr = SRCurrent;
 		yield return new WaitForSeconds(0.5f);
-		Destroy(goFalling);
+		Destroy(go);
 		Instantiate(ParitcleCelebrate);
 		SoundManager.instance.PlaySingle(ClipFinish);
-		SRCurrent.enabled = true;
+		sr.enabled = true;
 		SceneManager.LoadScene("SaladPutTogether");
 	}
 	
