@@ -16,7 +16,7 @@ public class Cart : MonoBehaviour
     {
         if (other.gameObject.tag == "Ingrediant" && other.gameObject.name.Contains("OnRack"))
         {
-            NotificationCenter.DefaultCenter().PostNotification(this, "Cart_Enter", this.gameObject);
+            NotificationCenter.DefaultCenter().PostNotification(this, "Cart_Enter", other.gameObject);
 
         }
     }
@@ -24,7 +24,7 @@ public class Cart : MonoBehaviour
     {
         if (other.gameObject.tag == "Ingrediant" && other.gameObject.name.Contains("OnRack"))
         {
-            NotificationCenter.DefaultCenter().PostNotification(this, "Cart_Exit");
+            NotificationCenter.DefaultCenter().PostNotification(this, "Cart_Exit", other.gameObject);
 
         }
     }

@@ -39,13 +39,13 @@ public class FruiteOnRack : MonoBehaviour
 
     void Cart_Enter(Notification noti)
     {
-        isCollided = true;
         objectOnRack = (GameObject)noti.data;
+        if (objectOnRack == gameObject) isCollided = true;
     }
 
-    void Cart_Exit()
+    void Cart_Exit(Notification noti)
     {
-        isCollided = false;
+        if ((GameObject)noti.data == gameObject) isCollided = false;
     }
 
 
