@@ -38,15 +38,15 @@ public class IceCreamFruitOnRack : MonoBehaviour
 
     void Cart_Enter(Notification noti)
     {
-        isCollided = true;
         objectOnRack = (GameObject)noti.data;
+        if (objectOnRack == gameObject) isCollided = true;
 
 
     }
 
-    void Cart_Exit()
+    void Cart_Exit(Notification noti)
     {
-        isCollided = false;
+        if ((GameObject)noti.data == gameObject) isCollided = false;
     }
 
 
@@ -135,7 +135,7 @@ public class IceCreamFruitOnRack : MonoBehaviour
 
             NotificationCenter.DefaultCenter().PostNotification(this, "PickupManager_FinishCollect", OrederID);
 
-            gameObject.GetComponent<FruiteOnRack>().enabled = false;
+            gameObject.GetComponent<IceCreamFruitOnRack>().enabled = false;
 
             gameObject.transform.parent = Cart.transform;
 
