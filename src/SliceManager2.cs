@@ -106,6 +106,7 @@ public class SliceManager2 : MonoBehaviour
             flavorName = GameData2.IceCreamFlavor3;
         }
         GameData2.IceCreamSliceStep++;
+        tempTotalScore = 0;
         pause = false;
         GameObject go = Instantiate(Foods[flavorName]) as GameObject;
         go.name = go.name.Replace("(Clone)", string.Empty);
