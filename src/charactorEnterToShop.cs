@@ -26,6 +26,7 @@ public class charactorEnterToShop : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
          charactorCreator = GameObject.Find("charactorCreator");
+         doorCurtain = GameObject.Find("doorCurtain").transform;
     }
 	
 	// Update is called once per frame
@@ -93,6 +94,7 @@ public class charactorEnterToShop : MonoBehaviour {
                 doorCurtain.gameObject.GetComponent<BoxCollider2D>().enabled = true;
                 // 推动角色朝行走地图的shop方向进入
                 gameObject.GetComponent<Rigidbody2D>().velocity = direction*0.6f;
+                canInteract = false;
             }
         }
     }
