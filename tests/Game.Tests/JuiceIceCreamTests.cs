@@ -123,7 +123,8 @@ public class JuiceIceCreamTests : GameTest
     static readonly Vector3 CartAt = new Vector3(6, -2, 0);
 
     // groups: (order id, fruit names, fruit type); fruits in a row per group from x -6, groups from y 3 down.
-    static (Cart cart, Animator anim, Transform[] fruits) PickScene(bool iceCream, params (int id, string[] names, int type)[] groups)
+    // iceCream null: IceCreamFruitOnRack items, no manager.
+    static (Cart cart, Animator anim, Transform[] fruits) PickScene(bool? iceCream, params (int id, string[] names, int type)[] groups)
     {
         Cart cart = null; var fruits = new List<Transform>();
         Host.Build(() =>
@@ -135,8 +136,8 @@ public class JuiceIceCreamTests : GameTest
             cart.gameObject.AddComponent<Animator>();
             Go("DropPos", cart.transform).transform.position = CartAt;
             var pf = Pre("PF");
-            if (iceCream) { var m = Add<IceCreamPickupManager>("PM"); m.RestaurantIndex = 2; m.Cart = cart.gameObject; m.ParticleFinish = pf; }
-            else { var m = Add<PickupManager>("PM"); m.RestaurantIndex = 1; m.Cart = cart.gameObject; m.ParticleFinish = pf; }
+            if (iceCream == true) { var m = Add<IceCreamPickupManager>("PM"); m.RestaurantIndex = 2; m.Cart = cart.gameObject; m.ParticleFinish = pf; }
+            else if (iceCream == false) { var m = Add<PickupManager>("PM"); m.RestaurantIndex = 1; m.Cart = cart.gameObject; m.ParticleFinish = pf; }
             var rack = Add<Rack>("Rack"); rack.Cart = cart.gameObject; rack.PlayedColor = Color.gray;
             var gos = new List<GameObject>();
             float y = 3;
@@ -149,7 +150,8 @@ public class JuiceIceCreamTests : GameTest
                     f.AddComponent<SpriteRenderer>().enabled = false;
                     f.AddComponent<PolygonCollider2D>().isTrigger = true;
                     f.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-                    var fr = f.AddComponent<FruiteOnRack>(); fr.OrederID = id; fr.FruitType = type; fr.Cart = cart.gameObject;
+                    if (iceCream == null) { var ir = f.AddComponent<IceCreamFruitOnRack>(); ir.OrederID = id; ir.Cart = cart.gameObject; }
+                    else { var fr = f.AddComponent<FruiteOnRack>(); fr.OrederID = id; fr.FruitType = type; fr.Cart = cart.gameObject; }
                     fruits.Add(f.transform);
                 }
                 y -= 2;
@@ -202,6 +204,35 @@ public class JuiceIceCreamTests : GameTest
         Assert.Equal(home, f[0].position);
         Assert.Equal(0, GameData2.CurrentOrderID);
         Assert.NotSame(cart.transform, f[0].parent);
+    }
+
+    [Fact]
+    public void JI3_AfterADropTheNextFruitReleasedBesideCartReturns()
+    {
+        GameData2.RestaurantIndex = 1;
+        var (cart, _, f) = PickScene(false, (1, new[] { "AppleOnRack1", "AppleOnRack2" }, 2));
+        Host.Run(0.5f);
+        var home = f[1].position;
+        Hold(f[0].position, CartAt);
+        Hold(home, CartAt + new Vector3(-4, 0, 0));
+        Host.Step();
+        Assert.Equal(home, f[1].position);
+        Assert.NotSame(cart.transform, f[1].parent);
+    }
+
+    [Fact]
+    public void JI4_IceCreamRackItemDropsOnceNextReturns()
+    {
+        GameData2.RestaurantIndex = 2;
+        var (cart, _, f) = PickScene(null, (1, new[] { "AppleOnRack1", "AppleOnRack2" }, 2));
+        Host.Run(0.5f);
+        var home = f[1].position;
+        Hold(f[0].position, CartAt);
+        Assert.Same(cart.transform, f[0].parent);
+        Assert.False(f[0].GetComponent<IceCreamFruitOnRack>().enabled);
+        Hold(home, CartAt + new Vector3(-4, 0, 0));
+        Host.Step();
+        Assert.Equal(home, f[1].position);
     }
 
     [Fact]
@@ -457,6 +488,22 @@ public class JuiceIceCreamTests : GameTest
         Assert.Equal(new[] { "heart" }, spy.Got);
         Host.Run(2f);
         Assert.Equal(new[] { "heart", "next" }, spy.Got);
+    }
+
+    [Fact]
+    public void JI8_SlicerCountsEachRoundOnce()
+    {
+        (GameData2.IceCreamFlavor1, GameData2.IceCreamFlavor2) = (1, 1);
+        GameData2.IceCreamSliceStep = 1; GameData2.Stage1Score = 0;
+        Host.Build(() =>
+        {
+            Cam(); Sound();
+            var sg = Go("SliceManager2"); Knife(sg);
+            var sm = sg.AddComponent<SliceManager2>();
+            (sm.Foods, sm.SliceCount, sm.SliceShadow, sm.Dirts, sm.FoodPiece, sm.AddScore2, sm.ParticleFinish, sm.ClipsSplash) = SliceParts();
+        });
+        Host.Step();
+        for (int k = 1; k <= 2; k++) { Post("SliceManager_CreateFood"); Host.Run(3.3f); Assert.Equal(k, GameData2.Stage1Score); }
     }
 
     static SpriteRenderer Sr(string n, Transform parent) => Go(n, parent).AddComponent<SpriteRenderer>();
