@@ -17,19 +17,19 @@ public class SpreadUI : MonoBehaviour {
 	}
     void InitTog() {
         // When a toggle's state equals the mute state, AudioManager's switch is called once and
-        // the toggle is forced off. For example, isOn true with BGM muted calls OnClickBGM and
-        // sets isOn to false.
+        // the toggle is flipped, whose handler switches back. For example, isOn true with BGM
+        // muted calls OnClickBGM and sets isOn to false.
         if (togBGM.isOn == Singleton<AudioManager>.Instance.IsMuteBGM()) {
             Singleton<AudioManager>.Instance.OnClickBGM();
-            togBGM.isOn = false;
+            togBGM.isOn = !togBGM.isOn;
         }
         if (togEffect.isOn == Singleton<AudioManager>.Instance.IsMuteEffect()) {
             Singleton<AudioManager>.Instance.OnClickEffect();
-            togEffect.isOn = false;
+            togEffect.isOn = !togEffect.isOn;
         }
         if (togVoice.isOn == Singleton<AudioManager>.Instance.IsMuteVoice()) {
             Singleton<AudioManager>.Instance.OnClickVoice();
-            togVoice.isOn = false;
+            togVoice.isOn = !togVoice.isOn;
         }
     }
 	// Update is called once per frame

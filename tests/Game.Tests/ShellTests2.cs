@@ -28,12 +28,12 @@ public class ShellTests2 : GameTest
     SpreadUI spread;
     GameObject mask;
 
-    void Spread()
+    void Spread(bool on = true)
     {
         Host.Build(() =>
         {
             spread = Add<SpreadUI>("Spread");
-            Toggle Tog(System.Action a) { var t = Ui<Toggle>("Tog"); t.isOn = true; t.onValueChanged.AddListener(_ => a()); return t; }
+            Toggle Tog(System.Action a) { var t = Ui<Toggle>("Tog"); t.isOn = on; t.onValueChanged.AddListener(_ => a()); return t; }
             spread.togBGM = Tog(spread.OnClickBGM); spread.togEffect = Tog(spread.OnClickEffect); spread.togVoice = Tog(spread.OnClickVoice);
             Set(spread, "_goMask", mask = Off(Go("Mask")));
         });
@@ -62,6 +62,15 @@ public class ShellTests2 : GameTest
         Host.Run(0.6f);
         Assert.Equal(1300f, Y(panel), 3);
         Assert.False(panel.activeSelf || mask.activeSelf);
+    }
+
+    [Fact]
+    public void SH16_TogglesOffFollowSoundOn()
+    {
+        var am = Singleton<AudioManager>.Instance;
+        Spread(false);
+        Assert.True(spread.togBGM.isOn && spread.togEffect.isOn && spread.togVoice.isOn);
+        Assert.False(am.IsMuteBGM() || am.IsMuteEffect() || am.IsMuteVoice());
     }
 
     // ---- SH17 ----
