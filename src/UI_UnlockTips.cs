@@ -32,8 +32,8 @@ public class UI_UnlockTips : MonoBehaviour {
 	private IEnumerator StartInit(){
 		this.UI_Menu.GetComponentInChildren<Canvas> ().enabled = false;
 		this.gameObject.GetComponentInChildren<Canvas> ().enabled = true;
-		// Shows the coins still missing out of 8; with 3 coins the text reads 5.
-		this.Text1.GetComponent<Text> ().text = (8 - GameData2.GetCoins ()).ToString();
+		// Shows the coins still missing out of 8, at least 0; with 3 coins the text reads 5.
+		this.Text1.GetComponent<Text> ().text = Mathf.Max(0, 8 - GameData2.GetCoins ()).ToString();
 		// Counts flavors still marked "n": none played gives 2 and one played gives 1. Any other
 		// mix, including values other than "y" and "n", falls to 0.
 		if (GameData2.GetJuiceFlavor1Played () == "n" && GameData2.GetJuiceFlavor2Played () == "n") {
@@ -50,7 +50,7 @@ public class UI_UnlockTips : MonoBehaviour {
 			foreach (GameObject g in Coins) {
 				g.GetComponent<Image> ().sprite = SpriteCoins [0];
 			}
-		}else if(GameData2.GetCoins () > 0 && GameData2.GetCoins () <= 8){
+		}else if(GameData2.GetCoins () > 0){
 			for (int i = 0; i < this.Coins.Length; i++) {
 				if (i < GameData2.GetCoins ()) {
 					yield return new WaitForSeconds (0.2f);
