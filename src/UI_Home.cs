@@ -1,7 +1,7 @@
 /*
  * Opens the home screen's info, settings and more panels. Each handler plays the click clip, sets
  * Time.timeScale to 0, enables the Canvas under the chosen panel and disables the home buttons
- * beneath it. UI_Info.Back sets time back to 1 and re-enables the Info and Setting buttons.
+ * beneath it. UI_Info.Back sets time back to 1 and re-enables the Info, Setting and More buttons.
  */
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,13 +1,14 @@
 /*
  * Backs the info panel. Start fetches the current Android activity through UnityPlayer, and
  * SendEmail and RateUs call Java methods by name on that activity. Back plays the click, resumes
- * time, hides this panel's Canvas and re-enables the home Info and Setting buttons.
+ * time, hides this panel's Canvas and re-enables the home Info, Setting and More buttons.
  */
 using UnityEngine;
 using UnityEngine.UI;
 public class UI_Info : MonoBehaviour {
 	public GameObject btnInfo;
 	public GameObject btnSetting;
+	public GameObject btnMore;
 	private AndroidJavaObject ajc;
 	public AudioClip clip;
 	// Use this for initialization
@@ -31,5 +32,6 @@ public class UI_Info : MonoBehaviour {
 		this.GetComponentInChildren<Canvas> ().enabled = false;
 		btnInfo.GetComponent<Button> ().enabled = true;
 		btnSetting.GetComponent<Button> ().enabled = true;
+		btnMore.GetComponent<Button> ().enabled = true;
 	}
 }
