@@ -18,8 +18,8 @@ public static class Rigidbody2DExtension {
     
     var dir = (body.transform.position - explosionPosition);
     // Falloff by distance: a body 2 units from the point with radius 5 gets 1 - 2/5 = 0.6 of the
-    // force.
-    float wearyPercent = 1 - (dir.magnitude / explosionRadius);
+    // force; one beyond the radius gets none.
+    float wearyPercent = Mathf.Max(0f, 1 - (dir.magnitude / explosionRadius));
     Vector3 baseForce = dir.normalized * explosionForce * wearyPercent;
     body.AddForce(baseForce);
     
