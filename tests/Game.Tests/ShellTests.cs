@@ -43,7 +43,7 @@ public class ShellTests : GameTest
             _ = Snd;
             bInfo = Btn("btnInfo").gameObject; bSet = Btn("btnSetting").gameObject; bMore = Btn("btnMore").gameObject;
             var info = Panel("InfoPanel").gameObject.AddComponent<UI_Info>();
-            info.btnInfo = bInfo; info.btnSetting = bSet; info.clip = clip;
+            info.btnInfo = bInfo; info.btnSetting = bSet; info.btnMore = bMore; info.clip = clip;
             var cfg = Panel("SettingPanel").gameObject.AddComponent<UI_Config>();
             cfg.btnInfo = bInfo; cfg.btnSetting = bSet; cfg.btnMore = bMore; cfg.clip = clip;
             cfg.toggleMusic = Ui<Toggle>("Music"); cfg.toggleEffect = Ui<Toggle>("Effect");
@@ -79,6 +79,8 @@ public class ShellTests : GameTest
         Assert.True(Enabled(bInfo) && Enabled(bSet));
         home.showLikeUs();
         Assert.False(Enabled(bMore));
+        info.Back();
+        Assert.True(Enabled(bMore));
     }
 
     [Fact]
@@ -215,6 +217,29 @@ public class ShellTests : GameTest
         Assert.Equal(Grey, shop.color);
         Assert.True(label.enabled);
         Assert.False(outline.enabled || outline.GetComponent<Blink>().enabled);
+    }
+
+    [Fact]
+    public void SH7_UnlockTipsAboveEightCoins()
+    {
+        GameData2.SetCoins(10);
+        var sp = new[] { IqKit.Spr(), IqKit.Spr() };
+        Text t1 = null; Image[] coins = null;
+        Host.Build(() =>
+        {
+            var tips = Panel("Tips").gameObject.AddComponent<UI_UnlockTips>();
+            tips.UI_Menu = Panel("Menu", true).gameObject;
+            t1 = Ui<Text>("T1"); tips.Text1 = t1.gameObject; tips.Text2 = Ui<Text>("T2").gameObject;
+            tips.Flavor1 = Ui<Image>("F1").gameObject; tips.Flavor2 = Ui<Image>("F2").gameObject;
+            coins = new[] { Ui<Image>("C1"), Ui<Image>("C2") };
+            tips.Coins = coins.Select(c => c.gameObject).ToArray();
+            tips.SpriteCoins = tips.SpriteFlavor1 = tips.SpriteFlavor2 = sp;
+        });
+        Host.Step();
+        Post("UI_UnlockTips_Init");
+        Host.Run(1f);
+        Assert.Equal("0", t1.text);
+        Assert.All(coins, c => Assert.Same(sp[1], c.sprite));
     }
 
     // ---- shop menu ----
