@@ -39,10 +39,10 @@ public class UIP_Level : MonoBehaviour
             GUIAnimSystem.Instance.LoadLevel("Test_A_ReadQuestion", 1.5f);
         else
         {
-            GUIAnimSystem.Instance.LoadLevel(GameData2.ListIQ[GameData2.GetIQIndex() - 1].SceneName, 1.5f);
-
             if (GameData2.ListIQ == null || GameData2.ListIQ.Count == 0)
                 HelperXML2.LoadXMLData();
+
+            GUIAnimSystem.Instance.LoadLevel(GameData2.ListIQ[GameData2.GetIQIndex() - 1].SceneName, 1.5f);
         }
 
     }

@@ -117,6 +117,7 @@ public class IqTests : GameTest
         StandIn.Ui.Click(play[3]);
         Host.Run(2);
         Assert.Equal("", SceneManager.GetActiveScene().name);
+        GameData2.ListIQ = null;
         StandIn.Ui.Click(play[2]);
         Host.Run(1.45f);
         Assert.Equal("", SceneManager.GetActiveScene().name);
