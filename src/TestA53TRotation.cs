@@ -68,7 +68,7 @@ public class TestA53TRotation : MonoBehaviour
 
     private bool CheckMeet()
     {
-        if ((Mathf.Abs(gameObject.transform.rotation.z - TargetAngel) <= 0.000001f))
+        if ((Mathf.Abs(Mathf.Abs(gameObject.transform.rotation.z) - Mathf.Abs(TargetAngel)) <= 0.0001f))
         {
             Debug.Log("符合");
             return true;

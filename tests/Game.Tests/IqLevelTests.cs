@@ -656,14 +656,14 @@ public class IqLevelTests : GameTest
             {
                 var s = Add<TestA53StarPiece>("Slot" + i, P(-7.5f + 3 * i, 2));
                 s.gameObject.AddComponent<PolygonCollider2D>(); s.tag = "StarSlot";
-                s.transform.rotation = Quaternion.Euler(0, 0, 90);
+                s.transform.rotation = Quaternion.Euler(0, 0, i < 5 ? 90 : -90);
                 return s.transform;
             }).ToArray();
             pieces = Enumerable.Range(0, 6).Select(i =>
             {
                 var p = Box<TestA53T>("T" + i, P(-7.5f + 3 * i, -3));
                 p.Tag = "StarSlot";
-                var r = p.gameObject.AddComponent<TestA53TRotation>(); r.AngelList = new[] { 0f, 90f }; r.enabled = false;
+                var r = p.gameObject.AddComponent<TestA53TRotation>(); r.AngelList = new[] { 0f, i < 5 ? 90f : 270f }; r.enabled = false;
                 return p;
             }).ToArray();
         });
