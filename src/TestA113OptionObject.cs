@@ -35,11 +35,11 @@ public class TestA113OptionObject : MonoBehaviour {
     void Enter(Notification noti)
     {
         string data = (string)noti.data;
-        frameName = data.Split('_')[0];
         string name = data.Split('_')[1];
 
         if (name == this.gameObject.name)
         {
+            frameName = data.Split('_')[0];
             TargetPos = GameObject.Find(frameName).transform.position;
             isCollided = true;
         }
@@ -48,11 +48,11 @@ public class TestA113OptionObject : MonoBehaviour {
     void Exit(Notification noti)
     {
         string data = (string)noti.data;
-        frameName = data.Split('_')[0];
         string name = data.Split('_')[1];
 
         if (name == this.gameObject.name)
         {
+            frameName = data.Split('_')[0];
             TargetPos = Vector3.zero;
             isCollided = false;
         }

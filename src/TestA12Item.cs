@@ -33,6 +33,9 @@ public class TestA12Item : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
+        if (dontTouchMe)
+            return;
+
         if (Input.GetMouseButtonDown(0))
         {
             RaycastHit2D hit;

@@ -19,6 +19,9 @@ public class TestA32Item : MonoBehaviour {
 
 	void Update()
 	{
+		if (dontTouchMe) {
+			return;
+		}
 		
 		if ((Input.GetMouseButtonDown (0))) {
 			RaycastHit2D raycastHit = Physics2D.Raycast( (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector2.zero);

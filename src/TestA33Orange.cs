@@ -21,13 +21,13 @@ public class TestA33Orange : MonoBehaviour {
 	void Enter(Notification noti)
 	{
 		GameObject GoAdded= (GameObject)noti.data;
-		isCollided=true;
+		if(GoAdded==this.gameObject) isCollided=true;
 	}
 	
 	void Exit(Notification noti)
 	{
 		GameObject GoAdded= (GameObject)noti.data;
-		isCollided=false;
+		if(GoAdded==this.gameObject) isCollided=false;
 	}
 	
 	void Update()

@@ -32,6 +32,8 @@ public class TestA53T : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
+        if(dontTouchMe) return;
+        
         if( Input.GetMouseButtonDown(0) )
         {
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);

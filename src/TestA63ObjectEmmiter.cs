@@ -59,6 +59,8 @@ public class TestA63ObjectEmmiter : MonoBehaviour
 
     void TestA63ObjectEmmiter_Wrong()
     {
+        if (HeartLeft <= 0)
+            return;
         HeartLeft--;
         TextHeart.text = HeartLeft.ToString();
         if (HeartLeft <= 0)
@@ -170,7 +172,7 @@ public class TestA63ObjectEmmiter : MonoBehaviour
     IEnumerator StartStage(List<GameObject> _ListThisStage)
     {
         List<GameObject> ListThisStage = _ListThisStage;
-        for (int i = IndexThisStage; i >= 0; i--)
+        for (int i = IndexThisStage; i > 0; i--)
         {
             if (stopCreate)
                 break;

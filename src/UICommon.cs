@@ -83,7 +83,7 @@ public class UICommon : MonoBehaviour
          
 
 
-        float Progress = TimeLeft / MaxAddTimeSeconds;
+        float Progress = TimeLeft / TimeMax;
         TimeSlider.value = Progress;
 
 
@@ -152,6 +152,7 @@ public class UICommon : MonoBehaviour
             HasUseAnswer = true;
             UIPT_PRO_SoundController.Instance.Play_SoundClick();
             GameData2.SetAnswerNumber(GameData2.GetAnswerNumber() - 1);
+            ItemAnswerCount = GameData2.GetAnswerNumber();
             ItemAnswerText.text = GameData2.GetAnswerNumber().ToString();
             NotificationCenter.DefaultCenter().PostNotification(this, "GameManagerA11_LookAtAnswer");
             Debug.Log("公布答案");
@@ -179,6 +180,7 @@ public class UICommon : MonoBehaviour
             HasUsePotion = true;
             UIPT_PRO_SoundController.Instance.Play_SoundClick();
             GameData2.SetPotionNumber(GameData2.GetPotionNumber() - 1);
+            ItemAddTimeCount = GameData2.GetPotionNumber();
             ItemAddTimeText.text = GameData2.GetPotionNumber().ToString();
             TimeLeft += MaxAddTimeSeconds;
         }

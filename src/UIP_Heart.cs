@@ -8,7 +8,7 @@ public class UIP_Heart : MonoBehaviour
 
     void Start()
     {
-        
+        NotificationCenter.DefaultCenter().AddObserver(this, "UIP_Heart_Update");
     }
 
     void UIP_Heart_Update(Notification noti)
