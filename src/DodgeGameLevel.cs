@@ -25,9 +25,11 @@ public class DodgeGameLevel : MonoBehaviour
             Invoke("SetnextUI", 1f);
             Destroy(_enemys);
         }
-        for (int i = 0; i < _enemys.transform.childCount - 1; i++)
+        for (int i = 0; i < _enemys.transform.childCount; i++)
         {
             GameObject _enemy = _enemys.transform.GetChild(i).gameObject;
+            // A child with nothing under it, such as a plane's shadow, has no armature to play.
+            if (_enemy.transform.childCount == 0) continue;
             if (_enemy.GetComponent<DodgeGameEnemy3>() != null)
             {
                 _enemy.GetComponent<DodgeGameEnemy3>().Shoot();

@@ -255,6 +255,16 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void MG4_LoneEnemyStillWins()
+    {
+        DodgeScene();
+        StartDodge(0, 2.1f);
+        Find("Shadow").transform.SetParent(null);
+        Host.Run(12.1f);
+        Assert.True(nextUI.activeSelf); Assert.Contains("win", Fx);
+    }
+
+    [Fact]
     public void MG4_LockedLevelStaysShut()
     {
         DodgeScene();
