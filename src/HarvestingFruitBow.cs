@@ -32,7 +32,7 @@ public class HarvestingFruitBow : MonoBehaviour
     }
     bool CheckIsClickUIObj()
     {
-        return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        return Input.touchCount > 0 ? EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) : EventSystem.current.IsPointerOverGameObject();
     }
     // Update is called once per frame
     void Update()

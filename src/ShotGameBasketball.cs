@@ -101,8 +101,8 @@ public class ShotGameBasketball : MonoBehaviour
     }
     bool CheckIsClickUIObj()
     {
-        return  EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
-            && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        return Input.touchCount > 0 ? EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
+            : EventSystem.current.IsPointerOverGameObject();
     }
     void UpdateBall()
     {

@@ -39,8 +39,10 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 ? Host.MouseDownNow : Host.KeysDownNow.Contains(key);
         public static bool GetKeyUp(KeyCode key) => key == KeyCode.Mouse0 ? Host.MouseUpNow : Host.KeysUpNow.Contains(key);
         public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 ? Host.MouseHeld : Host.KeysHeld.Contains(key);
+        public static int touchCount => 0;
         public static Touch GetTouch(int index)
         {
+            if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
             return new Touch { fingerId = index };
         }
     }

@@ -118,6 +118,8 @@ namespace UnityEngine.EventSystems
             base.OnDisable();
         }
 
+        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
+
         public bool IsPointerOverGameObject(int pointerId)
         {
             Vector3 p = Input.mousePosition;
