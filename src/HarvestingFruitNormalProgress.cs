@@ -6,6 +6,7 @@ public class HarvestingFruitNormalProgress : MonoBehaviour
     public static HarvestingFruitNormalProgress Instance;
     [SerializeField] private SpriteRenderer _fruit;
     [SerializeField] private SpriteRenderer _img;
+    private Sprite _sp;
     private float destTime;
     private float curTime = 40;
     private float maxTime = 40;
@@ -76,8 +77,9 @@ public class HarvestingFruitNormalProgress : MonoBehaviour
         width = width <= 0 ? 1 : width;
         width = width > img.width ? img.width : width;
 
-        Sprite sp = Sprite.Create(img, new Rect(0, 0, width, height), new Vector2(0, 0.5f));
+        if (_sp != null) Destroy(_sp);
+        _sp = Sprite.Create(img, new Rect(0, 0, width, height), new Vector2(0, 0.5f));
 
-        _img.sprite = sp;
+        _img.sprite = _sp;
     }
 }

@@ -35,6 +35,7 @@ public class NormalProgress : MonoBehaviour
     bool _iscurProgress=true;
     bool _isAudio = true;
     GameObject _basketball;
+    Sprite _sprite;                                 // 上次裁出的贴图
     void Awake()
     {
         Instance = this;
@@ -122,7 +123,8 @@ public class NormalProgress : MonoBehaviour
 
         oHeight = oHeight >= img.height ? img.height : oHeight;
         // 设置贴图
-        Sprite _sprite = Sprite.Create(img, new Rect(0f, 0f, oWidth, oHeight), new Vector2(0.5f, 0.5f));
+        if (_sprite != null) Destroy(_sprite);
+        _sprite = Sprite.Create(img, new Rect(0f, 0f, oWidth, oHeight), new Vector2(0.5f, 0.5f));
         _img.sprite = _sprite;
         // Resizes the Image to the cropped sprite, so the bar visibly shrinks.
         _img.SetNativeSize();

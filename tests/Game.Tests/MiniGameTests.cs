@@ -483,6 +483,8 @@ public class MiniGameTests : GameTest
     {
         ArcheryScene();
         hui.LevelBtn(1); Host.Step();
+        var bar = levels[0].Find("Bar").GetComponent<SpriteRenderer>(); var sp = bar.sprite;
+        Host.Step(); Assert.True(sp == null && bar.sprite != null);
         for (int i = 0; i < 3; i++) { Shoot(new Vector3(4, -3.5f)); Host.Run(0.6f); }
         var ap = Panel(arrowUI).transform;
         Assert.Equal("0", arrowUI.text);
@@ -605,6 +607,8 @@ public class MiniGameTests : GameTest
     {
         ShotScene(); CleanShot();
         Host.Run(0.5f);
+        var bar = Find("Bar").GetComponent<Image>(); var sp = bar.sprite;
+        Host.Step(); Assert.True(sp == null && bar.sprite != null);
         for (int i = 0; i < 400 && Time.timeScale != 0.4f; i++) { ball.transform.position = Vector3.zero; rb.velocity = Vector2.zero; Host.Step(); }
         Assert.Equal(0.4f, Time.timeScale); Assert.Single(Fx, f => f == "时间到");
         int taps = Fx.Count(f => f == "点击屏幕");
