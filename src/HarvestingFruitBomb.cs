@@ -41,7 +41,7 @@ public class HarvestingFruitBomb : MonoBehaviour
             //然后，再给刚体施加一个方向力，起到击退的作用
             if (item.GetComponent<Rigidbody2D>() != null&&item.tag!= "Respawn")
             {
-                item.GetComponent<Rigidbody2D>().AddForce(-transform.position* force);
+                item.GetComponent<Rigidbody2D>().AddForce((item.transform.position - transform.position).normalized * force);
             }
         }
     }

@@ -470,6 +470,16 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void MG8_BombPushesBodiesAway()
+    {
+        Cam(); Box<Transform>("Ground", new Vector3(2, 1.5f)).tag = "Respawn";
+        var crate = Box<Rigidbody2D>("Crate", new Vector3(3.2f, 2));
+        var bomb = Box<HarvestingFruitBomb>("Bomb", new Vector3(2, 2)); bomb.gameObject.AddComponent<Rigidbody2D>(); Set(bomb, "_texiao", Ps("Boom"));
+        Host.Run(0.1f);
+        Assert.True(bomb == null); Assert.True(crate.velocity.x > 0);
+    }
+
+    [Fact]
     public void MG8_ShortPullFiresNothing()
     {
         ArcheryScene();
