@@ -34,7 +34,7 @@ public class ShotGameBasketball : MonoBehaviour
     private bool _isEmptyball = true;
     /// <summary>
     /// Reflects only the most recent collision: set when that contact was Backboard-tagged, cleared
-    /// by any other contact.
+    /// by any other contact and by a score.
     /// </summary>
     private bool _isBackboard;
     /// <summary>
@@ -221,6 +221,7 @@ public class ShotGameBasketball : MonoBehaviour
             _Basket = basket;
         }
         _isEmptyball = true;
+        _isBackboard = false;
         // Flips the sideways tap direction toward the new basket, which CreateBasket(-1) spawns on
         // the opposite side.
         _ballXForce *= -1;

@@ -603,6 +603,18 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void MG11_CleanShotAfterABackboardShot()
+    {
+        ShotScene(); Host.Run(1.5f);
+        Box<Transform>("Backboard", new Vector3(0, -1)).tag = "Backboard"; ball.transform.position = new Vector3(0, -1); rb.velocity = Vector2.zero; Host.Run(0.05f);
+        Drop(Hoops.Single(), -2);
+        Assert.True(Find("Board").transform.position.x < 0); Assert.Equal(0, Find("Clean").transform.position.x);
+        Host.Run(1.5f);
+        Drop(Hoops.Single(), -2);
+        Assert.True(Find("Clean").transform.position.x < 0);
+    }
+
+    [Fact]
     public void MG11_RisingBallScoresNothing()
     {
         ShotScene();
