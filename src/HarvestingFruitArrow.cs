@@ -91,7 +91,7 @@ public class HarvestingFruitArrow : MonoBehaviour
             AudioManager.Instance.PlayEffect("射中1");
 
             _isPower = false;
-            collision.transform.GetComponent<Rigidbody2D>().AddForce(-transform.position*50);
+            collision.transform.GetComponent<Rigidbody2D>().AddForce((MoveSpeed + GritySpeed).normalized * 50);
             Destroy(GetComponent<Rigidbody2D>());
             Destroy(GetComponent<BoxCollider2D>());
             transform.parent = collision.transform;

@@ -244,7 +244,7 @@ public class ShotGameManager : MonoBehaviour
         }
         // Example with record 10: reaching 11 plays the effect once; the record then rises to 11,
         // and _againbool stops 12 from matching again.
-        if (_mark == _highestrecord + 1 && !_againbool)
+        if (_mark > _highestrecord && !_againbool)
         {
             _againbool = true;
             _texiao.Play();
