@@ -34,7 +34,7 @@ public class ShotGameBasketball : MonoBehaviour
     private bool _isEmptyball = true;
     /// <summary>
     /// Reflects only the most recent collision: set when that contact was Backboard-tagged, cleared
-    /// by any other contact.
+    /// by any other contact and by a score.
     /// </summary>
     private bool _isBackboard;
     /// <summary>
@@ -101,8 +101,8 @@ public class ShotGameBasketball : MonoBehaviour
     }
     bool CheckIsClickUIObj()
     {
-        return  EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
-            && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        return Input.touchCount > 0 ? EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
+            : EventSystem.current.IsPointerOverGameObject();
     }
     void UpdateBall()
     {
@@ -221,6 +221,7 @@ public class ShotGameBasketball : MonoBehaviour
             _Basket = basket;
         }
         _isEmptyball = true;
+        _isBackboard = false;
         // Flips the sideways tap direction toward the new basket, which CreateBasket(-1) spawns on
         // the opposite side.
         _ballXForce *= -1;

@@ -255,6 +255,16 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void MG4_LoneEnemyStillWins()
+    {
+        DodgeScene();
+        StartDodge(0, 2.1f);
+        Find("Shadow").transform.SetParent(null);
+        Host.Run(12.1f);
+        Assert.True(nextUI.activeSelf); Assert.Contains("win", Fx);
+    }
+
+    [Fact]
     public void MG4_LockedLevelStaysShut()
     {
         DodgeScene();
@@ -460,6 +470,16 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void MG8_BombPushesBodiesAway()
+    {
+        Cam(); Box<Transform>("Ground", new Vector3(2, 1.5f)).tag = "Respawn";
+        var crate = Box<Rigidbody2D>("Crate", new Vector3(3.2f, 2));
+        var bomb = Box<HarvestingFruitBomb>("Bomb", new Vector3(2, 2)); bomb.gameObject.AddComponent<Rigidbody2D>(); Set(bomb, "_texiao", Ps("Boom"));
+        Host.Run(0.1f);
+        Assert.True(bomb == null); Assert.True(crate.velocity.x > 0);
+    }
+
+    [Fact]
     public void MG8_ShortPullFiresNothing()
     {
         ArcheryScene();
@@ -473,6 +493,8 @@ public class MiniGameTests : GameTest
     {
         ArcheryScene();
         hui.LevelBtn(1); Host.Step();
+        var bar = levels[0].Find("Bar").GetComponent<SpriteRenderer>(); var sp = bar.sprite;
+        Host.Step(); Assert.True(sp == null && bar.sprite != null);
         for (int i = 0; i < 3; i++) { Shoot(new Vector3(4, -3.5f)); Host.Run(0.6f); }
         var ap = Panel(arrowUI).transform;
         Assert.Equal("0", arrowUI.text);
@@ -581,6 +603,18 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void MG11_CleanShotAfterABackboardShot()
+    {
+        ShotScene(); Host.Run(1.5f);
+        Box<Transform>("Backboard", new Vector3(0, -1)).tag = "Backboard"; ball.transform.position = new Vector3(0, -1); rb.velocity = Vector2.zero; Host.Run(0.05f);
+        Drop(Hoops.Single(), -2);
+        Assert.True(Find("Board").transform.position.x < 0); Assert.Equal(0, Find("Clean").transform.position.x);
+        Host.Run(1.5f);
+        Drop(Hoops.Single(), -2);
+        Assert.True(Find("Clean").transform.position.x < 0);
+    }
+
+    [Fact]
     public void MG11_RisingBallScoresNothing()
     {
         ShotScene();
@@ -595,6 +629,8 @@ public class MiniGameTests : GameTest
     {
         ShotScene(); CleanShot();
         Host.Run(0.5f);
+        var bar = Find("Bar").GetComponent<Image>(); var sp = bar.sprite;
+        Host.Step(); Assert.True(sp == null && bar.sprite != null);
         for (int i = 0; i < 400 && Time.timeScale != 0.4f; i++) { ball.transform.position = Vector3.zero; rb.velocity = Vector2.zero; Host.Step(); }
         Assert.Equal(0.4f, Time.timeScale); Assert.Single(Fx, f => f == "时间到");
         int taps = Fx.Count(f => f == "点击屏幕");
