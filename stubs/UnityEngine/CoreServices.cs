@@ -42,7 +42,6 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int index)
         {
-            if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
             return new Touch { fingerId = index };
         }
     }
