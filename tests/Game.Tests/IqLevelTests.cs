@@ -41,7 +41,7 @@ public class IqLevelTests : GameTest
     static GameObject Inactive(GameObject g) { g.SetActive(false); return g; }
 
     [Fact]
-    public void IQ10_A11_MemoriseThenPick()
+    public void A11_MemoriseThenPick()
     {
         UICommon h = null; GameMangerA11 m = null; AnswerObject[] ans = null; ZoomWhenIClick pic = null; ButtonOk ok = null;
         Host.Build(() =>
@@ -102,7 +102,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ11_A12_FeedTheRightThings()
+    public void A12_FeedTheRightThings()
     {
         UICommon h = null; TestA12GameManager m = null; TestA12Item[] items = null; GameObject drop = null;
         Host.Build(() =>
@@ -148,7 +148,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ12_A13_ThreeStagesOfFrames()
+    public void A13_ThreeStagesOfFrames()
     {
         UICommon h = null; GameManagerA113 m = null;
         var opt = new Dictionary<string, TestA113OptionObject>();
@@ -235,7 +235,7 @@ public class IqLevelTests : GameTest
     static GameObject[] LineObjects() => Host.SceneObjects.Where(g => g.tag == "Line").ToArray();
 
     [Fact]
-    public void IQ13_A21_LineMatching()
+    public void A21_LineMatching()
     {
         UICommon h = null;
         Host.Build(() =>
@@ -261,7 +261,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ14_A22_TwoDescribedQuestions()
+    public void A22_TwoDescribedQuestions()
     {
         UICommon h = null; TestA22GameManager m = null;
         var items = new TestA22Item[2, 2];
@@ -299,7 +299,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ15_A23_PickTheRightObject()
+    public void A23_PickTheRightObject()
     {
         UICommon h = null; TestA23Manager m = null; TestA23Item[] it = null; TestA23Answer answer = null;
         Host.Build(() =>
@@ -356,7 +356,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ16_A31_RightBoxThenCount()
+    public void A31_RightBoxThenCount()
     {
         var (h, b, it) = A31();
         it[1].OnItemClick();
@@ -369,7 +369,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ16_A31_WrongBoxReturnsToLevelSelect()
+    public void A31_WrongBoxReturnsToLevelSelect()
     {
         var (h, b, it) = A31();
         it[0].OnItemClick();
@@ -382,7 +382,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ17_A32_Jigsaw()
+    public void A32_Jigsaw()
     {
         UICommon h = null; TestA32GameManager m = null; TestA32Item[] pieces = null;
         Host.Build(() =>
@@ -422,7 +422,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ18_A33_BalanceEightOranges()
+    public void A33_BalanceEightOranges()
     {
         UICommon h = null; TestA33GameManager m = null; TestA33Orange[] oranges = null; SpriteRenderer[] board = null;
         Host.Build(() =>
@@ -491,7 +491,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ19_A42_PutTheToysBack()
+    public void A42_PutTheToysBack()
     {
         var (h, m, slots, toys) = A42();
         Host.Run(29.5f);
@@ -511,7 +511,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ19_A42_SwappedToysReloadTheLevel()
+    public void A42_SwappedToysReloadTheLevel()
     {
         var (h, m, slots, toys) = A42();
         for (int i = 0; i < 6; i++)
@@ -551,7 +551,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ20_A43_DragInTheAnswer()
+    public void A43_DragInTheAnswer()
     {
         var (h, m, boxes, piece) = A43();
         var sprite = piece.GetComponent<SpriteRenderer>().sprite;
@@ -566,7 +566,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ20_A43_WrongBoxReloadsTheLevel()
+    public void A43_WrongBoxReloadsTheLevel()
     {
         var (h, m, boxes, piece) = A43();
         Hold(P(0, -3), P(4, 2));
@@ -578,7 +578,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ21_A51_PickWhatFitsTheCircle()
+    public void A51_PickWhatFitsTheCircle()
     {
         UICommon h = null; TestA51GameManager m = null; InnerCircleOption[] opts = null; SpriteRenderer target = null;
         Host.Build(() =>
@@ -616,7 +616,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ22_A52_LineMatchingThenDemonstration()
+    public void A52_LineMatchingThenDemonstration()
     {
         UICommon h = null; TestA52GameManger m = null; TestA52Demonstrate[] demo = null;
         Host.Build(() =>
@@ -644,7 +644,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ23_A53_TangramStar()
+    public void A53_TangramStar()
     {
         UICommon h = null; TestA53T[] pieces = null; Transform[] slots = null;
         Host.Build(() =>
@@ -687,7 +687,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ24_A61_SpotTheDifferences()
+    public void A61_SpotTheDifferences()
     {
         UICommon h = null; TestA61Item[] items = null; TestA61Item tree = null;
         Host.Build(() =>
@@ -729,7 +729,7 @@ public class IqLevelTests : GameTest
     }
 
     [Fact]
-    public void IQ25_A63_SortFallingThings()
+    public void A63_SortFallingThings()
     {
         UICommon h = null; TestA63ObjectEmmiter e = null;
         var baskets = new Dictionary<string, Vector3>();

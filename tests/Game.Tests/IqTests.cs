@@ -67,7 +67,7 @@ internal static class IqKit
 public class IqTests : GameTest
 {
     [Fact]
-    public void IQ1_EnterTheIqTest()
+    public void EnterTheIqTest()
     {
         Host.RegisterScene("Entry", () => { Add<UI_Play>("Play"); Add<UI_EntryToIQTest>("IQ"); });
         SceneManager.LoadScene("Entry");
@@ -88,7 +88,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ2_LevelSelectShowsProgressAndPlaysCurrent()
+    public void LevelSelectShowsProgressAndPlaysCurrent()
     {
         HelperXML2.LoadXMLData(); HelperXML2.VCUpdate(1, 3); HelperXML2.VCUpdate(2, 1);
         GameData2.ListIQ = null;
@@ -126,7 +126,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ3_TimeUpReturnsToLevelSelect()
+    public void TimeUpReturnsToLevelSelect()
     {
         GameData2.SetCoins(5);
         UICommon h = null;
@@ -147,7 +147,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ4_AddTimePotion()
+    public void AddTimePotion()
     {
         UICommon h = null;
         Host.Build(() => { h = IqKit.Hud(1, 30); IqKit.Particles(); });
@@ -169,7 +169,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ5_ShowAnswerItem()
+    public void ShowAnswerItem()
     {
         UICommon h = null; TestA53GameManager m = null;
         Host.Build(() =>
@@ -195,7 +195,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ6_PauseBackAndToMain()
+    public void PauseBackAndToMain()
     {
         UICommon h = null;
         Host.Build(() => { Sound(); h = IqKit.Hud(1, 60); });
@@ -220,7 +220,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ7_WinShowsClearPanelAndNextLevel()
+    public void WinShowsClearPanelAndNextLevel()
     {
         GameData2.SetCoins(5);
         UICommon h = null;
@@ -245,7 +245,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ7_LateWinOneStar_KeepsBestStar_LastLevelNextGoesToLevelSelect()
+    public void LateWinOneStar_KeepsBestStar_LastLevelNextGoesToLevelSelect()
     {
         HelperXML2.VCUpdate(16, 3);
         UICommon h = null;
@@ -264,7 +264,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ8_RadarChartThenShowOneByOne()
+    public void RadarChartThenShowOneByOne()
     {
         UI_RadarChart chart = null; Canvas cv = null; SpriteRenderer[] sp = null;
         void Build() => Host.Build(() =>
@@ -296,7 +296,7 @@ public class IqTests : GameTest
     }
 
     [Fact]
-    public void IQ9_CoinLabel()
+    public void CoinLabel()
     {
         GameData2.SetCoins(7);
         var label = Add<TestAGoldLabel>("Gold");
