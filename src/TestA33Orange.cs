@@ -34,7 +34,7 @@ public class TestA33Orange : MonoBehaviour {
 	{
 		
 		if ((Input.GetMouseButtonDown(0))) {
-			RaycastHit2D raycastHit = Physics2D.Raycast( (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector2.zero);
+			RaycastHit2D raycastHit = Physics2D.Raycast( Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector2.zero);
 			if(raycastHit.collider!= null){
 				isMouseDown = true;
 				whowasclicked = raycastHit.collider.name;

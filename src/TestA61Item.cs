@@ -55,8 +55,8 @@ public class TestA61Item : MonoBehaviour
 
                     NotificationCenter.DefaultCenter().PostNotification(this, "GameManagerA11_Right", gameObject.name);
 
-                    GameObject GoParticle = (GameObject)Instantiate(ParticleCelebrate, gameObject.transform.position, Quaternion.identity);
-                    GameObject GoParticle2 = (GameObject)Instantiate(ParticleCelebrate, MyPartner.transform.position, Quaternion.identity);
+                    GameObject GoParticle = Instantiate(ParticleCelebrate, gameObject.transform.position, Quaternion.identity);
+                    GameObject GoParticle2 = Instantiate(ParticleCelebrate, MyPartner.transform.position, Quaternion.identity);
                     Destroy(GoParticle, 1);
                     Destroy(GoParticle2, 1);
 

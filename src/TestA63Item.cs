@@ -38,7 +38,7 @@ public class TestA63Item : MonoBehaviour
     {
         if (gameObject.transform.position.y <= -5.0f)
         {
-            GameObject GoParticle = (GameObject)Instantiate(GoWrong, WrongPos.transform.position, Quaternion.identity);
+            GameObject GoParticle = Instantiate(GoWrong, WrongPos.transform.position, Quaternion.identity);
             SoundManager.instance.PlaySingle(ClipWrong);
             NotificationCenter.DefaultCenter().PostNotification(this, "TestA63ObjectEmmiter_Wrong");
             NotificationCenter.DefaultCenter().PostNotification(this, "TestA63ObjectEmmiter_Add");
@@ -76,7 +76,7 @@ public class TestA63Item : MonoBehaviour
                 
                 gameObject.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-80f, 80f));
                 gameObject.GetComponent<BoxCollider2D>().isTrigger = false;
-                GameObject GoParticle = (GameObject)Instantiate(GoWrong, gameObject.transform.position + new Vector3(0.0f, 0.0f, -1.0f), Quaternion.identity);
+                GameObject GoParticle = Instantiate(GoWrong, gameObject.transform.position + new Vector3(0.0f, 0.0f, -1.0f), Quaternion.identity);
                 SoundManager.instance.PlaySingle(ClipWrong);
                 NotificationCenter.DefaultCenter().PostNotification(this, "TestA63ObjectEmmiter_Wrong");
                 NotificationCenter.DefaultCenter().PostNotification(this, "TestA63ObjectEmmiter_Add");
@@ -157,7 +157,7 @@ public class TestA63Item : MonoBehaviour
         gameObject.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-120f, 120f));
         GetComponent<BoxCollider2D>().isTrigger = false;
 
-        GameObject GoParticle = (GameObject)Instantiate(PariticleRight, gameObject.transform.position, Quaternion.identity);
+        GameObject GoParticle = Instantiate(PariticleRight, gameObject.transform.position, Quaternion.identity);
         SoundManager.instance.PlaySingle(ClipRight);
         NotificationCenter.DefaultCenter().PostNotification(this, "TestA63ObjectEmmiter_Add");
         Destroy(GoParticle, 1);

@@ -177,7 +177,7 @@ public class TestA63ObjectEmmiter : MonoBehaviour
             if (stopCreate)
                 break;
 
-            GameObject go = (GameObject)Instantiate(ListThisStage[UnityEngine.Random.Range(0, ListThisStage.Count)]);
+            GameObject go = Instantiate(ListThisStage[UnityEngine.Random.Range(0, ListThisStage.Count)]);
             go.GetComponent<Rigidbody2D>().velocity = Vector2.down * SpeedThisStage;
             go.name = go.name + DateTime.Now.ToString("yyyyMMddHHmmssfff");
             yield return new WaitForSeconds(IntervalThisStage);
