@@ -169,9 +169,8 @@ public class TestA63ObjectEmmiter : MonoBehaviour
         }
     }
 
-    IEnumerator StartStage(List<GameObject> _ListThisStage)
+    IEnumerator StartStage(List<GameObject> ListThisStage)
     {
-        List<GameObject> ListThisStage = _ListThisStage;
         for (int i = IndexThisStage; i > 0; i--)
         {
             if (stopCreate)

@@ -13,8 +13,7 @@ public class TestAGoldLabel : MonoBehaviour
 
     public void Init()
     {
-        int goldamount = GameData2.GetCoins();
-        TextGold.text = goldamount.ToString();
+        TextGold.text = GameData2.GetCoins().ToString();
     }
 
     void Update()

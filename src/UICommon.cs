@@ -83,8 +83,7 @@ public class UICommon : MonoBehaviour
          
 
 
-        float Progress = TimeLeft / TimeMax;
-        TimeSlider.value = Progress;
+        TimeSlider.value = TimeLeft / TimeMax;
 
 
 
@@ -215,7 +214,6 @@ public class UICommon : MonoBehaviour
     }
     private void UICommon_InitCoinText()
     {
-        int Level = GameData2.GetCoins();
         CoinText.text = string.Format("{0:n0}", GameData2.GetCoins());
     }
 
@@ -242,9 +240,7 @@ public class UICommon : MonoBehaviour
             {
                 Score2 = 0;
             }
-            float Score = Score1 + Score2;
-            int MyScore = (int)Score;
-            return MyScore;
+            return (int)(Score1 + Score2);
         }
 
     }
