@@ -21,10 +21,10 @@ public class GameManagerA21 : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.5f);
 
-        GameObject[] goes = GameObject.FindGameObjectsWithTag("Line");
-        foreach(GameObject go in goes)
+        GameObject[] lines = GameObject.FindGameObjectsWithTag("Line");
+        foreach(GameObject line in lines)
         {
-            go.SetActive(false);
+            line.SetActive(false);
         }
         NotificationCenter.DefaultCenter().PostNotification(this, "WinTheGame");
     }

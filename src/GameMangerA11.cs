@@ -37,8 +37,8 @@ public class GameMangerA11 : MonoBehaviour {
         // 关闭倒计时
         CVSTimer.enabled = false;
 
-        ZoomWhenIClick[] Answer = QuetionBG.GetComponentsInChildren<ZoomWhenIClick>();
-        foreach (ZoomWhenIClick c in Answer)
+        ZoomWhenIClick[] questionPictures = QuetionBG.GetComponentsInChildren<ZoomWhenIClick>();
+        foreach (ZoomWhenIClick c in questionPictures)
         {
             c.enabled = false;
         }
@@ -48,8 +48,8 @@ public class GameMangerA11 : MonoBehaviour {
 
         // 开启小答题按钮
 
-        AnswerObject[] Answases = AnswerBoard.GetComponentsInChildren<AnswerObject>();
-        foreach (AnswerObject answer in Answases)
+        AnswerObject[] answers = AnswerBoard.GetComponentsInChildren<AnswerObject>();
+        foreach (AnswerObject answer in answers)
         {
             answer.enabled = true;
         }

@@ -29,11 +29,11 @@ public class TestA12GameManager : MonoBehaviour {
 
     private void GameManagerA11_LookAtAnswer()
     {
-        GameObject[] o = GameObject.FindGameObjectsWithTag("Player");
-        foreach(GameObject go in o)
+        GameObject[] items = GameObject.FindGameObjectsWithTag("Player");
+        foreach(GameObject item in items)
         {
-            if(go.GetComponent<TestA12Item>().IsAnswer == false)
-            go.GetComponent<SpriteRenderer>().enabled = false;
+            if(item.GetComponent<TestA12Item>().IsAnswer == false)
+            item.GetComponent<SpriteRenderer>().enabled = false;
         }
     }
 

@@ -32,9 +32,9 @@ public class TestA33GameManager : MonoBehaviour {
 
 	void GameManagerA11_LookAtAnswer()
 	{
-		foreach(var partto in ObjectsPeekAnswer)
+		foreach(var peekObject in ObjectsPeekAnswer)
 		{
-			partto.GetComponent<SpriteRenderer>().enabled = true;
+			peekObject.GetComponent<SpriteRenderer>().enabled = true;
 		}
 		Balance.GetComponent<Animator> ().SetTrigger ("Middle");//平衡
 	}

@@ -22,19 +22,19 @@ public class TestA42GameManager :MonoBehaviour
 	{
 
 		yield return new WaitForSeconds(30);
-		var goes = GameObject.FindGameObjectsWithTag("Finish");
+		var slots = GameObject.FindGameObjectsWithTag("Finish");
 
-		foreach (var goTo in goes)
+		foreach (var slot in slots)
 		{
 			yield return new WaitForSeconds(0.4f);
-			goTo.GetComponent<SpriteRenderer>().enabled = false;
+			slot.GetComponent<SpriteRenderer>().enabled = false;
 		}
 		
 		var players = GameObject.FindGameObjectsWithTag("Player");
-		foreach (var goTo in players)
+		foreach (var player in players)
 		{
 			yield return new WaitForSeconds(0.1f);
-			goTo.GetComponent<SpriteRenderer>().enabled = true;
+			player.GetComponent<SpriteRenderer>().enabled = true;
 		}
 	}
 

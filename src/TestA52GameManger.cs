@@ -26,10 +26,10 @@ public class TestA52GameManger : MonoBehaviour
         PanelLeftGroup.SetActive(false);
         PanelRightGroup.SetActive(false);
 
-        GameObject[] goes = GameObject.FindGameObjectsWithTag("Line");
-        foreach (GameObject go in goes)
+        GameObject[] lines = GameObject.FindGameObjectsWithTag("Line");
+        foreach (GameObject line in lines)
         {
-            go.SetActive(false);
+            line.SetActive(false);
         }
 
         foreach (GameObject go in GoDemonstrates)

@@ -69,21 +69,21 @@ public class TestA61GameManager : MonoBehaviour
 
     void GameManagerA11_Right(Notification noti)
     {
-        string thisname = (string)noti.data;
-        if (thisname.ToLower().Contains(TargetName1))
+        string itemName = (string)noti.data;
+        if (itemName.ToLower().Contains(TargetName1))
         {
             AppleFound = true;
         }
-        else if (thisname.ToLower().Contains(TargetName2))
+        else if (itemName.ToLower().Contains(TargetName2))
         {
             ToyCarFound = true;
         }
 
-        if (thisname.ToLower().Contains(TargetName3))
+        if (itemName.ToLower().Contains(TargetName3))
         {
             FlowerFound = true;
         }
-        if (thisname.ToLower().Contains(TargetName4))
+        if (itemName.ToLower().Contains(TargetName4))
         {
             BellFound = true;
         }

@@ -201,12 +201,12 @@ public class UICommon : MonoBehaviour
     #region 物品
     private void UICommon_InitTimeText()
     {
-        int I = GameData2.GetIQIndex();
+        int iqIndex = GameData2.GetIQIndex();
         if (GameData2.ListIQ == null || GameData2.ListIQ.Count == 0)
         {
             HelperXML2.LoadXMLData();
         }
-        TimeLeft= GameData2.ListIQ[I - 1].Time;
+        TimeLeft= GameData2.ListIQ[iqIndex - 1].Time;
         TimeMax = TimeLeft;
         TimeText.text = string.Format("{00:00}", (int)TimeLeft/60) + ":" + string.Format("{00:00}", (int)TimeLeft % 60);
 

@@ -5,8 +5,8 @@ public class UI_EntryToIQTest : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-        int ct = PlayerPrefs.GetInt("GamePlayTimes");
-        if ( ct >= 2 && GameData2.GetPlayedIQ() == "n")
+        int playTimes = PlayerPrefs.GetInt("GamePlayTimes");
+        if ( playTimes >= 2 && GameData2.GetPlayedIQ() == "n")
         {
             GameData2.SetPlayedIQ("y");
             SceneManager.LoadScene("IQTest Level Select");
