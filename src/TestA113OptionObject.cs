@@ -121,11 +121,11 @@ public class TestA113OptionObject : MonoBehaviour {
                         // 如果之前框中×有该物体，强制把该物体移除回去。
                         GameObject go = GameObject.Find(frameName);
 
-                        TestA113OptionObject testa1OptionObject = go.GetComponentInChildren<TestA113OptionObject>();
-                        if (testa1OptionObject != null)
+                        TestA113OptionObject previousOption = go.GetComponentInChildren<TestA113OptionObject>();
+                        if (previousOption != null)
                         {
-                            testa1OptionObject.TestA1OptionObject_MoveBack();
-                            testa1OptionObject.transform.parent = this.transform.parent;
+                            previousOption.TestA1OptionObject_MoveBack();
+                            previousOption.transform.parent = this.transform.parent;
                         }
                         // 将该框中物体设置为当前物体的父级
                         this.gameObject.transform.parent = go.transform;

@@ -40,7 +40,7 @@ public class TestA32Item : MonoBehaviour {
 
 			Collider2D[] colliders =Physics2D.OverlapCircleAll (this.gameObject.transform.position,DistanceMin,LayerMask.GetMask("InteractObject"));
 
-			SortedList<float,GameObject> Gos = new SortedList<float,GameObject>();
+			SortedList<float,GameObject> byDistance = new SortedList<float,GameObject>();
 			
 			foreach (var collider in colliders)
 			{
@@ -48,16 +48,16 @@ public class TestA32Item : MonoBehaviour {
 				{
 					continue;
 				}
-				Gos.Add(   Vector2.Distance( collider.gameObject.transform.position,this.gameObject.transform.position),collider.gameObject);
+				byDistance.Add(   Vector2.Distance( collider.gameObject.transform.position,this.gameObject.transform.position),collider.gameObject);
 			}
 
-			if(Gos.Count<1)
+			if(byDistance.Count<1)
 			{
 				TestA1OptionObject_MoveBack();
 			}
 			else
 			{
-				GameObject GoNearest = Gos.Values[0].gameObject;
+				GameObject GoNearest = byDistance.Values[0].gameObject;
 				this.gameObject.transform.position = GoNearest.transform.position + new Vector3(0,0,-1);
 
 				GameObject.Instantiate(ParticleFix,this.gameObject.transform.position+new Vector3(0,0,-2),Quaternion.identity);
@@ -78,9 +78,9 @@ public class TestA32Item : MonoBehaviour {
 			
 			if (lastMousePosition != Vector3.zero) {
 				
-				Vector3 v3 = Vector3.Lerp (lastMousePosition, Camera.main.ScreenToWorldPoint (Input.mousePosition), Time.deltaTime);
-				v3 = new Vector3 (v3.x, v3.y, this.gameObject.transform.position.z);
-				this.gameObject.transform.position = v3;
+				Vector3 nextPosition = Vector3.Lerp (lastMousePosition, Camera.main.ScreenToWorldPoint (Input.mousePosition), Time.deltaTime);
+				nextPosition = new Vector3 (nextPosition.x, nextPosition.y, this.gameObject.transform.position.z);
+				this.gameObject.transform.position = nextPosition;
 			}
 			lastMousePosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		}

@@ -65,9 +65,9 @@ public class TestA33Orange : MonoBehaviour {
 			
 			if (lastMousePosition != Vector3.zero) {
 				
-				Vector3 v3 = Vector3.Lerp (lastMousePosition, Camera.main.ScreenToWorldPoint (Input.mousePosition), Time.deltaTime);
-				v3 = new Vector3 (v3.x, v3.y, this.gameObject.transform.position.z);
-				this.gameObject.transform.position = v3;
+				Vector3 nextPosition = Vector3.Lerp (lastMousePosition, Camera.main.ScreenToWorldPoint (Input.mousePosition), Time.deltaTime);
+				nextPosition = new Vector3 (nextPosition.x, nextPosition.y, this.gameObject.transform.position.z);
+				this.gameObject.transform.position = nextPosition;
 			}
 			lastMousePosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		}

@@ -3,24 +3,24 @@ using UnityEngine;
 public class TestA43Answer : MonoBehaviour
 {
     public int AnswerType = 0;
-    private GameObject[] Goes;
+    private GameObject[] players;
     public float TipMinDistance = 0.25f;
     
 	// Use this for initialization
 	void Start () {
-        Goes = GameObject.FindGameObjectsWithTag("Player");
+        players = GameObject.FindGameObjectsWithTag("Player");
 	}
 	
 	// Update is called once per frame
 	void Update () {
-        foreach (GameObject Go in Goes)
+        foreach (GameObject player in players)
         {
-            if (Go.GetComponent<TestA43Player>().PlayerType == this.AnswerType)
+            if (player.GetComponent<TestA43Player>().PlayerType == this.AnswerType)
             {
-                float distance = Vector2.Distance(gameObject.transform.position, Go.transform.position);
+                float distance = Vector2.Distance(gameObject.transform.position, player.transform.position);
                 if (distance <= TipMinDistance)
                 {
-                    if (Go.GetComponent<TestA43Player>().PlayerType == AnswerType)
+                    if (player.GetComponent<TestA43Player>().PlayerType == AnswerType)
                     {
                         gameObject.GetComponent<SpriteRenderer>().enabled = true;
                     }

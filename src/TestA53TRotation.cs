@@ -12,8 +12,8 @@ public class TestA53TRotation : MonoBehaviour
     private int AngelIndex = 0;
 
 
-    private double t1 = 0;
-    private double t2 = 0;
+    private double lastClickTime = 0;
+    private double clickTime = 0;
 
     void Start ()
     {
@@ -32,11 +32,11 @@ public class TestA53TRotation : MonoBehaviour
 	        {
 	            if (hit.transform.name == gameObject.transform.name)
 	            {
-                    t2 = Time.realtimeSinceStartup;
+                    clickTime = Time.realtimeSinceStartup;
 
                     print ("点击到了" + transform.name);
 
-	                if (t2 - t1 < 0.5f)
+	                if (clickTime - lastClickTime < 0.5f)
 	                {
 	                    print("双击" + transform.name);
 
@@ -57,7 +57,7 @@ public class TestA53TRotation : MonoBehaviour
 	                    AngelIndex++;
 	                    return;
 	                }
-                    t1 = t2;
+                    lastClickTime = clickTime;
 	            }
 
 	        }
