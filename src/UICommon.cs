@@ -234,13 +234,13 @@ public class UICommon : MonoBehaviour
         }
         else
         {
-            float Score1 = 70.0f * (Mathf.Clamp(TimeLeft, 0.0f, TimeMax) / TimeMax);
-            float Score2 = 30;
+            float TimeScore = 70.0f * (Mathf.Clamp(TimeLeft, 0.0f, TimeMax) / TimeMax);
+            float NoPotionBonus = 30;
             if (HasUsePotion)
             {
-                Score2 = 0;
+                NoPotionBonus = 0;
             }
-            return (int)(Score1 + Score2);
+            return (int)(TimeScore + NoPotionBonus);
         }
 
     }
