@@ -169,15 +169,14 @@ public class TestA63ObjectEmmiter : MonoBehaviour
         }
     }
 
-    IEnumerator StartStage(List<GameObject> _ListThisStage)
+    IEnumerator StartStage(List<GameObject> ListThisStage)
     {
-        List<GameObject> ListThisStage = _ListThisStage;
         for (int i = IndexThisStage; i > 0; i--)
         {
             if (stopCreate)
                 break;
 
-            GameObject go = (GameObject)Instantiate(ListThisStage[UnityEngine.Random.Range(0, ListThisStage.Count)]);
+            GameObject go = Instantiate(ListThisStage[UnityEngine.Random.Range(0, ListThisStage.Count)]);
             go.GetComponent<Rigidbody2D>().velocity = Vector2.down * SpeedThisStage;
             go.name = go.name + DateTime.Now.ToString("yyyyMMddHHmmssfff");
             yield return new WaitForSeconds(IntervalThisStage);

@@ -83,8 +83,7 @@ public class UICommon : MonoBehaviour
          
 
 
-        float Progress = TimeLeft / TimeMax;
-        TimeSlider.value = Progress;
+        TimeSlider.value = TimeLeft / TimeMax;
 
 
 
@@ -202,12 +201,12 @@ public class UICommon : MonoBehaviour
     #region 物品
     private void UICommon_InitTimeText()
     {
-        int I = GameData2.GetIQIndex();
+        int iqIndex = GameData2.GetIQIndex();
         if (GameData2.ListIQ == null || GameData2.ListIQ.Count == 0)
         {
             HelperXML2.LoadXMLData();
         }
-        TimeLeft= GameData2.ListIQ[I - 1].Time;
+        TimeLeft= GameData2.ListIQ[iqIndex - 1].Time;
         TimeMax = TimeLeft;
         TimeText.text = string.Format("{00:00}", (int)TimeLeft/60) + ":" + string.Format("{00:00}", (int)TimeLeft % 60);
 
@@ -215,7 +214,6 @@ public class UICommon : MonoBehaviour
     }
     private void UICommon_InitCoinText()
     {
-        int Level = GameData2.GetCoins();
         CoinText.text = string.Format("{0:n0}", GameData2.GetCoins());
     }
 
@@ -236,15 +234,13 @@ public class UICommon : MonoBehaviour
         }
         else
         {
-            float Score1 = 70.0f * (Mathf.Clamp(TimeLeft, 0.0f, TimeMax) / TimeMax);
-            float Score2 = 30;
+            float TimeScore = 70.0f * (Mathf.Clamp(TimeLeft, 0.0f, TimeMax) / TimeMax);
+            float NoPotionBonus = 30;
             if (HasUsePotion)
             {
-                Score2 = 0;
+                NoPotionBonus = 0;
             }
-            float Score = Score1 + Score2;
-            int MyScore = (int)Score;
-            return MyScore;
+            return (int)(TimeScore + NoPotionBonus);
         }
 
     }
