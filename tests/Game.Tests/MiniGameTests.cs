@@ -25,7 +25,7 @@ public class MiniGameTests : GameTest
     static GameObject Prefab(string name, System.Action<GameObject> fill = null) { var g = Go(name); fill?.Invoke(g); return Host.MakePrefab(g); }
 
     [Fact]
-    public void MG1_OpenFruitNameOrCategory()
+    public void OpenFruitNameOrCategory()
     {
         var ui = Add<UI_ToFruitName>("Menu");
         ui.GoToFruitName(); Host.Step();
@@ -35,7 +35,7 @@ public class MiniGameTests : GameTest
         Assert.Equal("FruitCategory", Scene);
     }
 
-    // ---- MG2 ----
+    // ---- Fruit names ----
     SoundManager snd;
     FourFrames board;
 
@@ -69,7 +69,7 @@ public class MiniGameTests : GameTest
     int[] PairOf(int first) => Enumerable.Range(0, 4).Where(i => Card(i).FruitNumber == Card(first).FruitNumber).ToArray();
 
     [Fact]
-    public void MG2_MatchFruitNameCards()
+    public void MatchFruitNameCards()
     {
         FruitNameScene();
         var a = PairOf(0); var b = Enumerable.Range(0, 4).Except(a).ToArray();
@@ -92,7 +92,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG2_DifferentFruitsTurnBack()
+    public void DifferentFruitsTurnBack()
     {
         FruitNameScene();
         var x = board.CardList[0]; var y = board.CardList[PairOf(0).Contains(1) ? 2 : 1];
@@ -108,7 +108,7 @@ public class MiniGameTests : GameTest
         Assert.True(board != null);
     }
 
-    // ---- MG3 ----
+    // ---- Fruit categories ----
     GameObject Basket(string name, float x, string type)
     {
         var b = Box<BasketCategory>(name, new Vector3(x, -3)); b.BasketType = type;
@@ -149,7 +149,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG3_SortFruitIntoItsBasket()
+    public void SortFruitIntoItsBasket()
     {
         var apple = CategoryScene();
         DragTo(apple, new Vector3(-4, -3));
@@ -166,7 +166,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG3_WrongBasketDropsTheItem()
+    public void WrongBasketDropsTheItem()
     {
         var apple = CategoryScene();
         DragTo(apple, new Vector3(4, -3));
@@ -178,7 +178,7 @@ public class MiniGameTests : GameTest
         Assert.Null(Find("Stars(Clone)")); Assert.Null(Find("Celebrate(Clone)"));
     }
 
-    // ---- Dodge (MG4-MG7, MG14) ----
+    // ---- Dodge ----
     Button[] lv, pb, cb; Button again, next, ret; GameObject grid, againUI, nextUI, cu; Text timeUI, vtime; WatchVideoContinue wv;
     GameObject PausePanel => pb[1].transform.parent.gameObject;
 
@@ -237,7 +237,7 @@ public class MiniGameTests : GameTest
     void StartDodge(int i, float t = 2.2f) { Click(lv[i]); Host.Run(t); }
 
     [Fact]
-    public void MG4_OutlastTheClock()
+    public void OutlastTheClock()
     {
         DodgeScene();
         StartDodge(0, 2.1f);
@@ -255,7 +255,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG4_LoneEnemyStillWins()
+    public void LoneEnemyStillWins()
     {
         DodgeScene();
         StartDodge(0, 2.1f);
@@ -265,7 +265,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG4_LockedLevelStaysShut()
+    public void LockedLevelStaysShut()
     {
         DodgeScene();
         StartDodge(3);
@@ -278,7 +278,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG5_ShootTheSpiders()
+    public void ShootTheSpiders()
     {
         DodgeScene();
         StartDodge(2, 3.2f);
@@ -299,7 +299,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG5_PressAboveThePlayerOnlyBeeps()
+    public void PressAboveThePlayerOnlyBeeps()
     {
         DodgeScene();
         StartDodge(2, 3.2f);
@@ -310,7 +310,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG6_HitThenTryAgain()
+    public void HitThenTryAgain()
     {
         DodgeScene();
         StartDodge(0);
@@ -328,7 +328,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG7_PauseRestartLeave()
+    public void DodgePauseRestartLeave()
     {
         DodgeScene();
         StartDodge(0, 3f);
@@ -347,7 +347,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG14_WatchVideoToContinueDodge()
+    public void WatchVideoToContinueDodge()
     {
         DodgeScene(true);
         Assert.Contains(Host.AndroidCalls, c => c.Method == "InitVideoAds");
@@ -369,7 +369,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG14_DeclineShowsTheAgainPanel()
+    public void DeclineShowsTheAgainPanel()
     {
         DodgeScene(true);
         StartDodge(0);
@@ -378,7 +378,7 @@ public class MiniGameTests : GameTest
         Assert.True(againUI.activeSelf); Assert.False(cu.activeSelf); Assert.Equal(0, Ads);
     }
 
-    // ---- Archery (MG8-MG10) ----
+    // ---- Archery ----
     HarvestingFruitUI hui; Text lvUI, arrowUI, starUI; Button[] nextB, pauseB; Button againB; GameObject hGrid, quiver; Transform[] levels;
     GameObject Panel(Component c) => c.transform.parent.gameObject;
 
@@ -446,7 +446,7 @@ public class MiniGameTests : GameTest
     bool Locked(int i) => hGrid.transform.GetChild(i).Find("锁").gameObject.activeSelf;
 
     [Fact]
-    public void MG8_ShootTheFruitIntoTheBasket()
+    public void ShootTheFruitIntoTheBasket()
     {
         ArcheryScene();
         Assert.Equal(15, Saved().HarvestingFruitjson.Count(d => d.Star == 0));
@@ -470,7 +470,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG8_BombPushesBodiesAway()
+    public void BombPushesBodiesAway()
     {
         Cam(); Box<Transform>("Ground", new Vector3(2, 1.5f)).tag = "Respawn";
         var crate = Box<Rigidbody2D>("Crate", new Vector3(3.2f, 2));
@@ -480,7 +480,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG8_ShortPullFiresNothing()
+    public void ShortPullFiresNothing()
     {
         ArcheryScene();
         hui.LevelBtn(1); Host.Step();
@@ -489,7 +489,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG9_OutOfArrowsThenRetry()
+    public void OutOfArrowsThenRetry()
     {
         ArcheryScene();
         hui.LevelBtn(1); Host.Step();
@@ -514,7 +514,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG10_PauseRestartLeave()
+    public void ArcheryPauseRestartLeave()
     {
         ArcheryScene();
         hui.LevelBtn(2); Host.Step();
@@ -531,7 +531,7 @@ public class MiniGameTests : GameTest
         Assert.Equal("Home", Scene); Assert.Equal(1, Time.timeScale);
     }
 
-    // ---- Basketball (MG11-MG13) ----
+    // ---- Basketball ----
     ShotGameBasketball ball; Rigidbody2D rb; Button[] sus; Button againS; Text mark, streak, score; Text[] rec; GameObject mask;
     GameObject[] Hoops => Host.SceneObjects.Where(o => o.name == "Hoop(Clone)").ToArray();
     BoxCollider2D Rim(GameObject h) => h.transform.Find("篮板 2/篮筐").GetComponent<BoxCollider2D>();
@@ -584,7 +584,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG11_ShootThroughTheHoops()
+    public void ShootThroughTheHoops()
     {
         ShotScene();
         Tap(Vector3.zero);
@@ -603,7 +603,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG11_CleanShotAfterABackboardShot()
+    public void CleanShotAfterABackboardShot()
     {
         ShotScene(); Host.Run(1.5f);
         Box<Transform>("Backboard", new Vector3(0, -1)).tag = "Backboard"; ball.transform.position = new Vector3(0, -1); rb.velocity = Vector2.zero; Host.Run(0.05f);
@@ -615,7 +615,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG11_RisingBallScoresNothing()
+    public void RisingBallScoresNothing()
     {
         ShotScene();
         Host.Run(1.5f);
@@ -625,7 +625,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG12_ClockRunsOutThenPlayAgain()
+    public void ClockRunsOutThenPlayAgain()
     {
         ShotScene(); CleanShot();
         Host.Run(0.5f);
@@ -646,7 +646,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void MG13_PauseResumeLeave()
+    public void BasketballPauseResumeLeave()
     {
         ShotScene();
         Click(sus[0]); Host.Run(0.3f);
