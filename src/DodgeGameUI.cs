@@ -25,7 +25,7 @@ public class DodgeGameUI : MonoBehaviour
     [SerializeField] ParticleSystem[] _texiao;
     int _dgindex;
     [SerializeField]public bool _watchVideoContinue;
-    int _watchvideocontinue;
+    int _failCount;
     int _levelindex;
     bool level3 = true;
     public void UmentStartLevel(int level)
@@ -200,14 +200,14 @@ public class DodgeGameUI : MonoBehaviour
     {
         if (_watchVideoContinue)
         {
-            _watchvideocontinue++;
+            _failCount++;
         }
         else
         {
-            _watchvideocontinue += 2;
+            _failCount += 2;
             Singleton<UI_ShowAd>.Instance.ShowInterval(true,25);
         }
-        if (_watchvideocontinue == 1)
+        if (_failCount == 1)
         {
             _isStart = false;
             WatchVideoContinue.Instance.SetContinueUI(_index);
@@ -229,14 +229,14 @@ public class DodgeGameUI : MonoBehaviour
             level3 = false;
             if (_watchVideoContinue)
             {
-                _watchvideocontinue++;
+                _failCount++;
             }
             else
             {
                 Singleton<UI_ShowAd>.Instance.ShowInterval(true, 25);
-                _watchvideocontinue += 2;
+                _failCount += 2;
             }
-            if (_watchvideocontinue == 1)
+            if (_failCount == 1)
             {
                 _isStart = false;
                 WatchVideoContinue.Instance.SetContinueUI(_index);
@@ -307,7 +307,7 @@ public class DodgeGameUI : MonoBehaviour
     /// <param name="time">倒数的时间</param>
     void PlayVSDB(int index,int time,int Dgindex)
     {
-        _watchvideocontinue = 0;
+        _failCount = 0;
         Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
         _dgindex = Dgindex;
         _time = time;

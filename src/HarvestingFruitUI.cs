@@ -49,7 +49,7 @@ public class HarvestingFruitUI : MonoBehaviour
     /// <summary>
     /// Failures since the last win. SetAgainUI uses it to allow at most one video continue.
     /// </summary>
-    int _watchvideocontinue;
+    int _failCount;
    private bool level=true;//判断点击间隔
     /// <summary>
     /// One-based number of the level being played, passed to the start and end logging calls.
@@ -180,7 +180,7 @@ public class HarvestingFruitUI : MonoBehaviour
     }
     public void SetNextUI(bool isnextUI)
     {
-        _watchvideocontinue = 0;
+        _failCount = 0;
         Debug.Log("------------------射箭下一关弹广告----------------");
 
         int levelindex = HarvestingFruitManager.Instance.GetLevelindex();
@@ -265,13 +265,13 @@ public class HarvestingFruitUI : MonoBehaviour
             // first failure already makes it 2. SetNextUI resets the count.
             if(_watchVideoContinue)
             {
-                _watchvideocontinue++;
+                _failCount++;
             }
             else
             {
-                _watchvideocontinue += 2;
+                _failCount += 2;
             } 
-            if (_watchvideocontinue == 1)
+            if (_failCount == 1)
             {
                 HarvestingFruitManager.Instance.SetTime(false);
                 WatchVideoContinue.Instance.SetContinueUI(0);

@@ -75,7 +75,7 @@ public class ShotGameManager : MonoBehaviour
     /// <summary>
     /// Fail counter read by SetAgainBtn: +1 per call when ad continue is allowed, +2 otherwise.
     /// </summary>
-    private int _watchvideocontinue;
+    private int _failCount;
     // Start is called before the first frame update
     private void Awake()
     {
@@ -185,14 +185,14 @@ public class ShotGameManager : MonoBehaviour
         // fail gives 2 and goes straight to the fail panel.
         if (_watchVideoContinue)
         {
-            _watchvideocontinue++;
+            _failCount++;
         }
         else
         {
-            _watchvideocontinue += 2;
+            _failCount += 2;
         }
 
-        if (_watchvideocontinue == 1)
+        if (_failCount == 1)
         {
             WatchVideoContinue.Instance.SetContinueUI(0);
         }
