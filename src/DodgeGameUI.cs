@@ -10,8 +10,8 @@ public class DodgeGameUI : MonoBehaviour
     [SerializeField] Button[] _pauseBtn;
     [SerializeField] GameObject _pauseUI;
     [SerializeField] Text _timeUI;
-    bool _isPauseBtn = true;
-    bool _IsPauseBtn = true;
+    bool _isPauseBtnReady = true;
+    bool _isPauseUIClosed = true;
     bool _isStart;
     [SerializeField] Button[] _levelbtns;
     [SerializeField] UnityArmatureComponent _vsDB;
@@ -72,31 +72,31 @@ public class DodgeGameUI : MonoBehaviour
         _pauseBtn[0].onClick.AddListener(()=>{
             Debug.Log("点击暂停");
             Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
-            if (_isPauseBtn)
+            if (_isPauseBtnReady)
             {
-                _isPauseBtn = false;
-                if (_IsPauseBtn)
+                _isPauseBtnReady = false;
+                if (_isPauseUIClosed)
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(true);
                     _pauseUI.transform.parent.gameObject.SetActive(true);
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseUIClosed = !_isPauseUIClosed;
                     _pauseUI.transform.DOLocalMoveY(255,0.1f);
                     _pauseBtn[1].transform.DOLocalMoveX(133,0.1f).SetEase(Ease.Linear);
                     _pauseBtn[2].transform.DOLocalMoveX(-133, 0.1f).SetEase(Ease.Linear).onComplete = ()=> {
-                        _isPauseBtn = true;
+                        _isPauseBtnReady = true;
                         Time.timeScale=0;
                     };
                 }
                 else
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
-                    _isPauseBtn = false;
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseBtnReady = false;
+                    _isPauseUIClosed = !_isPauseUIClosed;
                     Time.timeScale = 1;
                     _pauseUI.transform.DOLocalMoveY(800, 0.2f);
                     _pauseBtn[1].transform.DOLocalMoveX(1376, 0.2f).SetEase(Ease.Linear);
                     _pauseBtn[2].transform.DOLocalMoveX(-1420, 0.2f).SetEase(Ease.Linear).onComplete = ()=> {
-                        _isPauseBtn = true;
+                        _isPauseBtnReady = true;
                         _pauseUI.transform.parent.gameObject.SetActive(false);
                     };
                 }

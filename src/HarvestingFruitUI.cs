@@ -21,11 +21,11 @@ public class HarvestingFruitUI : MonoBehaviour
     [SerializeField] GameObject _Next;
     [SerializeField] Image[] _NextStars;
     /// <summary>
-    /// _isPauseBtn is false while a pause panel tween runs and blocks further clicks. _IsPauseBtn
-    /// is true while the panel is closed and flips on each accepted click.
+    /// _isPauseBtnReady is false while a pause panel tween runs and blocks further clicks.
+    /// _isPauseUIClosed is true while the panel is closed and flips on each accepted click.
     /// </summary>
-    private bool _isPauseBtn = true;
-    private bool _IsPauseBtn = true;
+    private bool _isPauseBtnReady = true;
+    private bool _isPauseUIClosed = true;
    [SerializeField] ParticleSystem _Nexttexiao;
     ParticleSystem _ps;
     [SerializeField]Button _AgainUI;
@@ -124,20 +124,20 @@ public class HarvestingFruitUI : MonoBehaviour
         {
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             // Ignores clicks while a panel tween is still running.
-            if (_isPauseBtn == false)
+            if (_isPauseBtnReady == false)
             {
                 return;
             }
-            if (_IsPauseBtn == true)
+            if (_isPauseUIClosed == true)
             {
-                _isPauseBtn = false;
+                _isPauseBtnReady = false;
                 _PauseBtn[1].transform.parent.gameObject.SetActive(true);
-                _IsPauseBtn = !_IsPauseBtn;
+                _isPauseUIClosed = !_isPauseUIClosed;
                 _PauseUI.transform.DOLocalMoveY(255, 0.2f);
                 _PauseBtn[1].transform.DOLocalMoveX(133, 0.2f).SetEase(Ease.OutBack);
                 _PauseBtn[2].transform.DOLocalMoveX(-133, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
                 {
-                    _isPauseBtn = true;
+                    _isPauseBtnReady = true;
                     // Time is frozen only after the opening tween completes. DOTween tweens run on
                     // scaled time by default, so freezing first would stop the panel midway.
                     Time.timeScale = 0;
@@ -145,15 +145,15 @@ public class HarvestingFruitUI : MonoBehaviour
             }
             else
             {
-                _isPauseBtn = false;
-                _IsPauseBtn = !_IsPauseBtn;
+                _isPauseBtnReady = false;
+                _isPauseUIClosed = !_isPauseUIClosed;
                 // Time is restored before the closing tweens start so that they can play.
                 Time.timeScale = 1;
                 _PauseUI.transform.DOLocalMoveY(800, 0.2f);
                 _PauseBtn[1].transform.DOLocalMoveX(1376, 0.2f).SetEase(Ease.OutBack);
                 _PauseBtn[2].transform.DOLocalMoveX(-1420, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
                 {
-                    _isPauseBtn = true;
+                    _isPauseBtnReady = true;
                     _PauseBtn[1].transform.parent.gameObject.SetActive(false);
                 };
             }

@@ -23,10 +23,10 @@ public class ShotGameManager : MonoBehaviour
     [SerializeField]
     private GameObject _suspendUI;
     /// <summary>
-    /// True while the pause panel is closed; _ISsuspend below locks the pause button while a slide
-    /// tween runs.
+    /// True while the pause panel is closed; _isSuspendBtnReady below locks the pause button while a
+    /// slide tween runs.
     /// </summary>
-    private bool _issuspend = true;
+    private bool _isSuspendUIClosed = true;
 
     [SerializeField]
     private Button _againbtn;
@@ -69,7 +69,7 @@ public class ShotGameManager : MonoBehaviour
     /// Side sign for the next basket, multiplied by CreateBasket's argument: 1 is right, -1 left.
     /// </summary>
     int X = 1;
-    bool _ISsuspend = true;
+    bool _isSuspendBtnReady = true;
 
     public bool _watchVideoContinue;//看广告继续游戏
     /// <summary>
@@ -136,13 +136,13 @@ public class ShotGameManager : MonoBehaviour
     void OnSuspendBtn0Click()
     {
         // Ignores clicks until the previous open or close tween has finished.
-        if (_ISsuspend)
+        if (_isSuspendBtnReady)
         {
-            _ISsuspend = false;
-            if (_issuspend)
+            _isSuspendBtnReady = false;
+            if (_isSuspendUIClosed)
             {
-                Debug.Log(_issuspend);
-                _issuspend = !_issuspend;
+                Debug.Log(_isSuspendUIClosed);
+                _isSuspendUIClosed = !_isSuspendUIClosed;
                 _suspendUI.transform.parent.gameObject.SetActive(true);
                 _suspendUI.transform.DOLocalMoveY(116, 0.2f);
                 _suspendbtn[1].transform.DOLocalMoveX(214, 0.2f).SetEase(Ease.OutBack);
@@ -150,7 +150,7 @@ public class ShotGameManager : MonoBehaviour
                 // and would freeze at timeScale 0.
                 _suspendbtn[2].transform.DOLocalMoveX(-193, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
                 {
-                    _ISsuspend = true;
+                    _isSuspendBtnReady = true;
                     Time.timeScale = 0;
                 };
                 NormalProgress.Instance.Setballrb(true);
@@ -163,12 +163,12 @@ public class ShotGameManager : MonoBehaviour
                 // lock waits for them.
                 _suspendbtn[2].transform.DOLocalMoveX(-1420, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
                 {
-                    _ISsuspend = true;
+                    _isSuspendBtnReady = true;
                 };
                 _suspendUI.transform.parent.gameObject.SetActive(false);
                 NormalProgress.Instance.Setballrb(false);
 
-                _issuspend = !_issuspend;
+                _isSuspendUIClosed = !_isSuspendUIClosed;
                 Time.timeScale = 1;
             }
         }
