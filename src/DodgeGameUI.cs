@@ -26,11 +26,11 @@ public class DodgeGameUI : MonoBehaviour
     int _dgindex;
     [SerializeField]public bool _watchVideoContinue;
     int _failCount;
-    int _levelindex;
+    int _levelNumber;
     bool level3 = true;
     public void UmentStartLevel(int level)
     {
-        _levelindex = level;
+        _levelNumber = level;
         Debug.Log("Level_DodgeGame_"+level);
     }
     public void UmengEndLevel(int level)
@@ -63,7 +63,7 @@ public class DodgeGameUI : MonoBehaviour
     {
         LevelPrefs();
         _returnBtn.onClick.AddListener(()=>{
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
             Time.timeScale = 1;
             Debug.Log("点击返回");
@@ -103,7 +103,7 @@ public class DodgeGameUI : MonoBehaviour
             }
         });
         _pauseBtn[1].onClick.AddListener(()=>{
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Singleton<AudioManager>.Instance.PlayEffect("openChest",false);
             _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
             Debug.Log("点击重来");
@@ -115,7 +115,7 @@ public class DodgeGameUI : MonoBehaviour
         });
         _againbtn.onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Time.timeScale = 1;
             _pauseBtn[0].interactable = true;
             _againUI.transform.GetChild(2).transform.DOLocalMoveY(660,0.5f);
@@ -128,7 +128,7 @@ public class DodgeGameUI : MonoBehaviour
         });
         _nextbtn.onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Time.timeScale = 1;
             _pauseBtn[0].interactable = true;
             _nextUI.transform.GetChild(2).DOLocalMoveY(650, 0.5f);

@@ -44,7 +44,7 @@ public class HarvestingFruitUI : MonoBehaviour
     /// Zero-based level index. Start loads it from the saved unlock index, and SetNextUI sets it to
     /// each finished level's index except 14.
     /// </summary>
-    int _Levelindex;
+    int _levelIndex;
     [SerializeField]public bool _watchVideoContinue;
     /// <summary>
     /// Failures since the last win. SetAgainUI uses it to allow at most one video continue.
@@ -54,10 +54,10 @@ public class HarvestingFruitUI : MonoBehaviour
     /// <summary>
     /// One-based number of the level being played, passed to the start and end logging calls.
     /// </summary>
-    int _levelindex;
+    int _levelNumber;
     public void UmentStartLevel(int level)
     {
-        _levelindex = level;
+        _levelNumber = level;
         Debug.Log("Level_FruitGame_" + level);
     }
     public void UmengEndLevel(int level)
@@ -72,12 +72,12 @@ public class HarvestingFruitUI : MonoBehaviour
         //下一关
         _NextUI[0].onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
-            // _Levelindex holds the finished level's zero-based index, so the next level's
+            UmengEndLevel(_levelNumber);
+            // _levelIndex holds the finished level's zero-based index, so the next level's
             // one-based number is index + 2. Finishing index 3 (level 4) shows 5.
-            UmentStartLevel(_Levelindex + 2);
+            UmentStartLevel(_levelIndex + 2);
             SetArrowUI();
-            _LevelUI.text = (_Levelindex + 2).ToString();
+            _LevelUI.text = (_levelIndex + 2).ToString();
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             Time.timeScale = 1;
             // Fades the result stars back out so the next win can fade them in from zero.
@@ -99,8 +99,8 @@ public class HarvestingFruitUI : MonoBehaviour
         _AgainUI.onClick.AddListener(() =>
         {
             Time.timeScale = 1;
-            UmengEndLevel(_levelindex);
-            UmentStartLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
+            UmentStartLevel(_levelNumber);
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             HarvestingFruitManager.Instance.AgainLevel();
         });
@@ -109,14 +109,14 @@ public class HarvestingFruitUI : MonoBehaviour
         {
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             HarvestingFruitManager.Instance.AgainLevel();
-            UmengEndLevel(_levelindex);
-            UmentStartLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
+            UmentStartLevel(_levelNumber);
             Time.timeScale = 1;
         });
         //跳转关卡选择界面
         _PauseBtn[2].onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             ReturnlevelBtn();
         });
         //暂停
@@ -158,8 +158,8 @@ public class HarvestingFruitUI : MonoBehaviour
                 };
             }
         });
-        _Levelindex = PlayerPrefs.GetInt("FruitLeveslindex");
-        Debug.Log("Level" + _Levelindex);
+        _levelIndex = PlayerPrefs.GetInt("FruitLeveslindex");
+        Debug.Log("Level" + _levelIndex);
         SetLevelbtn();
     }
     void Update()
@@ -168,8 +168,8 @@ public class HarvestingFruitUI : MonoBehaviour
     }
     public void SetLevelUI(int level)
     {
-        // level is zero-based here, while _levelindex and the label use the one-based number.
-        _levelindex = level + 1;
+        // level is zero-based here, while _levelNumber and the label use the one-based number.
+        _levelNumber = level + 1;
         _LevelUI.text = (level + 1).ToString();
     }
     public void ReturnlevelBtn()
@@ -238,13 +238,13 @@ public class HarvestingFruitUI : MonoBehaviour
         // Index 14 is the last of the 15 level buttons, so there is nothing further to unlock.
         if(levelindex != 14)
         {
-            _Levelindex = levelindex;
+            _levelIndex = levelindex;
             // Unlocks only when the furthest level is beaten. Finishing index 3 with a saved 3
             // stores 4 and unlocks buttons 0 to 4, while replaying an earlier level leaves the
             // save alone.
-            if (_Levelindex >= PlayerPrefs.GetInt("FruitLeveslindex"))
+            if (_levelIndex >= PlayerPrefs.GetInt("FruitLeveslindex"))
             {
-                PlayerPrefs.SetInt("FruitLeveslindex", _Levelindex + 1);
+                PlayerPrefs.SetInt("FruitLeveslindex", _levelIndex + 1);
                 SetLevelbtn();
             }
         }
@@ -299,7 +299,7 @@ public class HarvestingFruitUI : MonoBehaviour
     }
     public void Exit()
     {
-        UmengEndLevel(_levelindex);
+        UmengEndLevel(_levelNumber);
         Time.timeScale = 1;
         Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
         SceneManager.LoadScene("HarvestingFruit");
@@ -350,9 +350,9 @@ public class HarvestingFruitUI : MonoBehaviour
     }
     void SetLevelbtn()
     {
-        // The bound is inclusive, so buttons 0 through _Levelindex are unlocked and a saved 0
+        // The bound is inclusive, so buttons 0 through _levelIndex are unlocked and a saved 0
         // still opens the first level.
-        for (int i = 0; i <= _Levelindex; i++)
+        for (int i = 0; i <= _levelIndex; i++)
         {
             GameObject levelbtn = _LevelBtn.transform.GetChild(i).gameObject;
             if (levelbtn.GetComponent<Button>() != null)
