@@ -27,7 +27,7 @@ public class DodgeGameUI : MonoBehaviour
     [SerializeField]public bool _watchVideoContinue;
     int _failCount;
     int _levelNumber;
-    bool level3 = true;
+    bool _canSetAgainUI = true;
     public void UmentStartLevel(int level)
     {
         _levelNumber = level;
@@ -222,11 +222,11 @@ public class DodgeGameUI : MonoBehaviour
 
     }
     int levelhp;
-    public void SetAgainUI(int x)
+    public void SetAgainUI(int level)
     {
-        if (level3)
+        if (_canSetAgainUI)
         {
-            level3 = false;
+            _canSetAgainUI = false;
             if (_watchVideoContinue)
             {
                 _failCount++;
@@ -243,7 +243,7 @@ public class DodgeGameUI : MonoBehaviour
                 SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1, () =>
                 {
                     DodgeManager.Instance.DesLevel();
-                    level3 = true;
+                    _canSetAgainUI = true;
                 });
             }
             else
@@ -252,7 +252,7 @@ public class DodgeGameUI : MonoBehaviour
                 DodgeManager.Instance.SetPlayerContinue().ReduceHp();
                 SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1, () =>
                 {
-                    level3 = true;
+                    _canSetAgainUI = true;
                 });
                 if (levelhp <= 0)
                 {

@@ -50,7 +50,7 @@ public class HarvestingFruitUI : MonoBehaviour
     /// Failures since the last win. SetAgainUI uses it to allow at most one video continue.
     /// </summary>
     int _failCount;
-   private bool level=true;//判断点击间隔
+   private bool _canSetAgainUI=true;//判断点击间隔
     /// <summary>
     /// One-based number of the level being played, passed to the start and end logging calls.
     /// </summary>
@@ -253,12 +253,12 @@ public class HarvestingFruitUI : MonoBehaviour
     public void SetAgainUI(bool isnextUI)
     { 
         // Calls within one second of an accepted call are ignored.
-        if (level)
+        if (_canSetAgainUI)
         {
-            level = false;
+            _canSetAgainUI = false;
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1f,() =>
             {
-                level = true;
+                _canSetAgainUI = true;
             });
             // With continues allowed, the first failure makes the count 1 and opens the continue
             // prompt, and the second makes it 2 and shows the fail panel. Without continues, the
