@@ -11,7 +11,7 @@ public class DodgeGameEnemy3 : MonoBehaviour
     [SerializeField]
     private float _time; //预警时间
     private GameObject _child;
-    private bool _isDes = true;
+    private bool _isAlive = true;
     void Start()
     {
         _child = transform.GetChild(0).gameObject;
@@ -24,8 +24,8 @@ public class DodgeGameEnemy3 : MonoBehaviour
 
     public void Shoot()
     {
-        _isDes = false;
-        Debug.Log(_isDes);
+        _isAlive = false;
+        Debug.Log(_isAlive);
         Destroy(GetComponent<BoxCollider2D>());
         _enemyDB.animation.Play("Hit", 1);
         _enemyDB.AddDBEventListener("complete", OnDes);
@@ -40,7 +40,7 @@ public class DodgeGameEnemy3 : MonoBehaviour
     /// </summary>
     private void Warning()
     {
-        if (_isDes == true && Time.timeScale != 0)
+        if (_isAlive == true && Time.timeScale != 0)
         {
             _enemyDB.animation.Play("Warning", 1);
             _child.transform.Find("右眼").GetComponent<MeshRenderer>().material.DOFade(1, 0.1f);
@@ -51,7 +51,7 @@ public class DodgeGameEnemy3 : MonoBehaviour
     }
     private void OnFightBack(string type, EventObject eventObject)
     {
-        if (_isDes == true && Time.timeScale != 0)
+        if (_isAlive == true && Time.timeScale != 0)
         {
             _enemyDB.RemoveDBEventListener("complete", OnFightBack);
             _enemyDB.animation.Play("FightBack", 0);

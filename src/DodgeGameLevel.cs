@@ -38,9 +38,9 @@ public class DodgeGameLevel : MonoBehaviour
             _child.GetComponent<UnityArmatureComponent>().animation.Play("Hit", 1);
             _player.GetComponent<CircleCollider2D>().enabled = false;
             _child.GetComponent<UnityArmatureComponent>().AddDBEventListener("complete", OnDes);
-            GameObject _t = Instantiate(_texiao);
-            _t.transform.position = _child.transform.position;
-            _t.GetComponent<ParticleSystem>().Play();
+            GameObject _effect = Instantiate(_texiao);
+            _effect.transform.position = _child.transform.position;
+            _effect.GetComponent<ParticleSystem>().Play();
         }
     }
     private void OnDes(string type, EventObject eventObject)

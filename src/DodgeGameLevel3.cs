@@ -29,27 +29,27 @@ public class DodgeGameLevel3 : MonoBehaviour
     }
     private void Species1()
     {
-        int[] _ran = IndexRandomNum.GetRandom5(6);
+        int[] _pointIndexes = IndexRandomNum.GetRandom5(6);
         _count = _count + 1;
         if (_count <= 2)
         {
             for (int i = 0; i < 4; i++)
             {
-                CreateEnemy3(_points[_ran[i]].transform.position);
+                CreateEnemy3(_points[_pointIndexes[i]].transform.position);
             }
         }
         else if (_count > 2 && _count <= 4)
         {
             for (int i = 0; i < 5; i++)
             {
-                CreateEnemy3(_points[_ran[i]].transform.position);
+                CreateEnemy3(_points[_pointIndexes[i]].transform.position);
             }
         }
         else if (_count > 4)
         {
             for (int i = 0; i < 6; i++)
             {
-                CreateEnemy3(_points[_ran[i]].transform.position);
+                CreateEnemy3(_points[_pointIndexes[i]].transform.position);
             }
         }
     }
@@ -57,9 +57,9 @@ public class DodgeGameLevel3 : MonoBehaviour
     {
         if (_enemys != null)
         {
-            GameObject _e3 = Instantiate(_enemy3);
-            _e3.transform.position = point;
-            _e3.transform.parent = _enemys.transform;
+            GameObject _enemy = Instantiate(_enemy3);
+            _enemy.transform.position = point;
+            _enemy.transform.parent = _enemys.transform;
         }
     }
 

@@ -55,18 +55,18 @@ public class DodgeGamePlayer : MonoBehaviour
                 if (Input.GetMouseButtonDown(0))
                 {
                     Singleton<AudioManager>.Instance.PlayEffect("razar");
-                    Vector3 _point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    if (_point.y < transform.position.y)
+                    Vector3 _clickPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    if (_clickPoint.y < transform.position.y)
                     {
                         _playerDB.animation.Play("Shoot", 1);
                         LineRenderer line = Instantiate(_lineRederer);
                         line.SetPosition(0, transform.position);
-                        Vector3 dira = transform.position - _point;
-                        RaycastHit2D hit = Physics2D.Raycast(transform.position, dira);
+                        Vector3 direction = transform.position - _clickPoint;
+                        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction);
                         Debug.DrawLine(transform.position, hit.point);
                         line.SetPosition(1, hit.point);
-                        ParticleSystem _t = Instantiate(_texiao);
-                        _t.transform.position = hit.point;
+                        ParticleSystem _effect = Instantiate(_texiao);
+                        _effect.transform.position = hit.point;
                         if (hit.collider != null && hit.collider.tag == "Enemy1")
                         {
                             GameObject _enemy = hit.collider.gameObject;
@@ -212,9 +212,9 @@ public class DodgeGamePlayer : MonoBehaviour
                 _isStart = false;
                 _playerDB.animation.Play("Die", 1);
                 _playerDB.AddDBEventListener("complete", OnAgainUI);
-                ParticleSystem _t = Instantiate(_selftexiao);
-                _t.transform.position = transform.position;
-                _t.Play();
+                ParticleSystem _effect = Instantiate(_selftexiao);
+                _effect.transform.position = transform.position;
+                _effect.Play();
             }
         }
     }

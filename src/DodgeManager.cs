@@ -25,25 +25,25 @@ public class DodgeManager : MonoBehaviour
     {
         DesLevel();
         Debug.Log(index);
-        GameObject _levelWaring;
+        GameObject _newLevel;
         if (index==8||index==1)
         {
-            _levelWaring = Instantiate(_levels[1]);
+            _newLevel = Instantiate(_levels[1]);
             if(index==1)
             {
-                _levelWaring.GetComponent<DodgeGameLevel2>().SetSpecies(1);
+                _newLevel.GetComponent<DodgeGameLevel2>().SetSpecies(1);
             }
             else
             {
-                _levelWaring.GetComponent<DodgeGameLevel2>().SetSpecies(2);
+                _newLevel.GetComponent<DodgeGameLevel2>().SetSpecies(2);
             }
         }
         else
         {
-            _levelWaring = Instantiate(_levels[index]);
+            _newLevel = Instantiate(_levels[index]);
         }
-        _level = _levelWaring;
-        _levelWaring.transform.parent = transform;
+        _level = _newLevel;
+        _newLevel.transform.parent = transform;
     }
     public void ClearLevel()
     {
