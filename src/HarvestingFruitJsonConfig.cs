@@ -5,53 +5,51 @@ using System.Text;
 
 public class HarvestingFruitJsonConfig : MonoBehaviour
 {
-    private string anPath;
+    private string jsonPath;
     private void Awake()
     {
-        anPath = Application.persistentDataPath + "/HarvestingFruitJson.Json";
+        jsonPath = Application.persistentDataPath + "/HarvestingFruitJson.Json";
         InitStarManager();
     }
     public void SetJson(int level, int star)
     {
-        var a = LoadJson();
-        if (a.HarvestingFruitjson[level].Star <= star)
+        var fruitJson = LoadJson();
+        if (fruitJson.HarvestingFruitjson[level].Star <= star)
         {
-            a.HarvestingFruitjson[level].Star = star;
-            SaveJson(a);
+            fruitJson.HarvestingFruitjson[level].Star = star;
+            SaveJson(fruitJson);
         }
     }
 
     private void InitStarManager()
     {
-        if (File.Exists(anPath)) { return; }
-        FruitJson Manager = new FruitJson();
-        Manager.HarvestingFruitjson = new List<FruitJsonData>();
+        if (File.Exists(jsonPath)) { return; }
+        FruitJson fruitJson = new FruitJson();
+        fruitJson.HarvestingFruitjson = new List<FruitJsonData>();
         for (int j = 0; j < 15; j++)
         {
             FruitJsonData data = new FruitJsonData();
             data.Level = j;
             data.Star = 0;
-            Manager.HarvestingFruitjson.Add(data);
+            fruitJson.HarvestingFruitjson.Add(data);
         }
-        SaveJson(Manager);
+        SaveJson(fruitJson);
     }
 
-    private void SaveJson(FruitJson sm)
+    private void SaveJson(FruitJson fruitJson)
     {
-        string jsonstr = JsonUtility.ToJson(sm);
-        string path = anPath;
-        File.WriteAllText(path, jsonstr, Encoding.UTF8);
+        string jsonstr = JsonUtility.ToJson(fruitJson);
+        File.WriteAllText(jsonPath, jsonstr, Encoding.UTF8);
     }
     public FruitJson LoadJson()
     {
 
-        if (File.Exists(anPath) == false)
+        if (File.Exists(jsonPath) == false)
         {
             return null;
         }
-        string jsonstr = File.ReadAllText(anPath);
-        FruitJson d = JsonUtility.FromJson<FruitJson>(jsonstr);
-        return d;
+        string jsonstr = File.ReadAllText(jsonPath);
+        return JsonUtility.FromJson<FruitJson>(jsonstr);
     }
 }
 [System.Serializable]
