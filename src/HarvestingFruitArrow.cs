@@ -70,18 +70,18 @@ public class HarvestingFruitArrow : MonoBehaviour
         }
         if (collision.gameObject.tag == "Bubble")
         {
-            var text=Instantiate(_texiao1);
-            text.transform.position = collision.transform.position;
-            text.Play();
+            var effect=Instantiate(_texiao1);
+            effect.transform.position = collision.transform.position;
+            effect.Play();
             AudioManager.Instance.PlayEffect("泡泡");
 
             transform.localScale = new Vector3(1, 1, 1);
            
             SetAngleAndPower(collision.transform.eulerAngles.z, 20);
 
-            GameObject g= Instantiate(gameObject);
-            g.transform.position = collision.transform.position;
-            g.transform.parent = GameObject.Find("箭袋").transform;
+            GameObject clone= Instantiate(gameObject);
+            clone.transform.position = collision.transform.position;
+            clone.transform.parent = GameObject.Find("箭袋").transform;
             Destroy(collision.gameObject);
             Invoke("DesSelf", 1.5f);
 
@@ -105,10 +105,10 @@ public class HarvestingFruitArrow : MonoBehaviour
         if (collision.tag == "Fruit")
         {
             AudioManager.Instance.PlayEffect("射中1");
-            GameObject g=Instantiate(_texiao);
-            g.transform.position = collision.transform.position;
-            g.transform.parent = collision.transform;    
-            g.GetComponent<ParticleSystem>().Play();
+            GameObject effect=Instantiate(_texiao);
+            effect.transform.position = collision.transform.position;
+            effect.transform.parent = collision.transform;    
+            effect.GetComponent<ParticleSystem>().Play();
             _isPower = false;
             Destroy(GetComponent<Rigidbody2D>());
             Destroy(GetComponent<BoxCollider2D>());
@@ -127,9 +127,9 @@ public class HarvestingFruitArrow : MonoBehaviour
         }
         if (collision.tag == "Bubble")
         {
-            var text = Instantiate(_texiao1);
-            text.transform.position = collision.transform.position;
-            text.Play();
+            var effect = Instantiate(_texiao1);
+            effect.transform.position = collision.transform.position;
+            effect.Play();
             AudioManager.Instance.PlayEffect("泡泡");
             HarvestingFruitManager.Instance.Bubble(collision.transform.position);
             Destroy(collision.gameObject);

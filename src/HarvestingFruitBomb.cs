@@ -19,9 +19,9 @@ public class HarvestingFruitBomb : MonoBehaviour
     {
         if (collision.gameObject.tag == "Respawn")
         {
-            var text=Instantiate(_texiao);
-            text.transform.position = transform.position; 
-            text.Play();
+            var effect=Instantiate(_texiao);
+            effect.transform.position = transform.position; 
+            effect.Play();
             AudioManager.Instance.PlayEffect("爆炸");
             CollisionPhysics2D(1, 130);
             CollisionPhysics2D(2, 70);
@@ -33,8 +33,8 @@ public class HarvestingFruitBomb : MonoBehaviour
     public void CollisionPhysics2D(int radius, int force)
     {
         //用空间返回了用于碰撞检测的数组。圆形覆盖所有，以宿敌物质为中心，onePoint.transform.position是圆心的坐标，
-        Collider2D[] obj = Physics2D.OverlapCircleAll(gameObject.transform.position, radius);
-        foreach (Collider2D item in obj)
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(gameObject.transform.position, radius);
+        foreach (Collider2D item in colliders)
         {
             Debug.Log(item);
             //得到圆圈里被选中的物体内的刚体组件是否已通过运算返回，返回了则将之赋给刚体

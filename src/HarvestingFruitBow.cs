@@ -70,18 +70,18 @@ public class HarvestingFruitBow : MonoBehaviour
                 _StartPos = Input.mousePosition;
                 _StartPos = _camera.ScreenToWorldPoint(_StartPos);
             }
-            var v2 = Input.mousePosition;
-            v2 = _camera.ScreenToWorldPoint(v2);
+            var mousePos = Input.mousePosition;
+            mousePos = _camera.ScreenToWorldPoint(mousePos);
             if (Input.GetMouseButton(0) && !CheckIsClickUIObj())
             {
 
-                Vector2 m5 = (Vector2)v2 - (Vector2)_StartPos;
-                _angle = Vector2.Angle(m5, Vector2.up);
-                if (v2.x > _StartPos.x)
+                Vector2 pull = (Vector2)mousePos - (Vector2)_StartPos;
+                _angle = Vector2.Angle(pull, Vector2.up);
+                if (mousePos.x > _StartPos.x)
                 {
                     _angle = -_angle;
                 }
-                _Dis = Vector2.Distance((Vector2)v2, (Vector2)_StartPos);
+                _Dis = Vector2.Distance((Vector2)mousePos, (Vector2)_StartPos);
                 if (Mathf.Abs(_Dis) > 0.4)
                 {
                     transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, 0, _angle), Time.deltaTime * 30);
@@ -114,16 +114,16 @@ public class HarvestingFruitBow : MonoBehaviour
         {
             AudioManager.Instance.PlayEffect("箭");
 
-            GameObject g = Instantiate(_arrow);
-            g.transform.parent = _Quiver.transform;
+            GameObject arrow = Instantiate(_arrow);
+            arrow.transform.parent = _Quiver.transform;
             HarvestingFruitManager.Instance.AddArrow();
-            g.transform.position = _firePoint.position;
+            arrow.transform.position = _firePoint.position;
             _firePoint.gameObject.SetActive(false);
             if (_Dis < 0.3f)
             {
                 _Dis = 0.3f;
             }
-            g.GetComponent<HarvestingFruitArrow>().SetAngleAndPower(_angle - 90, 32 * _Dis);
+            arrow.GetComponent<HarvestingFruitArrow>().SetAngleAndPower(_angle - 90, 32 * _Dis);
         }
         if (_point.transform.localPosition.y > 0)
         {

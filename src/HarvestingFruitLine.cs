@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HarvestingFruitLine : MonoBehaviour
 {
-    private LineRenderer l;
+    private LineRenderer line;
     public GameObject f;
     public GameObject f1;
 
@@ -10,13 +10,13 @@ public class HarvestingFruitLine : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        l = GetComponent<LineRenderer>();
+        line = GetComponent<LineRenderer>();
     }
 
     // Update is called once per frame
     void Update()
     {
-        l.SetPosition(0, f.transform.position);
-        l.SetPosition(1, f1.transform.position);
+        line.SetPosition(0, f.transform.position);
+        line.SetPosition(1, f1.transform.position);
     }
 }

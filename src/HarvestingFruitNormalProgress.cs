@@ -70,15 +70,15 @@ public class HarvestingFruitNormalProgress : MonoBehaviour
 
     private void SetValue(float curVal, float maxVal)
     {
-        Texture2D img = _img.sprite.texture;
+        Texture2D texture = _img.sprite.texture;
 
-        float width = img.width * (curVal / maxVal);
-        float height = img.height;
+        float width = texture.width * (curVal / maxVal);
+        float height = texture.height;
         width = width <= 0 ? 1 : width;
-        width = width > img.width ? img.width : width;
+        width = width > texture.width ? texture.width : width;
 
         if (_sp != null) Destroy(_sp);
-        _sp = Sprite.Create(img, new Rect(0, 0, width, height), new Vector2(0, 0.5f));
+        _sp = Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0, 0.5f));
 
         _img.sprite = _sp;
     }

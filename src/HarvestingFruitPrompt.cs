@@ -2,17 +2,17 @@ using UnityEngine;
 using DG.Tweening;
 public class HarvestingFruitPrompt : MonoBehaviour
 {
-    private Vector3 self;
+    private Vector3 startPos;
     void Start()
     {
-        self = transform.position;
+        startPos = transform.position;
         Prompt();
     }
 
 
     private void Prompt()
     {
-        transform.position = self;
+        transform.position = startPos;
         transform.DOScale(0.6f,1).onComplete=()=> 
         {
             transform.DOMoveX(transform.position.x + 6, 2).onComplete = () =>

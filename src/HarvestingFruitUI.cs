@@ -250,7 +250,7 @@ public class HarvestingFruitUI : MonoBehaviour
         }
 
     }
-    public void SetAgainUI(bool isnextUI)
+    public void SetAgainUI(bool isAgainUI)
     { 
         // Calls within one second of an accepted call are ignored.
         if (_canSetAgainUI)
@@ -279,7 +279,7 @@ public class HarvestingFruitUI : MonoBehaviour
             else
             {
                 Singleton<AudioManager>.Instance.PlayEffect("失败", false);
-                _AgainUI.transform.parent.gameObject.SetActive(isnextUI);
+                _AgainUI.transform.parent.gameObject.SetActive(isAgainUI);
                 _AgainUi.transform.DOLocalMoveY(255, 0.2f);
                 _Agains[0].transform.DOLocalMoveX(133, 0.2f).SetEase(Ease.OutBack);
                 _Agains[1].transform.DOLocalMoveX(-133, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
@@ -290,11 +290,11 @@ public class HarvestingFruitUI : MonoBehaviour
             }
         }
     }
-    public void SetLevelBtnUI(bool isnextUI)
+    public void SetLevelBtnUI(bool isLevelBtnUI)
     {
-        _LevelBtn.SetActive(isnextUI);
+        _LevelBtn.SetActive(isLevelBtnUI);
         // The level grid and the in-level arrow and star display are shown alternately.
-        _ArrowUI.transform.parent.gameObject.SetActive(!isnextUI);
+        _ArrowUI.transform.parent.gameObject.SetActive(!isLevelBtnUI);
         SetLevelBtnStar();
     }
     public void Exit()
@@ -341,11 +341,11 @@ public class HarvestingFruitUI : MonoBehaviour
     /// </summary>
     void SetArrowUI()
     {
-        GameObject Arrowui = _ArrowUI.transform.parent.gameObject;
-        Debug.Log(Arrowui);
-        for (int i = 0; i < Arrowui.transform.childCount; i++)
+        GameObject arrowPanel = _ArrowUI.transform.parent.gameObject;
+        Debug.Log(arrowPanel);
+        for (int i = 0; i < arrowPanel.transform.childCount; i++)
         {
-            Arrowui.transform.GetChild(i).gameObject.SetActive(true);
+            arrowPanel.transform.GetChild(i).gameObject.SetActive(true);
         }
     }
     void SetLevelbtn()

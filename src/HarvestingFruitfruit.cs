@@ -14,9 +14,9 @@ public class HarvestingFruitfruit : MonoBehaviour
     {
 
 
-        int num = Random.Range(0, 4);
-        GetComponent<SpriteRenderer>().sprite = _texture[num];
-        transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = _texture[num + 4];
+        int kind = Random.Range(0, 4);
+        GetComponent<SpriteRenderer>().sprite = _texture[kind];
+        transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = _texture[kind + 4];
         transform.GetChild(0).gameObject.SetActive(false);
     }
     public void Fruitover()
