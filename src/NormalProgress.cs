@@ -108,11 +108,11 @@ public class NormalProgress : MonoBehaviour
     /// </summary>
     void ResetTexture()
     {
-        Texture2D img = _img.sprite.texture;
-        float oWidth = img.width;
+        Texture2D texture = _img.sprite.texture;
+        float oWidth = texture.width;
         // Height scales with the fraction left: a 400-pixel texture at _curProgress 5 of
         // MaxProgress 10 gives 200.
-        float oHeight = img.height * _curProgress / MaxProgress;
+        float oHeight = texture.height * _curProgress / MaxProgress;
 
         // 判断一下. 防止无法创建贴图
         oWidth = oWidth <= 0 ? 1 : oWidth;
@@ -121,10 +121,10 @@ public class NormalProgress : MonoBehaviour
         oHeight = oHeight <= 0 ? 1 : oHeight;
 
 
-        oHeight = oHeight >= img.height ? img.height : oHeight;
+        oHeight = oHeight >= texture.height ? texture.height : oHeight;
         // 设置贴图
         if (_sprite != null) Destroy(_sprite);
-        _sprite = Sprite.Create(img, new Rect(0f, 0f, oWidth, oHeight), new Vector2(0.5f, 0.5f));
+        _sprite = Sprite.Create(texture, new Rect(0f, 0f, oWidth, oHeight), new Vector2(0.5f, 0.5f));
         _img.sprite = _sprite;
         // Resizes the Image to the cropped sprite, so the bar visibly shrinks.
         _img.SetNativeSize();

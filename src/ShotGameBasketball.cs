@@ -231,10 +231,10 @@ public class ShotGameBasketball : MonoBehaviour
         // move ends.
         SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(0.5f, () =>
         {
-            var _Basket1 = _Basket.transform.parent.gameObject;
-            _Basket1.transform.parent.DOMoveX(-_ballXForce / 10, 0.2f).onComplete = () =>
+            var basketboard = _Basket.transform.parent.gameObject;
+            basketboard.transform.parent.DOMoveX(-_ballXForce / 10, 0.2f).onComplete = () =>
             {
-                Destroy(_Basket1.transform.parent.gameObject);
+                Destroy(basketboard.transform.parent.gameObject);
             };
         });
     }

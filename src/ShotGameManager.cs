@@ -23,8 +23,8 @@ public class ShotGameManager : MonoBehaviour
     [SerializeField]
     private GameObject _suspendUI;
     /// <summary>
-    /// True while the pause panel is closed; _isSuspendBtnReady below locks the pause button while a
-    /// slide tween runs.
+    /// True while the pause panel is closed; _isSuspendBtnReady below locks the pause button while
+    /// a slide tween runs.
     /// </summary>
     private bool _isSuspendUIClosed = true;
 
@@ -52,7 +52,7 @@ public class ShotGameManager : MonoBehaviour
     /// <summary>
     /// Makes the new-record effect play at most once per scene load.
     /// </summary>
-    private bool _againbool;
+    private bool _hasPlayedRecordEffect;
     [SerializeField]
     private Text[] _record;
     [SerializeField]
@@ -68,7 +68,7 @@ public class ShotGameManager : MonoBehaviour
     /// <summary>
     /// Side sign for the next basket, multiplied by CreateBasket's argument: 1 is right, -1 left.
     /// </summary>
-    int X = 1;
+    int _side = 1;
     bool _isSuspendBtnReady = true;
 
     public bool _watchVideoContinue;//看广告继续游戏
@@ -91,7 +91,7 @@ public class ShotGameManager : MonoBehaviour
         SetCar();
         // Returns 0 when no record has been saved.
         _highestrecord = PlayerPrefs.GetInt("HighestRecord");
-        // X starts at 1, so the first basket comes from the right.
+        // _side starts at 1, so the first basket comes from the right.
         CreateBasket(1);
         _suspendbtn[0].onClick.AddListener(OnSuspendBtn0Click);
         // Resume: clears the static sentry flag and restores time before toggling the panel
@@ -243,10 +243,10 @@ public class ShotGameManager : MonoBehaviour
             NormalProgress.Instance.SetSpeed(1f);
         }
         // Example with record 10: reaching 11 plays the effect once; the record then rises to 11,
-        // and _againbool stops 12 from matching again.
-        if (_mark > _highestrecord && !_againbool)
+        // and _hasPlayedRecordEffect stops 12 from matching again.
+        if (_mark > _highestrecord && !_hasPlayedRecordEffect)
         {
-            _againbool = true;
+            _hasPlayedRecordEffect = true;
             _texiao.Play();
             AudioManager.Instance.PlayEffect("历史新纪录");
             Debug.Log("破纪录了");
@@ -308,25 +308,25 @@ public class ShotGameManager : MonoBehaviour
     {
     }
 
-    public void CreateBasket(int a)
+    public void CreateBasket(int flip)
     {
-        // Alternates sides: called with 1 at start and -1 after each basket, so X goes 1, -1, 1
+        // Alternates sides: called with 1 at start and -1 after each basket, so _side goes 1, -1, 1
         // and so on.
-        X *= a;
+        _side *= flip;
         float randomy = UnityEngine.Random.Range(-1, 2.5f);
-        GameObject Basket = Instantiate(_basket);
-        GameObject basketboard = Basket.transform.Find("篮板 2").gameObject;
+        GameObject basket = Instantiate(_basket);
+        GameObject basketboard = basket.transform.Find("篮板 2").gameObject;
         // Kept so SetAgainBtn toggles the newest hoop's collider.
         _Basket = basketboard.transform.Find("篮筐").gameObject;
-        // Spawns offscreen at x = 10 * X at a random height from -1 to 2.5, is mirrored by a
-        // negative x scale on the left, then slides in to x = 5 * X over 1.5 s.
-        Basket.transform.position = new Vector2(10 * X, randomy);
+        // Spawns offscreen at x = 10 * _side at a random height from -1 to 2.5, is mirrored by a
+        // negative x scale on the left, then slides in to x = 5 * _side over 1.5 s.
+        basket.transform.position = new Vector2(10 * _side, randomy);
 
-        Vector3 newsize = Basket.transform.localScale;
-        newsize.x *= X;
-        Basket.transform.localScale = newsize;
+        Vector3 newsize = basket.transform.localScale;
+        newsize.x *= _side;
+        basket.transform.localScale = newsize;
 
-        Basket.transform.DOMoveX(5 * X, 1.5f);
+        basket.transform.DOMoveX(5 * _side, 1.5f);
     }
     // Update is called once per frame
 
