@@ -73,16 +73,16 @@ public class EightFrames : MonoBehaviour {
 		}
 	}
 	void RandomInit(){
-		int[] rdn_number = IndexRandomNum.GetIndexRandomNum (0, 8);
-		int[] rdn = IndexRandomNum.GetIndexRandomNum (0, 9);
-		CardList [rdn_number [0]].GetComponent<FruitFrame> ().InitSprite (rdn[0]);
-		CardList [rdn_number [1]].GetComponent<FruitFrame> ().InitSprite (rdn[0]);
-		CardList [rdn_number [2]].GetComponent<FruitFrame> ().InitSprite (rdn[1]);
-		CardList [rdn_number [3]].GetComponent<FruitFrame> ().InitSprite (rdn[1]);
-		CardList [rdn_number [4]].GetComponent<FruitFrame> ().InitSprite (rdn[2]);
-		CardList [rdn_number [5]].GetComponent<FruitFrame> ().InitSprite (rdn[2]);
-		CardList [rdn_number [6]].GetComponent<FruitFrame> ().InitSprite (rdn[3]);
-		CardList [rdn_number [7]].GetComponent<FruitFrame> ().InitSprite (rdn[3]);
+		int[] order = IndexRandomNum.GetIndexRandomNum (0, 8);
+		int[] fruitNumbers = IndexRandomNum.GetIndexRandomNum (0, 9);
+		CardList [order [0]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[0]);
+		CardList [order [1]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[0]);
+		CardList [order [2]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[1]);
+		CardList [order [3]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[1]);
+		CardList [order [4]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[2]);
+		CardList [order [5]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[2]);
+		CardList [order [6]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[3]);
+		CardList [order [7]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[3]);
 	}
 	// Update is called once per frame
 	void Update () {

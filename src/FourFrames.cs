@@ -73,12 +73,12 @@ public class FourFrames : MonoBehaviour {
 		}
 	}
 	void RandomInit(){
-		int[] rdn_number = IndexRandomNum.GetIndexRandomNum (0, 4);
-		int[] rdn = IndexRandomNum.GetIndexRandomNum (0, 9);
-		CardList [rdn_number [0]].GetComponent<FruitFrame> ().InitSprite (rdn[0]);
-		CardList [rdn_number [1]].GetComponent<FruitFrame> ().InitSprite (rdn[0]);
-		CardList [rdn_number [2]].GetComponent<FruitFrame> ().InitSprite (rdn[1]);
-		CardList [rdn_number [3]].GetComponent<FruitFrame> ().InitSprite (rdn[1]);
+		int[] order = IndexRandomNum.GetIndexRandomNum (0, 4);
+		int[] fruitNumbers = IndexRandomNum.GetIndexRandomNum (0, 9);
+		CardList [order [0]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[0]);
+		CardList [order [1]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[0]);
+		CardList [order [2]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[1]);
+		CardList [order [3]].GetComponent<FruitFrame> ().InitSprite (fruitNumbers[1]);
 	}
 	// Update is called once per frame
 	void Update () {

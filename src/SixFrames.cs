@@ -124,17 +124,17 @@ public class SixFrames : MonoBehaviour
     {
         int[] order = IndexRandomNum.GetIndexRandomNum(0, 6);
 
-        int[] FruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
+        int[] fruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
 
 
-        CardList[order[0]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);
-        CardList[order[1]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);
+        CardList[order[0]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[0]);
+        CardList[order[1]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[0]);
 
-        CardList[order[2]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[1]);
-        CardList[order[3]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[1]);
+        CardList[order[2]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[1]);
+        CardList[order[3]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[1]);
 
-        CardList[order[4]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[2]);
-        CardList[order[5]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[2]);
+        CardList[order[4]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[2]);
+        CardList[order[5]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[2]);
 
 
     }

@@ -123,26 +123,26 @@ public class TwelveFrames : MonoBehaviour
     {
         int[] order = IndexRandomNum.GetIndexRandomNum(0, 12);
 
-        int[] FruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
+        int[] fruitNumbers = IndexRandomNum.GetIndexRandomNum(0, 9);
 
 
-        CardList[order[0]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);
-        CardList[order[1]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[0]);
+        CardList[order[0]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[0]);
+        CardList[order[1]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[0]);
 
-        CardList[order[2]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[1]);
-        CardList[order[3]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[1]);
+        CardList[order[2]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[1]);
+        CardList[order[3]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[1]);
 
-        CardList[order[4]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[2]);
-        CardList[order[5]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[2]);
+        CardList[order[4]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[2]);
+        CardList[order[5]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[2]);
 
-        CardList[order[6]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[3]);
-        CardList[order[7]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[3]);
+        CardList[order[6]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[3]);
+        CardList[order[7]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[3]);
 
-        CardList[order[8]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[4]);
-        CardList[order[9]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[4]);
+        CardList[order[8]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[4]);
+        CardList[order[9]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[4]);
 
-        CardList[order[10]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[5]);
-        CardList[order[11]].GetComponent<FruitFrame>().InitSprite(FruitNumbers[5]);
+        CardList[order[10]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[5]);
+        CardList[order[11]].GetComponent<FruitFrame>().InitSprite(fruitNumbers[5]);
 
     }
 
