@@ -40,20 +40,20 @@ public class FruitDropping : MonoBehaviour {
 	}
 
 	void FruitDropping_Enter(Notification noti){
-		string[] str_array = ((string)noti.data).Split ('_');
-		string t = str_array[0];
-		string type = str_array [1];
+		string[] parts = ((string)noti.data).Split ('_');
+		string objectName = parts[0];
+		string type = parts [1];
 		// type == Fruit or Vegetable
-		if (t == gameObject.name && type == Type) {
+		if (objectName == gameObject.name && type == Type) {
 			isCollided = true;
 		}
 	}
 
 	void FruitDropping_Exit(Notification noti){
-		string[] str_array = ((string)noti.data).Split ('_');
-		string t = str_array[0];
-		string type = str_array [1];
-		if (t == gameObject.name && type == Type) {
+		string[] parts = ((string)noti.data).Split ('_');
+		string objectName = parts[0];
+		string type = parts [1];
+		if (objectName == gameObject.name && type == Type) {
 			isCollided = false;
 		}
 	}
