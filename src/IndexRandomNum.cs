@@ -11,35 +11,35 @@ public class IndexRandomNum : MonoBehaviour
     /// <returns></returns>
     public static int[] GetIndexRandomNum(int minValue, int maxValue)
     {
-        System.Random rm = new System.Random();
+        System.Random random = new System.Random();
         // 要产生的不重复的随机数的个数
         int resultNum = Mathf.Abs(maxValue - minValue);
         // 用于控制随机数下标的范围
-        int temp = resultNum;
+        int range = resultNum;
         // 创建一个存储数列值的数组
-        int[] array = new int[resultNum];
+        int[] values = new int[resultNum];
         // 创建一个最终结果的数组
         int[] resultArray = new int[resultNum];
         // 利用循环赋值数列,如果一个数列为1-9,则赋值后 n[0] = 1 ----- n[8] = 9
-        int s = 0;
+        int index = 0;
         for (int i = minValue; i < maxValue; i++)
         {
-            array[s] = i;
-            s += 1;
+            values[index] = i;
+            index += 1;
         }
         // 利用for循环产生resultNum个随机数
         for (int i = 0; i < resultNum; i++)
         {
             // 随机产生一个随机数的下标（从0开始）
-            int resultIndex = rm.Next(0, temp);
+            int resultIndex = random.Next(0, range);
             // 通过一个随机数的下标,取到一个随机数的数值
-            int resultValue = array[resultIndex];
+            int resultValue = values[resultIndex];
             // 将取的的值赋值到存储随机数的数组中
             resultArray[i] = resultValue;
             // 保证赋值后的值不会被再次取出
-            array[resultIndex] = array[temp - 1];
+            values[resultIndex] = values[range - 1];
             // 使产生随机数下标的范围减小
-            temp -= 1;
+            range -= 1;
 
         }
         return resultArray;
