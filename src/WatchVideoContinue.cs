@@ -51,8 +51,8 @@ public class WatchVideoContinue : MonoBehaviour
         Debug.Log("加载失败停掉激励视频");
         if (DodgeGame)
         {
-            GameObject _go = GameObject.Find("Canvas");
-            _go.GetComponent<DodgeGameUI>()._watchVideoContinue = false;
+            GameObject canvas = GameObject.Find("Canvas");
+            canvas.GetComponent<DodgeGameUI>()._watchVideoContinue = false;
         }
         if (ShotGame)
         {
@@ -60,8 +60,8 @@ public class WatchVideoContinue : MonoBehaviour
         }
         if (HarvestingFruit)
         {
-            GameObject _go = GameObject.Find("Canvas");
-            _go.GetComponent<HarvestingFruitUI>()._watchVideoContinue = false;
+            GameObject canvas = GameObject.Find("Canvas");
+            canvas.GetComponent<HarvestingFruitUI>()._watchVideoContinue = false;
         }
 
     }
@@ -108,9 +108,9 @@ public class WatchVideoContinue : MonoBehaviour
                             _time.gameObject.SetActive(false);
                             if (DodgeGame)
                             {
-                                GameObject _go = GameObject.Find("Canvas");
-                                _go.GetComponent<DodgeGameUI>().SetStart(true);
-                                _go.GetComponent<DodgeGameUI>().SetHp();
+                                GameObject canvas = GameObject.Find("Canvas");
+                                canvas.GetComponent<DodgeGameUI>().SetStart(true);
+                                canvas.GetComponent<DodgeGameUI>().SetHp();
                                 DodgeManager.Instance.CreateLevels(_dgindex);
                                 DodgeManager.Instance.SetPlayerContinue();
                             }
@@ -138,8 +138,8 @@ public class WatchVideoContinue : MonoBehaviour
         _continueUI.SetActive(false);
         if (DodgeGame)
         {
-            GameObject _go = GameObject.Find("Canvas");
-            _go.GetComponent<DodgeGameUI>().SetAgainUI();
+            GameObject canvas = GameObject.Find("Canvas");
+            canvas.GetComponent<DodgeGameUI>().SetAgainUI();
         }
         if (ShotGame)
         {
@@ -169,8 +169,8 @@ public class WatchVideoContinue : MonoBehaviour
             _continueUI.SetActive(false);
             if (DodgeGame)
             {
-                GameObject _go = GameObject.Find("Canvas");
-                _go.GetComponent<DodgeGameUI>().SetAgainUI();
+                GameObject canvas = GameObject.Find("Canvas");
+                canvas.GetComponent<DodgeGameUI>().SetAgainUI();
             }
             if (ShotGame)
             {
@@ -187,8 +187,8 @@ public class WatchVideoContinue : MonoBehaviour
             _showloadfailUI.SetActive(false);
             if (DodgeGame)
             {
-                GameObject _go = GameObject.Find("Canvas");
-                _go.GetComponent<DodgeGameUI>().SetAgainUI();
+                GameObject canvas = GameObject.Find("Canvas");
+                canvas.GetComponent<DodgeGameUI>().SetAgainUI();
             }
             if (ShotGame)
             {
