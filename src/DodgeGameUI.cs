@@ -305,11 +305,11 @@ public class DodgeGameUI : MonoBehaviour
     /// </summary>
     /// <param name="index">角色的下标</param>
     /// <param name="time">倒数的时间</param>
-    void PlayVSDB(int index,int time,int Dgindex)
+    void PlayVSDB(int index,int time,int dgindex)
     {
         _failCount = 0;
         Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
-        _dgindex = Dgindex;
+        _dgindex = dgindex;
         _time = time;
         _vsDB.gameObject.SetActive(true);
         _levelbtns[_index].transform.parent.gameObject.SetActive(false);
