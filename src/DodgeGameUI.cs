@@ -10,8 +10,8 @@ public class DodgeGameUI : MonoBehaviour
     [SerializeField] Button[] _pauseBtn;
     [SerializeField] GameObject _pauseUI;
     [SerializeField] Text _timeUI;
-    bool _isPauseBtn = true;
-    bool _IsPauseBtn = true;
+    bool _isPauseBtnReady = true;
+    bool _isPauseUIClosed = true;
     bool _isStart;
     [SerializeField] Button[] _levelbtns;
     [SerializeField] UnityArmatureComponent _vsDB;
@@ -25,12 +25,12 @@ public class DodgeGameUI : MonoBehaviour
     [SerializeField] ParticleSystem[] _texiao;
     int _dgindex;
     [SerializeField]public bool _watchVideoContinue;
-    int _watchvideocontinue;
-    int _levelindex;
-    bool level3 = true;
+    int _failCount;
+    int _levelNumber;
+    bool _canSetAgainUI = true;
     public void UmentStartLevel(int level)
     {
-        _levelindex = level;
+        _levelNumber = level;
         Debug.Log("Level_DodgeGame_"+level);
     }
     public void UmengEndLevel(int level)
@@ -63,7 +63,7 @@ public class DodgeGameUI : MonoBehaviour
     {
         LevelPrefs();
         _returnBtn.onClick.AddListener(()=>{
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
             Time.timeScale = 1;
             Debug.Log("点击返回");
@@ -72,38 +72,38 @@ public class DodgeGameUI : MonoBehaviour
         _pauseBtn[0].onClick.AddListener(()=>{
             Debug.Log("点击暂停");
             Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
-            if (_isPauseBtn)
+            if (_isPauseBtnReady)
             {
-                _isPauseBtn = false;
-                if (_IsPauseBtn)
+                _isPauseBtnReady = false;
+                if (_isPauseUIClosed)
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(true);
                     _pauseUI.transform.parent.gameObject.SetActive(true);
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseUIClosed = !_isPauseUIClosed;
                     _pauseUI.transform.DOLocalMoveY(255,0.1f);
                     _pauseBtn[1].transform.DOLocalMoveX(133,0.1f).SetEase(Ease.Linear);
                     _pauseBtn[2].transform.DOLocalMoveX(-133, 0.1f).SetEase(Ease.Linear).onComplete = ()=> {
-                        _isPauseBtn = true;
+                        _isPauseBtnReady = true;
                         Time.timeScale=0;
                     };
                 }
                 else
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
-                    _isPauseBtn = false;
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseBtnReady = false;
+                    _isPauseUIClosed = !_isPauseUIClosed;
                     Time.timeScale = 1;
                     _pauseUI.transform.DOLocalMoveY(800, 0.2f);
                     _pauseBtn[1].transform.DOLocalMoveX(1376, 0.2f).SetEase(Ease.Linear);
                     _pauseBtn[2].transform.DOLocalMoveX(-1420, 0.2f).SetEase(Ease.Linear).onComplete = ()=> {
-                        _isPauseBtn = true;
+                        _isPauseBtnReady = true;
                         _pauseUI.transform.parent.gameObject.SetActive(false);
                     };
                 }
             }
         });
         _pauseBtn[1].onClick.AddListener(()=>{
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Singleton<AudioManager>.Instance.PlayEffect("openChest",false);
             _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
             Debug.Log("点击重来");
@@ -115,7 +115,7 @@ public class DodgeGameUI : MonoBehaviour
         });
         _againbtn.onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Time.timeScale = 1;
             _pauseBtn[0].interactable = true;
             _againUI.transform.GetChild(2).transform.DOLocalMoveY(660,0.5f);
@@ -128,7 +128,7 @@ public class DodgeGameUI : MonoBehaviour
         });
         _nextbtn.onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             Time.timeScale = 1;
             _pauseBtn[0].interactable = true;
             _nextUI.transform.GetChild(2).DOLocalMoveY(650, 0.5f);
@@ -200,14 +200,14 @@ public class DodgeGameUI : MonoBehaviour
     {
         if (_watchVideoContinue)
         {
-            _watchvideocontinue++;
+            _failCount++;
         }
         else
         {
-            _watchvideocontinue += 2;
+            _failCount += 2;
             Singleton<UI_ShowAd>.Instance.ShowInterval(true,25);
         }
-        if (_watchvideocontinue == 1)
+        if (_failCount == 1)
         {
             _isStart = false;
             WatchVideoContinue.Instance.SetContinueUI(_index);
@@ -222,28 +222,28 @@ public class DodgeGameUI : MonoBehaviour
 
     }
     int levelhp;
-    public void SetAgainUI(int x)
+    public void SetAgainUI(int level)
     {
-        if (level3)
+        if (_canSetAgainUI)
         {
-            level3 = false;
+            _canSetAgainUI = false;
             if (_watchVideoContinue)
             {
-                _watchvideocontinue++;
+                _failCount++;
             }
             else
             {
                 Singleton<UI_ShowAd>.Instance.ShowInterval(true, 25);
-                _watchvideocontinue += 2;
+                _failCount += 2;
             }
-            if (_watchvideocontinue == 1)
+            if (_failCount == 1)
             {
                 _isStart = false;
                 WatchVideoContinue.Instance.SetContinueUI(_index);
                 SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1, () =>
                 {
                     DodgeManager.Instance.DesLevel();
-                    level3 = true;
+                    _canSetAgainUI = true;
                 });
             }
             else
@@ -252,7 +252,7 @@ public class DodgeGameUI : MonoBehaviour
                 DodgeManager.Instance.SetPlayerContinue().ReduceHp();
                 SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1, () =>
                 {
-                    level3 = true;
+                    _canSetAgainUI = true;
                 });
                 if (levelhp <= 0)
                 {
@@ -305,11 +305,11 @@ public class DodgeGameUI : MonoBehaviour
     /// </summary>
     /// <param name="index">角色的下标</param>
     /// <param name="time">倒数的时间</param>
-    void PlayVSDB(int index,int time,int Dgindex)
+    void PlayVSDB(int index,int time,int dgindex)
     {
-        _watchvideocontinue = 0;
+        _failCount = 0;
         Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
-        _dgindex = Dgindex;
+        _dgindex = dgindex;
         _time = time;
         _vsDB.gameObject.SetActive(true);
         _levelbtns[_index].transform.parent.gameObject.SetActive(false);

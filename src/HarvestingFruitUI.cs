@@ -21,11 +21,11 @@ public class HarvestingFruitUI : MonoBehaviour
     [SerializeField] GameObject _Next;
     [SerializeField] Image[] _NextStars;
     /// <summary>
-    /// _isPauseBtn is false while a pause panel tween runs and blocks further clicks. _IsPauseBtn
-    /// is true while the panel is closed and flips on each accepted click.
+    /// _isPauseBtnReady is false while a pause panel tween runs and blocks further clicks.
+    /// _isPauseUIClosed is true while the panel is closed and flips on each accepted click.
     /// </summary>
-    private bool _isPauseBtn = true;
-    private bool _IsPauseBtn = true;
+    private bool _isPauseBtnReady = true;
+    private bool _isPauseUIClosed = true;
    [SerializeField] ParticleSystem _Nexttexiao;
     ParticleSystem _ps;
     [SerializeField]Button _AgainUI;
@@ -44,20 +44,20 @@ public class HarvestingFruitUI : MonoBehaviour
     /// Zero-based level index. Start loads it from the saved unlock index, and SetNextUI sets it to
     /// each finished level's index except 14.
     /// </summary>
-    int _Levelindex;
+    int _levelIndex;
     [SerializeField]public bool _watchVideoContinue;
     /// <summary>
     /// Failures since the last win. SetAgainUI uses it to allow at most one video continue.
     /// </summary>
-    int _watchvideocontinue;
-   private bool level=true;//判断点击间隔
+    int _failCount;
+   private bool _canSetAgainUI=true;//判断点击间隔
     /// <summary>
     /// One-based number of the level being played, passed to the start and end logging calls.
     /// </summary>
-    int _levelindex;
+    int _levelNumber;
     public void UmentStartLevel(int level)
     {
-        _levelindex = level;
+        _levelNumber = level;
         Debug.Log("Level_FruitGame_" + level);
     }
     public void UmengEndLevel(int level)
@@ -72,12 +72,12 @@ public class HarvestingFruitUI : MonoBehaviour
         //下一关
         _NextUI[0].onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
-            // _Levelindex holds the finished level's zero-based index, so the next level's
+            UmengEndLevel(_levelNumber);
+            // _levelIndex holds the finished level's zero-based index, so the next level's
             // one-based number is index + 2. Finishing index 3 (level 4) shows 5.
-            UmentStartLevel(_Levelindex + 2);
+            UmentStartLevel(_levelIndex + 2);
             SetArrowUI();
-            _LevelUI.text = (_Levelindex + 2).ToString();
+            _LevelUI.text = (_levelIndex + 2).ToString();
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             Time.timeScale = 1;
             // Fades the result stars back out so the next win can fade them in from zero.
@@ -99,8 +99,8 @@ public class HarvestingFruitUI : MonoBehaviour
         _AgainUI.onClick.AddListener(() =>
         {
             Time.timeScale = 1;
-            UmengEndLevel(_levelindex);
-            UmentStartLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
+            UmentStartLevel(_levelNumber);
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             HarvestingFruitManager.Instance.AgainLevel();
         });
@@ -109,14 +109,14 @@ public class HarvestingFruitUI : MonoBehaviour
         {
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             HarvestingFruitManager.Instance.AgainLevel();
-            UmengEndLevel(_levelindex);
-            UmentStartLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
+            UmentStartLevel(_levelNumber);
             Time.timeScale = 1;
         });
         //跳转关卡选择界面
         _PauseBtn[2].onClick.AddListener(() =>
         {
-            UmengEndLevel(_levelindex);
+            UmengEndLevel(_levelNumber);
             ReturnlevelBtn();
         });
         //暂停
@@ -124,20 +124,20 @@ public class HarvestingFruitUI : MonoBehaviour
         {
             Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
             // Ignores clicks while a panel tween is still running.
-            if (_isPauseBtn == false)
+            if (_isPauseBtnReady == false)
             {
                 return;
             }
-            if (_IsPauseBtn == true)
+            if (_isPauseUIClosed == true)
             {
-                _isPauseBtn = false;
+                _isPauseBtnReady = false;
                 _PauseBtn[1].transform.parent.gameObject.SetActive(true);
-                _IsPauseBtn = !_IsPauseBtn;
+                _isPauseUIClosed = !_isPauseUIClosed;
                 _PauseUI.transform.DOLocalMoveY(255, 0.2f);
                 _PauseBtn[1].transform.DOLocalMoveX(133, 0.2f).SetEase(Ease.OutBack);
                 _PauseBtn[2].transform.DOLocalMoveX(-133, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
                 {
-                    _isPauseBtn = true;
+                    _isPauseBtnReady = true;
                     // Time is frozen only after the opening tween completes. DOTween tweens run on
                     // scaled time by default, so freezing first would stop the panel midway.
                     Time.timeScale = 0;
@@ -145,21 +145,21 @@ public class HarvestingFruitUI : MonoBehaviour
             }
             else
             {
-                _isPauseBtn = false;
-                _IsPauseBtn = !_IsPauseBtn;
+                _isPauseBtnReady = false;
+                _isPauseUIClosed = !_isPauseUIClosed;
                 // Time is restored before the closing tweens start so that they can play.
                 Time.timeScale = 1;
                 _PauseUI.transform.DOLocalMoveY(800, 0.2f);
                 _PauseBtn[1].transform.DOLocalMoveX(1376, 0.2f).SetEase(Ease.OutBack);
                 _PauseBtn[2].transform.DOLocalMoveX(-1420, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
                 {
-                    _isPauseBtn = true;
+                    _isPauseBtnReady = true;
                     _PauseBtn[1].transform.parent.gameObject.SetActive(false);
                 };
             }
         });
-        _Levelindex = PlayerPrefs.GetInt("FruitLeveslindex");
-        Debug.Log("Level" + _Levelindex);
+        _levelIndex = PlayerPrefs.GetInt("FruitLeveslindex");
+        Debug.Log("Level" + _levelIndex);
         SetLevelbtn();
     }
     void Update()
@@ -168,8 +168,8 @@ public class HarvestingFruitUI : MonoBehaviour
     }
     public void SetLevelUI(int level)
     {
-        // level is zero-based here, while _levelindex and the label use the one-based number.
-        _levelindex = level + 1;
+        // level is zero-based here, while _levelNumber and the label use the one-based number.
+        _levelNumber = level + 1;
         _LevelUI.text = (level + 1).ToString();
     }
     public void ReturnlevelBtn()
@@ -180,7 +180,7 @@ public class HarvestingFruitUI : MonoBehaviour
     }
     public void SetNextUI(bool isnextUI)
     {
-        _watchvideocontinue = 0;
+        _failCount = 0;
         Debug.Log("------------------射箭下一关弹广告----------------");
 
         int levelindex = HarvestingFruitManager.Instance.GetLevelindex();
@@ -238,40 +238,40 @@ public class HarvestingFruitUI : MonoBehaviour
         // Index 14 is the last of the 15 level buttons, so there is nothing further to unlock.
         if(levelindex != 14)
         {
-            _Levelindex = levelindex;
+            _levelIndex = levelindex;
             // Unlocks only when the furthest level is beaten. Finishing index 3 with a saved 3
             // stores 4 and unlocks buttons 0 to 4, while replaying an earlier level leaves the
             // save alone.
-            if (_Levelindex >= PlayerPrefs.GetInt("FruitLeveslindex"))
+            if (_levelIndex >= PlayerPrefs.GetInt("FruitLeveslindex"))
             {
-                PlayerPrefs.SetInt("FruitLeveslindex", _Levelindex + 1);
+                PlayerPrefs.SetInt("FruitLeveslindex", _levelIndex + 1);
                 SetLevelbtn();
             }
         }
 
     }
-    public void SetAgainUI(bool isnextUI)
+    public void SetAgainUI(bool isAgainUI)
     { 
         // Calls within one second of an accepted call are ignored.
-        if (level)
+        if (_canSetAgainUI)
         {
-            level = false;
+            _canSetAgainUI = false;
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1f,() =>
             {
-                level = true;
+                _canSetAgainUI = true;
             });
             // With continues allowed, the first failure makes the count 1 and opens the continue
             // prompt, and the second makes it 2 and shows the fail panel. Without continues, the
             // first failure already makes it 2. SetNextUI resets the count.
             if(_watchVideoContinue)
             {
-                _watchvideocontinue++;
+                _failCount++;
             }
             else
             {
-                _watchvideocontinue += 2;
+                _failCount += 2;
             } 
-            if (_watchvideocontinue == 1)
+            if (_failCount == 1)
             {
                 HarvestingFruitManager.Instance.SetTime(false);
                 WatchVideoContinue.Instance.SetContinueUI(0);
@@ -279,7 +279,7 @@ public class HarvestingFruitUI : MonoBehaviour
             else
             {
                 Singleton<AudioManager>.Instance.PlayEffect("失败", false);
-                _AgainUI.transform.parent.gameObject.SetActive(isnextUI);
+                _AgainUI.transform.parent.gameObject.SetActive(isAgainUI);
                 _AgainUi.transform.DOLocalMoveY(255, 0.2f);
                 _Agains[0].transform.DOLocalMoveX(133, 0.2f).SetEase(Ease.OutBack);
                 _Agains[1].transform.DOLocalMoveX(-133, 0.2f).SetEase(Ease.OutBack).onComplete = () =>
@@ -290,16 +290,16 @@ public class HarvestingFruitUI : MonoBehaviour
             }
         }
     }
-    public void SetLevelBtnUI(bool isnextUI)
+    public void SetLevelBtnUI(bool isLevelBtnUI)
     {
-        _LevelBtn.SetActive(isnextUI);
+        _LevelBtn.SetActive(isLevelBtnUI);
         // The level grid and the in-level arrow and star display are shown alternately.
-        _ArrowUI.transform.parent.gameObject.SetActive(!isnextUI);
+        _ArrowUI.transform.parent.gameObject.SetActive(!isLevelBtnUI);
         SetLevelBtnStar();
     }
     public void Exit()
     {
-        UmengEndLevel(_levelindex);
+        UmengEndLevel(_levelNumber);
         Time.timeScale = 1;
         Singleton<AudioManager>.Instance.PlayEffect("点击音效1", false);
         SceneManager.LoadScene("HarvestingFruit");
@@ -341,18 +341,18 @@ public class HarvestingFruitUI : MonoBehaviour
     /// </summary>
     void SetArrowUI()
     {
-        GameObject Arrowui = _ArrowUI.transform.parent.gameObject;
-        Debug.Log(Arrowui);
-        for (int i = 0; i < Arrowui.transform.childCount; i++)
+        GameObject arrowPanel = _ArrowUI.transform.parent.gameObject;
+        Debug.Log(arrowPanel);
+        for (int i = 0; i < arrowPanel.transform.childCount; i++)
         {
-            Arrowui.transform.GetChild(i).gameObject.SetActive(true);
+            arrowPanel.transform.GetChild(i).gameObject.SetActive(true);
         }
     }
     void SetLevelbtn()
     {
-        // The bound is inclusive, so buttons 0 through _Levelindex are unlocked and a saved 0
+        // The bound is inclusive, so buttons 0 through _levelIndex are unlocked and a saved 0
         // still opens the first level.
-        for (int i = 0; i <= _Levelindex; i++)
+        for (int i = 0; i <= _levelIndex; i++)
         {
             GameObject levelbtn = _LevelBtn.transform.GetChild(i).gameObject;
             if (levelbtn.GetComponent<Button>() != null)
