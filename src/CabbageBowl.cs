@@ -34,35 +34,35 @@ public class CabbageBowl : MonoBehaviour
 		{
             SRCurrent = SRCabbage1;
             Torque = Random.Range(-30f, 0f);
-            goFalling = Instantiate(CabbageFalling1) as GameObject;
+            goFalling = Instantiate(CabbageFalling1);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
 		}else if (text =="RightLeafOuterRotate")
 		{
 		    SRCurrent = SRCabbage2;
             Torque = Random.Range(0f, 30f);
-            goFalling = Instantiate(CabbageFalling2) as GameObject;
+            goFalling = Instantiate(CabbageFalling2);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
 		}else if (text =="LeftLeafInnerRotate")
 		{
 		    SRCurrent = SRCabbage3;
             Torque = Random.Range(-30f, 0f);
-            goFalling = Instantiate(CabbageFalling3) as GameObject;
+            goFalling = Instantiate(CabbageFalling3);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
 		}else if (text =="RightLeafInnerRotate")
 		{
 		    SRCurrent = SRCabbage4;
             Torque = Random.Range(0f, 30f);
-            goFalling = Instantiate(CabbageFalling4) as GameObject;
+            goFalling = Instantiate(CabbageFalling4);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
 		}else if (text =="CenterLeafScreeze")
 		{
 		    SRCurrent = SRCabbage5;
             Torque = 0;
-            goFalling = Instantiate(CabbageFalling5) as GameObject;
+            goFalling = Instantiate(CabbageFalling5);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(DelayFinish());
 		}

@@ -193,7 +193,7 @@ public class SauseBottle : MonoBehaviour
                 spotCount++;
 
                 Quaternion randomRot = Quaternion.Euler(0f, 0f, Random.Range(0f, 360f));
-                GameObject newSpot = (GameObject)Instantiate(OilSpot, pos, randomRot);
+                GameObject newSpot = Instantiate(OilSpot, pos, randomRot);
 
                 newSpot.tag = "Particles";
 

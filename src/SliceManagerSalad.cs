@@ -137,7 +137,7 @@ public class SliceManagerSalad : MonoBehaviour
 
 		pause = false;
 
-		GameObject TempFoodStyle = (GameObject)Instantiate(Foods[flavorName]);
+		GameObject TempFoodStyle = Instantiate(Foods[flavorName]);
 		TempFoodStyle.name = TempFoodStyle.name.Replace("(Clone)", "");
 
 		RoastDuckSlice = GameObject.Find(TempFoodStyle.name);
@@ -253,13 +253,13 @@ public class SliceManagerSalad : MonoBehaviour
 				Destroy(RoastDuckSlice);
 				for (int j = 0; j < tempObjCount; j++)
 				{
-					GameObject TmpFoodPiece = (GameObject)Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity);
+					GameObject TmpFoodPiece = Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity);
 					TmpFoodPiece.name = TmpFoodPiece.name.Replace("(Clone)", "");
 
 					TmpFoodPiece.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0f, 1f)) * 8, ForceMode2D.Impulse);
 				}
 
-				GameObject tempAddScore2 = (GameObject)Instantiate(AddScore2);
+				GameObject tempAddScore2 = Instantiate(AddScore2);
 				tempAddScore2.GetComponent<AddScore3>().SetScore(tempScore);
 
 				SoundManager.instance.PlaySingle(ClipFinish);
@@ -274,7 +274,7 @@ public class SliceManagerSalad : MonoBehaviour
 
 		if (Input.GetMouseButton(0))
 		{
-			if ((bool)m_TrailRenderer)
+			if (m_TrailRenderer)
 			{
 				Vector3 vec = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				vec.z = -9;
@@ -371,7 +371,7 @@ public class SliceManagerSalad : MonoBehaviour
 							dir = Vector2.up;
 						}
 							
-						GameObject tempFruitSliceCount = (GameObject)Instantiate(SliceCount, SliceCountPos, Quaternion.identity);
+						GameObject tempFruitSliceCount = Instantiate(SliceCount, SliceCountPos, Quaternion.identity);
 
 						tempFruitSliceCount.GetComponent<Rigidbody2D>().AddForce(dir * UnityEngine.Random.Range(40,100));
 
@@ -380,13 +380,13 @@ public class SliceManagerSalad : MonoBehaviour
 
 						Quaternion q = Quaternion.Euler(new Vector3(fingerSegmentX, fingerSegmentY, SliceCountPos.z));
 
-						GameObject tempSliceShadow = (GameObject)Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
+						GameObject tempSliceShadow = Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
 						tempSliceShadow.GetComponent<ParticleSystem>().startRotation = q.x;
 
 						if (GetRandom() == true)
 						{
 
-							GameObject tempDirt = (GameObject)Instantiate(Dirts[UnityEngine.Random.Range(0, 2)]);
+							GameObject tempDirt = Instantiate(Dirts[UnityEngine.Random.Range(0, 2)]);
 							tempDirt.transform.position = new Vector3(UnityEngine.Random.Range(-7f,7f), UnityEngine.Random.Range(-5f, 5f), tempDirt.transform.position.z);
 
 							SoundManager.instance.PlaySingle(ClipAddDope);
