@@ -53,7 +53,7 @@ public class SliceManagerSalad : MonoBehaviour
 	private float TotalSeconds;
 
 	//一共切了多少刀
-	int i = 0;
+	int cutCount = 0;
 	TrailRenderer m_TrailRenderer;
 
 	//变为静止物体的世界坐标
@@ -215,43 +215,43 @@ public class SliceManagerSalad : MonoBehaviour
 			{
 				RoastDuckSlice.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
 
-				int tempObjCount = 0;
+				int pieceCount = 0;
 
-				if (i >= 0 && i < 0.2f * BestSliceCount)
+				if (cutCount >= 0 && cutCount < 0.2f * BestSliceCount)
 				{
 					tempScore = 1;
-					tempObjCount = 2;
+					pieceCount = 2;
 				}
-				else if (i >= 0.2f * BestSliceCount && i < 0.4f * BestSliceCount)
+				else if (cutCount >= 0.2f * BestSliceCount && cutCount < 0.4f * BestSliceCount)
 				{
 					tempScore = 2;
-					tempObjCount = 4;
+					pieceCount = 4;
 				}
-				else if (i >= 0.4f * BestSliceCount && i < 0.6f * BestSliceCount)
+				else if (cutCount >= 0.4f * BestSliceCount && cutCount < 0.6f * BestSliceCount)
 				{
 					tempScore = 3;
-					tempObjCount = 8;
+					pieceCount = 8;
 				}
-				else if (i >= 0.6f * BestSliceCount && i < 0.8f * BestSliceCount)
+				else if (cutCount >= 0.6f * BestSliceCount && cutCount < 0.8f * BestSliceCount)
 				{
 					tempScore = 4;
-					tempObjCount = 12;
+					pieceCount = 12;
 				}
-				else if (i >= 0.8f * BestSliceCount && i < BestSliceCount)
+				else if (cutCount >= 0.8f * BestSliceCount && cutCount < BestSliceCount)
 				{
 					tempScore = 5;
-					tempObjCount = 15;
+					pieceCount = 15;
 				}
 				else
 				{
 					tempScore = 5;
-					tempObjCount = 15;
+					pieceCount = 15;
 				}
 
 				tempTotalScore += tempScore;
 
 				Destroy(RoastDuckSlice);
-				for (int j = 0; j < tempObjCount; j++)
+				for (int j = 0; j < pieceCount; j++)
 				{
 					GameObject TmpFoodPiece = Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity);
 					TmpFoodPiece.name = TmpFoodPiece.name.Replace("(Clone)", "");
@@ -346,7 +346,7 @@ public class SliceManagerSalad : MonoBehaviour
 
 						SoundManager.instance.PlaySingle2(ClipsSplash[0]);
 
-						i++;
+						cutCount++;
 
 						Vector2 dir;
 
@@ -376,7 +376,7 @@ public class SliceManagerSalad : MonoBehaviour
 						tempFruitSliceCount.GetComponent<Rigidbody2D>().AddForce(dir * UnityEngine.Random.Range(40,100));
 
 					
-						tempFruitSliceCount.GetComponent<TextMesh>().text = "+ " + i.ToString();
+						tempFruitSliceCount.GetComponent<TextMesh>().text = "+ " + cutCount.ToString();
 
 						Quaternion q = Quaternion.Euler(new Vector3(fingerSegmentX, fingerSegmentY, SliceCountPos.z));
 
@@ -411,7 +411,7 @@ public class SliceManagerSalad : MonoBehaviour
 		Froze = false;
 		TotalSeconds = 0;
 
-		i = 0;
+		cutCount = 0;
 
 		pause = true;
 
@@ -435,15 +435,15 @@ public class SliceManagerSalad : MonoBehaviour
 
 	public bool GetRandom()
 	{
-		int rand = 80;
+		int range = 80;
 
-		List<int> nums = new List<int>();
-		nums.Add(1);
-		nums.Add(41);
-		nums.Add(71);
+		List<int> luckyRolls = new List<int>();
+		luckyRolls.Add(1);
+		luckyRolls.Add(41);
+		luckyRolls.Add(71);
 
-		int num = UnityEngine.Random.Range(0, rand);
-		if (nums.Contains(num))
+		int roll = UnityEngine.Random.Range(0, range);
+		if (luckyRolls.Contains(roll))
 		{
 			return true;
 
