@@ -82,7 +82,7 @@ public class DragSaladIngrediant : MonoBehaviour
             this.gameObject.transform.localScale = new Vector3(OriginalSize, OriginalSize, OriginalSize);
 
 
-            bool TestedSuccess = true;
+            bool MovingBack = true;
 
             //首先获得碰撞器
             BoxCollider2D TargetBC2 = TargetObject.GetComponent<BoxCollider2D>();
@@ -93,14 +93,14 @@ public class DragSaladIngrediant : MonoBehaviour
 
             if (TargetBC2.bounds.Contains(MatchingPos))
             {
-                TestedSuccess = false;
+                MovingBack = false;
 
                 NotificationCenter.DefaultCenter().PostNotification(this, TouchMethod, this.gameObject.name);
                 Destroy(this.gameObject.transform.parent.gameObject);
 
             }
 
-            if (TestedSuccess)
+            if (MovingBack)
             {
                 TestA1OptionObject_MoveBack();
             }
