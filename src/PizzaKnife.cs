@@ -50,9 +50,9 @@ public class PizzaKnife : MonoBehaviour {
         if (isMouseDown) {
             if (lastMousePosition != Vector3.zero) {
                 Vector3 moveOffset3D = Camera.main.ScreenToWorldPoint(Input.mousePosition) - lastMousePosition;
-                float moveOffsetX3D = moveOffset3D.y;
-                Vector3 moveOffsetFinal3D = new Vector3(0, moveOffsetX3D, 0);
-                if (moveOffsetX3D > 0) {
+                float moveOffsetY3D = moveOffset3D.y;
+                Vector3 moveOffsetFinal3D = new Vector3(0, moveOffsetY3D, 0);
+                if (moveOffsetY3D > 0) {
                     return;
                 }
                 GameObject.Find(whowasclicked).transform.position = GameObject.Find(whowasclicked).transform.position + moveOffsetFinal3D;
