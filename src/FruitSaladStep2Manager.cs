@@ -34,13 +34,13 @@ public class FruitSaladStep2Manager : MonoBehaviour
     void FruitSaladStep2Manager_Create()
     {
         Debug.Log("调用了FruitSaladStep2Manager_Create");
-        GameObject[] ABC = GameObject.FindGameObjectsWithTag("Ingrediant");
+        GameObject[] ingredients = GameObject.FindGameObjectsWithTag("Ingrediant");
 
-        foreach (GameObject DEF in ABC)
+        foreach (GameObject ingredient in ingredients)
         {
-            if (this.gameObject.name != DEF.name)
+            if (this.gameObject.name != ingredient.name)
             {
-                Destroy(DEF);
+                Destroy(ingredient);
             }
         }
 
