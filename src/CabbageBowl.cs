@@ -28,37 +28,37 @@ public class CabbageBowl : MonoBehaviour
 
 	public void CabbageBowl_CreateFallingCabbage(Notification noti)
 	{
-		string text = (string)noti.data;
+		string leafAnimation = (string)noti.data;
 		float Torque = 0;
-		if (text =="LeftLeafOuterRotate")
+		if (leafAnimation =="LeftLeafOuterRotate")
 		{
             SRCurrent = SRCabbage1;
             Torque = Random.Range(-30f, 0f);
             goFalling = Instantiate(CabbageFalling1);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
-		}else if (text =="RightLeafOuterRotate")
+		}else if (leafAnimation =="RightLeafOuterRotate")
 		{
 		    SRCurrent = SRCabbage2;
             Torque = Random.Range(0f, 30f);
             goFalling = Instantiate(CabbageFalling2);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
-		}else if (text =="LeftLeafInnerRotate")
+		}else if (leafAnimation =="LeftLeafInnerRotate")
 		{
 		    SRCurrent = SRCabbage3;
             Torque = Random.Range(-30f, 0f);
             goFalling = Instantiate(CabbageFalling3);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
-		}else if (text =="RightLeafInnerRotate")
+		}else if (leafAnimation =="RightLeafInnerRotate")
 		{
 		    SRCurrent = SRCabbage4;
             Torque = Random.Range(0f, 30f);
             goFalling = Instantiate(CabbageFalling4);
 			goFalling.GetComponent<Rigidbody2D>().AddTorque(Torque);
 			StartCoroutine(Delay1Second());
-		}else if (text =="CenterLeafScreeze")
+		}else if (leafAnimation =="CenterLeafScreeze")
 		{
 		    SRCurrent = SRCabbage5;
             Torque = 0;
