@@ -81,13 +81,13 @@ public class DragIngrediant : MonoBehaviour
             transform.localScale = new Vector3(OriginalSizeFloat, OriginalSizeFloat, OriginalSizeFloat);
 
             float distance = Vector2.Distance(transform.position, TargetPoint.transform.position);
-            int temp = GetStars(distance);
+            int stars = GetStars(distance);
 
             TargetPoint.GetComponent<SpriteRenderer>().enabled = true;
 
-            if (temp != lastStar)
+            if (stars != lastStar)
             {
-                NotificationCenter.DefaultCenter().PostNotification(this, "UI_Stars_UpdateStar", temp);
+                NotificationCenter.DefaultCenter().PostNotification(this, "UI_Stars_UpdateStar", stars);
             }
 
         }
