@@ -53,8 +53,7 @@ public class SaladOil : MonoBehaviour {
             if (bc2d.bounds.Contains(v3Position))
             {
                 MovingBack = false;
-                Vector3 posCache3 = this.gameObject.transform.position;
-                StartCoroutine(MoveToTarget(posCache3, DestPos, 0.3f));
+                StartCoroutine(MoveToTarget(this.gameObject.transform.position, DestPos, 0.3f));
             }
             if (MovingBack) { TestA1OptionObject_MoveBack(); }
         }
