@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -18,8 +17,6 @@ public class SaladIngrediantBowl : MonoBehaviour
     public GameObject OilInBowl;
 
     int count = 0;
-
-    static Dictionary<string, int> lc;
 
     void Awake()
     {
