@@ -88,7 +88,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS3_SliceTheThreeFruits()
+    public void SliceTheThreeFruits()
     {
         GameData2.SaladSliceStep = 1; GameData2.Stage2Score = 0;
         SliceScene(true);
@@ -119,7 +119,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS3_UncutFruitFallsAwayForOnePoint()
+    public void UncutFruitFallsAwayForOnePoint()
     {
         SliceScene(false);
         StartRound();
@@ -139,7 +139,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS4_PickTheStrawberries()
+    public void PickTheStrawberries()
     {
         ToBerries();
         Assert.NotNull(Find("StraberryPick2(Clone)"));
@@ -157,7 +157,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS4_ShortPressPicksNothing()
+    public void ShortPressPicksNothing()
     {
         ToBerries();
         Host.PointerDown(Vector3.zero);
@@ -201,7 +201,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS5_CutAndPeelTheMeatSaladIngredients()
+    public void CutAndPeelTheMeatSaladIngredients()
     {
         CutScene(out var cuts, out var s1, out var s2);
         Host.Run(2.5f);
@@ -238,7 +238,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS5_PizzaCutThirdFlavourBringsItsFoodAndKnife()
+    public void PizzaCutThirdFlavourBringsItsFoodAndKnife()
     {
         GameData2.SaladType = 2;
         Host.Build(() =>
@@ -280,7 +280,7 @@ public partial class SaladSteakTests : GameTest
     static void Pull(float x, float dy = 5) => Drag(new Vector3(x, 2, 0), new Vector3(x, 2 - dy, 0));
 
     [Fact]
-    public void SS6_PullTheCabbageLeaves()
+    public void PullTheCabbageLeaves()
     {
         CabbageScene(out var bowl);
         var lo = Find("LO").GetComponent<MeshRenderer>();
@@ -304,7 +304,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS6_ShortPullOrPressOutsideTakesNoLeaf()
+    public void ShortPullOrPressOutsideTakesNoLeaf()
     {
         CabbageScene(out _);
         var arm = Find("Armature").GetComponent<UnityArmatureComponent>();
@@ -318,7 +318,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS6_PullOnAnEmptiedSideTakesNoLeaf()
+    public void PullOnAnEmptiedSideTakesNoLeaf()
     {
         CabbageScene(out var bowl);
         foreach (var x in new float[] { -2, -2, -2, 2 }) { Pull(x); Host.Run(0.55f); }
@@ -357,7 +357,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS7_PutTheIngredientsIntoTheBowl()
+    public void PutTheIngredientsIntoTheBowl()
     {
         var bowl = BowlScene();
         var ins = new[] { bowl.MangoInSaladBowl, bowl.AppleInSaladBowl, bowl.PineappleInSaladBowl, bowl.StrawberryInSaladBowl };
@@ -372,7 +372,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS7_DroppedBesideTheBowlGlidesBack()
+    public void DroppedBesideTheBowlGlidesBack()
     {
         var bowl = BowlScene();
         Hold(new Vector3(-6, 3, 0), new Vector3(-6, -4.5f, 0));
@@ -383,7 +383,7 @@ public partial class SaladSteakTests : GameTest
     }
 
     [Fact]
-    public void SS8_PourTheDressingAndServe()
+    public void PourTheDressingAndServe()
     {
         var bowl = BowlScene();
         Post("SaladAddIngrediantManager_Next");

@@ -48,7 +48,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS9_TenderiseTheSteak()
+    public void TenderiseTheSteak()
     {
         var st = HitScene<SteakRawHit>(out var mask, out var next, out var ss);
         Assert.False(Find("MeetCreator").GetComponent<MeetCreator>().PorkRaw.activeSelf);
@@ -84,7 +84,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS10_SeasonTheSteak()
+    public void SeasonTheSteak()
     {
         HitScene<SteakRawPowder>(out var mask, out var next, out _);
         Tap(Vector3.zero);
@@ -142,7 +142,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS11_PutTheMeatInThePan()
+    public void PutTheMeatInThePan()
     {
         var pan = FryScene(out var sp, out _);
         Assert.True(Find("BeefBeforeFry") != null && Find("PorkBeforeFry") == null);
@@ -161,7 +161,7 @@ public partial class SaladSteakTests
     static void ToCooker() { Post("MeatBeforeFryInPan_Show"); Post("DeepfryStageManager_Next"); Host.Step(); Host.Step(); }
 
     [Fact]
-    public void SS12_FryForTheRightTime()
+    public void FryForTheRightTime()
     {
         var pan = FryScene(out _, out var s3);
         var sound = SoundManager.instance;
@@ -187,7 +187,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS12_EarlyPressDoesNotStopTheFry()
+    public void EarlyPressDoesNotStopTheFry()
     {
         var pan = FryScene(out _, out _);
         ToCooker();
@@ -202,7 +202,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS13_MoveTheFriedMeatToThePlate()
+    public void MoveTheFriedMeatToThePlate()
     {
         FryScene(out var sp, out _);
         Post("DeepfryStageManager_Next"); Host.Step();
@@ -230,7 +230,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS14_DecorateTheSteak()
+    public void DecorateTheSteak()
     {
         GameData2.CurrentOrderID = 2; GameData2.Step1Choice = 5; GameData2.Step2Choice = 5;
         var beef = Spr(); var gold = Spr(); var silver = Spr();
@@ -311,7 +311,7 @@ public partial class SaladSteakTests
     static int Spots() => Host.SceneObjects.Count(o => o.name == "SausePointPoint(Clone)" && o.tag == "Particles");
 
     [Fact]
-    public void SS15_SqueezeTheSauceBottle()
+    public void SqueezeTheSauceBottle()
     {
         BottleScene(2);
         float px = 2;
@@ -330,7 +330,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS15_NozzleFarFromTheTargetMakesNoSpot()
+    public void NozzleFarFromTheTargetMakesNoSpot()
     {
         var b = BottleScene(0);
         for (int i = 0; i < 90; i++) { Host.PointerMove(new Vector3(0.005f * i, 1, 0)); Host.Step(); }
@@ -374,7 +374,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS16_TheCustomerEatsTheSteak()
+    public void TheCustomerEatsTheSteak()
     {
         GameData2.Step1Choice = 1; GameData2.Step2Choice = 0; GameData2.Score = 0;
         var deco = Sprs(4);
@@ -407,7 +407,7 @@ public partial class SaladSteakTests
     }
 
     [Fact]
-    public void SS16_TheCustomerEatsTheSalad()
+    public void TheCustomerEatsTheSalad()
     {
         var face = Restaurant(3, 2);
         Hold(new Vector3(-4, 2, 0), new Vector3(0, -3, 0));
