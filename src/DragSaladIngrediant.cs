@@ -147,11 +147,11 @@ public class DragSaladIngrediant : MonoBehaviour
 	{
 
         dontTouchMe = true;
-        float i = 0.0f;
-		while (i <= time)
+        float dur = 0.0f;
+		while (dur <= time)
         {
-            i += Time.deltaTime;
-            transform.position = Vector3.Lerp(startPos, endPos, i / time);
+            dur += Time.deltaTime;
+            transform.position = Vector3.Lerp(startPos, endPos, dur / time);
 
             yield return null;
 		}
@@ -167,11 +167,11 @@ public class DragSaladIngrediant : MonoBehaviour
     {
 
         dontTouchMe = true;
-        float i = 0.0f;
-        while (i <= time)
+        float dur = 0.0f;
+        while (dur <= time)
         {
-            i += Time.deltaTime;
-            transform.position = Vector3.Lerp(startPos, endPos, i / time);
+            dur += Time.deltaTime;
+            transform.position = Vector3.Lerp(startPos, endPos, dur / time);
 
             yield return null;
         }
