@@ -82,7 +82,7 @@ public class DragSaladIngrediant : MonoBehaviour
             this.gameObject.transform.localScale = new Vector3(OriginalSize, OriginalSize, OriginalSize);
 
 
-            bool TestedSuccess = true;
+            bool MovingBack = true;
 
             //首先获得碰撞器
             BoxCollider2D TargetBC2 = TargetObject.GetComponent<BoxCollider2D>();
@@ -93,14 +93,14 @@ public class DragSaladIngrediant : MonoBehaviour
 
             if (TargetBC2.bounds.Contains(MatchingPos))
             {
-                TestedSuccess = false;
+                MovingBack = false;
 
                 NotificationCenter.DefaultCenter().PostNotification(this, TouchMethod, this.gameObject.name);
                 Destroy(this.gameObject.transform.parent.gameObject);
 
             }
 
-            if (TestedSuccess)
+            if (MovingBack)
             {
                 TestA1OptionObject_MoveBack();
             }
@@ -147,11 +147,11 @@ public class DragSaladIngrediant : MonoBehaviour
 	{
 
         dontTouchMe = true;
-        float i = 0.0f;
-		while (i <= time)
+        float dur = 0.0f;
+		while (dur <= time)
         {
-            i += Time.deltaTime;
-            transform.position = Vector3.Lerp(startPos, endPos, i / time);
+            dur += Time.deltaTime;
+            transform.position = Vector3.Lerp(startPos, endPos, dur / time);
 
             yield return null;
 		}
@@ -167,11 +167,11 @@ public class DragSaladIngrediant : MonoBehaviour
     {
 
         dontTouchMe = true;
-        float i = 0.0f;
-        while (i <= time)
+        float dur = 0.0f;
+        while (dur <= time)
         {
-            i += Time.deltaTime;
-            transform.position = Vector3.Lerp(startPos, endPos, i / time);
+            dur += Time.deltaTime;
+            transform.position = Vector3.Lerp(startPos, endPos, dur / time);
 
             yield return null;
         }

@@ -53,7 +53,7 @@ public class SliceManagerSalad : MonoBehaviour
 	private float TotalSeconds;
 
 	//一共切了多少刀
-	int i = 0;
+	int cutCount = 0;
 	TrailRenderer m_TrailRenderer;
 
 	//变为静止物体的世界坐标
@@ -137,7 +137,7 @@ public class SliceManagerSalad : MonoBehaviour
 
 		pause = false;
 
-		GameObject TempFoodStyle = (GameObject)Instantiate(Foods[flavorName]);
+		GameObject TempFoodStyle = Instantiate(Foods[flavorName]);
 		TempFoodStyle.name = TempFoodStyle.name.Replace("(Clone)", "");
 
 		RoastDuckSlice = GameObject.Find(TempFoodStyle.name);
@@ -215,51 +215,51 @@ public class SliceManagerSalad : MonoBehaviour
 			{
 				RoastDuckSlice.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
 
-				int tempObjCount = 0;
+				int pieceCount = 0;
 
-				if (i >= 0 && i < 0.2f * BestSliceCount)
+				if (cutCount >= 0 && cutCount < 0.2f * BestSliceCount)
 				{
 					tempScore = 1;
-					tempObjCount = 2;
+					pieceCount = 2;
 				}
-				else if (i >= 0.2f * BestSliceCount && i < 0.4f * BestSliceCount)
+				else if (cutCount >= 0.2f * BestSliceCount && cutCount < 0.4f * BestSliceCount)
 				{
 					tempScore = 2;
-					tempObjCount = 4;
+					pieceCount = 4;
 				}
-				else if (i >= 0.4f * BestSliceCount && i < 0.6f * BestSliceCount)
+				else if (cutCount >= 0.4f * BestSliceCount && cutCount < 0.6f * BestSliceCount)
 				{
 					tempScore = 3;
-					tempObjCount = 8;
+					pieceCount = 8;
 				}
-				else if (i >= 0.6f * BestSliceCount && i < 0.8f * BestSliceCount)
+				else if (cutCount >= 0.6f * BestSliceCount && cutCount < 0.8f * BestSliceCount)
 				{
 					tempScore = 4;
-					tempObjCount = 12;
+					pieceCount = 12;
 				}
-				else if (i >= 0.8f * BestSliceCount && i < BestSliceCount)
+				else if (cutCount >= 0.8f * BestSliceCount && cutCount < BestSliceCount)
 				{
 					tempScore = 5;
-					tempObjCount = 15;
+					pieceCount = 15;
 				}
 				else
 				{
 					tempScore = 5;
-					tempObjCount = 15;
+					pieceCount = 15;
 				}
 
 				tempTotalScore += tempScore;
 
 				Destroy(RoastDuckSlice);
-				for (int j = 0; j < tempObjCount; j++)
+				for (int j = 0; j < pieceCount; j++)
 				{
-					GameObject TmpFoodPiece = (GameObject)Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity);
+					GameObject TmpFoodPiece = Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity);
 					TmpFoodPiece.name = TmpFoodPiece.name.Replace("(Clone)", "");
 
 					TmpFoodPiece.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0f, 1f)) * 8, ForceMode2D.Impulse);
 				}
 
-				GameObject tempAddScore2 = (GameObject)Instantiate(AddScore2);
+				GameObject tempAddScore2 = Instantiate(AddScore2);
 				tempAddScore2.GetComponent<AddScore3>().SetScore(tempScore);
 
 				SoundManager.instance.PlaySingle(ClipFinish);
@@ -274,7 +274,7 @@ public class SliceManagerSalad : MonoBehaviour
 
 		if (Input.GetMouseButton(0))
 		{
-			if ((bool)m_TrailRenderer)
+			if (m_TrailRenderer)
 			{
 				Vector3 vec = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				vec.z = -9;
@@ -346,7 +346,7 @@ public class SliceManagerSalad : MonoBehaviour
 
 						SoundManager.instance.PlaySingle2(ClipsSplash[0]);
 
-						i++;
+						cutCount++;
 
 						Vector2 dir;
 
@@ -371,22 +371,22 @@ public class SliceManagerSalad : MonoBehaviour
 							dir = Vector2.up;
 						}
 							
-						GameObject tempFruitSliceCount = (GameObject)Instantiate(SliceCount, SliceCountPos, Quaternion.identity);
+						GameObject tempFruitSliceCount = Instantiate(SliceCount, SliceCountPos, Quaternion.identity);
 
 						tempFruitSliceCount.GetComponent<Rigidbody2D>().AddForce(dir * UnityEngine.Random.Range(40,100));
 
 					
-						tempFruitSliceCount.GetComponent<TextMesh>().text = "+ " + i.ToString();
+						tempFruitSliceCount.GetComponent<TextMesh>().text = "+ " + cutCount.ToString();
 
 						Quaternion q = Quaternion.Euler(new Vector3(fingerSegmentX, fingerSegmentY, SliceCountPos.z));
 
-						GameObject tempSliceShadow = (GameObject)Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
+						GameObject tempSliceShadow = Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
 						tempSliceShadow.GetComponent<ParticleSystem>().startRotation = q.x;
 
 						if (GetRandom() == true)
 						{
 
-							GameObject tempDirt = (GameObject)Instantiate(Dirts[UnityEngine.Random.Range(0, 2)]);
+							GameObject tempDirt = Instantiate(Dirts[UnityEngine.Random.Range(0, 2)]);
 							tempDirt.transform.position = new Vector3(UnityEngine.Random.Range(-7f,7f), UnityEngine.Random.Range(-5f, 5f), tempDirt.transform.position.z);
 
 							SoundManager.instance.PlaySingle(ClipAddDope);
@@ -411,7 +411,7 @@ public class SliceManagerSalad : MonoBehaviour
 		Froze = false;
 		TotalSeconds = 0;
 
-		i = 0;
+		cutCount = 0;
 
 		pause = true;
 
@@ -435,15 +435,15 @@ public class SliceManagerSalad : MonoBehaviour
 
 	public bool GetRandom()
 	{
-		int rand = 80;
+		int range = 80;
 
-		List<int> nums = new List<int>();
-		nums.Add(1);
-		nums.Add(41);
-		nums.Add(71);
+		List<int> luckyRolls = new List<int>();
+		luckyRolls.Add(1);
+		luckyRolls.Add(41);
+		luckyRolls.Add(71);
 
-		int num = UnityEngine.Random.Range(0, rand);
-		if (nums.Contains(num))
+		int roll = UnityEngine.Random.Range(0, range);
+		if (luckyRolls.Contains(roll))
 		{
 			return true;
 
