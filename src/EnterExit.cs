@@ -46,7 +46,7 @@ public class EnterExit : MonoBehaviour {
         {
             if (ParticleDust != null)
             {
-                GameObject particle = Instantiate(ParticleDust, new Vector3(this.transform.position.x - 2.0f, this.transform.position.y - 0.0f, -9.0f), Quaternion.identity) as GameObject;
+                GameObject particle = Instantiate(ParticleDust, new Vector3(this.transform.position.x - 2.0f, this.transform.position.y - 0.0f, -9.0f), Quaternion.identity);
                 particle.transform.Rotate(new Vector3(0.0f, -90.0f, 0.0f));
                 if (clipWhip != null)
                 {

@@ -56,7 +56,7 @@ public class MoveToPos : MonoBehaviour {
         SoundManager.instance.PlaySingle(clipEffect);
         if (!string.IsNullOrEmpty(methodName))
         {
-            GameObject audio = Instantiate(goParticles) as GameObject;
+            GameObject audio = Instantiate(goParticles);
             audio.transform.position = gameObject.transform.position;
 
             NotificationCenter.DefaultCenter().PostNotification(this, methodName);

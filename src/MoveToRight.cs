@@ -28,7 +28,7 @@ public class MoveToRight : MonoBehaviour {
         {
             if (goParticles != null)
             {
-                GameObject audio = Instantiate(goParticles) as GameObject;
+                GameObject audio = Instantiate(goParticles);
                 audio.transform.position = gameObject.transform.position;
             }
             NotificationCenter.DefaultCenter().PostNotification(this, methodName);
