@@ -56,8 +56,7 @@ public class UIMoreGamePanelMgr : MonoBehaviour
                 name.color = new Color(255f, 108f / 255f, 93f / 255, 255f);
             }
             var icon = item.transform.Find("Icon").GetComponent<Image>();
-            var icons = Resources.Load<Sprite>("Sprite/" + SpreadUIList[i].Sprite);
-            icon.sprite = icons;
+            icon.sprite = Resources.Load<Sprite>("Sprite/" + SpreadUIList[i].Sprite);
             name.text = SpreadUIList[i].Name;
             item.transform.SetParent(_groupContainer.transform);
             item.transform.localScale = Vector3.one;

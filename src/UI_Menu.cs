@@ -72,7 +72,7 @@ public class UI_Menu : MonoBehaviour {
 				SoundManager.instance.PlaySingle (ClipUnlock);
 				SoundManager.instance.PlayChannel2 (ClipUnlockNewShop);
 				Vector3 pos = this.ImageSalad.transform.position + new Vector3 (0, 0, -0.3f);
-				GameObject particle = Instantiate (this.UnlockParticle, pos, Quaternion.identity);
+				Instantiate (this.UnlockParticle, pos, Quaternion.identity);
 				// The unlock flag is saved before the 5 coins are taken, and UI_Coins_Refresh is
 				// posted only once the new total is stored.
 				GameData2.SetSaladIsLock ("n");
@@ -88,7 +88,7 @@ public class UI_Menu : MonoBehaviour {
 				SoundManager.instance.PlaySingle (ClipUnlock);
 				SoundManager.instance.PlayChannel2 (ClipUnlockNewShop);
 				Vector3 pos = this.ImageDeepfry  .transform.position + new Vector3 (0, 0, -0.3f);
-				GameObject particle = Instantiate (this.UnlockParticle, pos, Quaternion.identity);
+				Instantiate (this.UnlockParticle, pos, Quaternion.identity);
 				GameData2.SetDeepfryIsLock ("n");
 				GameData2.SetCoins(GameData2.GetCoins() - 5);
 				ImageDeepfry.GetComponent<Image> ().color = UnlockColor;
