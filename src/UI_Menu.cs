@@ -111,8 +111,8 @@ public class UI_Menu : MonoBehaviour {
 			SceneManager.LoadScene ("LoadingToIceCreamPickUp");
 		}else if (index == 3) {
 			GameData2.RestaurantIndex = 3;
-			string flag = GameData2.GetSaladIsLock ();
-			if (flag == "y") {
+			string isSaladLock = GameData2.GetSaladIsLock ();
+			if (isSaladLock == "y") {
 				SoundManager.instance.PlaySingle (ClipError);
 				SoundManager.instance.PlayChannel2 (ClipThisShopIsUnlock);
 			} else {
@@ -124,8 +124,8 @@ public class UI_Menu : MonoBehaviour {
 			}
 		}else if (index == 4) {
 			GameData2.RestaurantIndex = 4;
-			string flag = GameData2.GetDeepfryIsLock ();
-			if (flag == "y") {
+			string isDeepfryLock = GameData2.GetDeepfryIsLock ();
+			if (isDeepfryLock == "y") {
 				SoundManager.instance.PlaySingle (ClipError);
 				SoundManager.instance.PlayChannel2 (ClipThisShopIsUnlock);
 			} else {
