@@ -56,8 +56,8 @@ public class MoveToPos : MonoBehaviour {
         SoundManager.instance.PlaySingle(clipEffect);
         if (!string.IsNullOrEmpty(methodName))
         {
-            GameObject audio = Instantiate(goParticles);
-            audio.transform.position = gameObject.transform.position;
+            GameObject particles = Instantiate(goParticles);
+            particles.transform.position = gameObject.transform.position;
 
             NotificationCenter.DefaultCenter().PostNotification(this, methodName);
         }

@@ -28,8 +28,8 @@ public class MoveToRight : MonoBehaviour {
         {
             if (goParticles != null)
             {
-                GameObject audio = Instantiate(goParticles);
-                audio.transform.position = gameObject.transform.position;
+                GameObject particles = Instantiate(goParticles);
+                particles.transform.position = gameObject.transform.position;
             }
             NotificationCenter.DefaultCenter().PostNotification(this, methodName);
 
