@@ -5,8 +5,8 @@ public class MoveToPos : MonoBehaviour {
 
     public Vector3 startPos;
     public Vector3 endPos;
-    private Vector3 tempPos1;
-    private Vector3 tempPos2;
+    private Vector3 raisedStartPos;
+    private Vector3 raisedEndPos;
     public string methodName;
 
     public GameObject goParticles;
@@ -14,8 +14,8 @@ public class MoveToPos : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        tempPos1 = new Vector3(startPos.x, 8, -1);
-        tempPos2 = new Vector3(endPos.x, 8, -1);
+        raisedStartPos = new Vector3(startPos.x, 8, -1);
+        raisedEndPos = new Vector3(endPos.x, 8, -1);
         StartCoroutine(MoveToPosition());
     }
 	
@@ -28,10 +28,10 @@ public class MoveToPos : MonoBehaviour {
     {
         bool isExecuted = false;
         yield return new WaitForSeconds(0.8f);
-        while (gameObject.transform.localPosition != tempPos1)
+        while (gameObject.transform.localPosition != raisedStartPos)
         {
-            gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, tempPos1, 20 * Time.deltaTime);
-            float distance = Vector3.Distance(gameObject.transform.localPosition, tempPos1);
+            gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, raisedStartPos, 20 * Time.deltaTime);
+            float distance = Vector3.Distance(gameObject.transform.localPosition, raisedStartPos);
             if (distance <= 0.1f && !isExecuted)
             {
                 isExecuted = true;
@@ -40,7 +40,7 @@ public class MoveToPos : MonoBehaviour {
             yield return 0;
         }
 
-        gameObject.transform.localPosition = tempPos2;
+        gameObject.transform.localPosition = raisedEndPos;
 
         while (gameObject.transform.localPosition != endPos)
         {
