@@ -7,18 +7,18 @@ using UnityEngine;
 
 public class NewBehaviourScript : MonoBehaviour
 {
-    LineRenderer l;
+    LineRenderer line;
     public GameObject f,f1;
     // Start is called before the first frame update
     void Start()
     {
-        l = GetComponent<LineRenderer>();
+        line = GetComponent<LineRenderer>();
     }
 
     // Update is called once per frame
     void Update()
     {
-      l.SetPosition(0,f.transform.position);
-        l.SetPosition(1, f1.transform.position);
+      line.SetPosition(0,f.transform.position);
+        line.SetPosition(1, f1.transform.position);
     }
 }

@@ -49,15 +49,15 @@ public class UIMoreGamePanelMgr : MonoBehaviour
         for (int i = 0; i < SpreadUIList.Count; i++)
         {
             var item = Instantiate(_preItem);
-            var name = item.transform.Find("Name").GetComponent<Text>();
+            var nameText = item.transform.Find("Name").GetComponent<Text>();
             if (i % 2 != 0)
             {
                 item.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprite/车厢2");
-                name.color = new Color(255f, 108f / 255f, 93f / 255, 255f);
+                nameText.color = new Color(255f, 108f / 255f, 93f / 255, 255f);
             }
             var icon = item.transform.Find("Icon").GetComponent<Image>();
             icon.sprite = Resources.Load<Sprite>("Sprite/" + SpreadUIList[i].Sprite);
-            name.text = SpreadUIList[i].Name;
+            nameText.text = SpreadUIList[i].Name;
             item.transform.SetParent(_groupContainer.transform);
             item.transform.localScale = Vector3.one;
             item.name = SpreadUIList[i].Name;
