@@ -38,25 +38,25 @@ public class SpreadUI : MonoBehaviour {
 	}
 
     //显示UI
-    public void Show(GameObject obj)
+    public void Show(GameObject panel)
     {
         Singleton<AudioManager>.Instance.PlayEffect("Level1Button", false);
-        obj.SetActive(true);   
+        panel.SetActive(true);   
         // OutBack overshoots slightly past y 0 before settling.
-        obj.GetComponent<RectTransform>().DOLocalMoveY(0, 0.5f).SetEase(Ease.OutBack);  
+        panel.GetComponent<RectTransform>().DOLocalMoveY(0, 0.5f).SetEase(Ease.OutBack);  
         _goMask.SetActive(true);
     }
 
     //关闭UI
-    public void Close(GameObject obj)
+    public void Close(GameObject panel)
     {
         Singleton<AudioManager>.Instance.PlayEffect("Level2Button", false);     
-        obj.GetComponent<RectTransform>().DOLocalMoveY(1300, 0.5f);
+        panel.GetComponent<RectTransform>().DOLocalMoveY(1300, 0.5f);
         // The callback is given 0.5, the slide-out's duration, and it is what deactivates the
         // panel and the mask.
         SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(0.5f, () =>
         {
-            obj.SetActive(false);
+            panel.SetActive(false);
             _goMask.SetActive(false);
         });
         
