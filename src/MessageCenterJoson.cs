@@ -83,13 +83,13 @@ public class MessageEntity
     public string Key;
     public object[] Value;
 
-    public MessageEntity(string key = null, params object[] obj)
+    public MessageEntity(string key = null, params object[] values)
     {
         Key = key;
         // With no extra arguments, Value stays null rather than an empty array.
-        if (obj.Length > 0)
+        if (values.Length > 0)
         {
-            Value = obj;
+            Value = values;
         }
     }
 }
