@@ -19,14 +19,14 @@ public static class Rigidbody2DExtension {
     var dir = (body.transform.position - explosionPosition);
     // Falloff by distance: a body 2 units from the point with radius 5 gets 1 - 2/5 = 0.6 of the
     // force; one beyond the radius gets none.
-    float wearyPercent = Mathf.Max(0f, 1 - (dir.magnitude / explosionRadius));
-    Vector3 baseForce = dir.normalized * explosionForce * wearyPercent;
+    float falloff = Mathf.Max(0f, 1 - (dir.magnitude / explosionRadius));
+    Vector3 baseForce = dir.normalized * explosionForce * falloff;
     body.AddForce(baseForce);
     
     // The upward share depends only on upliftModifier and radius, not on distance: modifier 1 with
     // radius 5 gives 0.8.
-    float upliftWearyPercent = 1 - (upliftModifier / explosionRadius);
-    Vector3 upliftForce = Vector2.up * explosionForce * upliftWearyPercent;
+    float upliftFalloff = 1 - (upliftModifier / explosionRadius);
+    Vector3 upliftForce = Vector2.up * explosionForce * upliftFalloff;
 
     body.AddForce(upliftForce);
 }
