@@ -11,7 +11,7 @@ public class DodgeGameLevel2 : MonoBehaviour
     [SerializeField]
     private GameObject _enemy2;
     private bool _playaudiobool = true;
-    private int _ran;
+    private int _randomIndex;
     private GameObject _enemys;
 
     void Start()
@@ -45,10 +45,10 @@ public class DodgeGameLevel2 : MonoBehaviour
         if (Time.timeScale != 0 && _enemys != null)
         {
             _playaudiobool = true;
-            int[] _arr = IndexRandomNum.GetRandom(3);
-            CreateEnemy2(_point[_arr[0]], 1);
-            CreateEnemy2(_point[_arr[1]], 1);
-            CreateEnemy2(_point[_arr[2] + 3], 1);
+            int[] _indexes = IndexRandomNum.GetRandom(3);
+            CreateEnemy2(_point[_indexes[0]], 1);
+            CreateEnemy2(_point[_indexes[1]], 1);
+            CreateEnemy2(_point[_indexes[2] + 3], 1);
 
         }
     }
@@ -65,20 +65,20 @@ public class DodgeGameLevel2 : MonoBehaviour
     }
     private void species2()
     {
-        _ran = Random.Range(0, 5);
-        CreateEnemy2(_point[_ran], 1);
+        _randomIndex = Random.Range(0, 5);
+        CreateEnemy2(_point[_randomIndex], 1);
     }
     private void CreateEnemy2(Transform point, int species)
     {
         if (_enemys != null)
         {
-            GameObject _e2 = Instantiate(_enemy2);
-            _e2.GetComponent<DodgeGameEnemy2>().SetSpecies(species);
-            _e2.transform.position = point.position;
-            _e2.transform.parent = _enemys.transform;
-            Transform _zi = _e2.transform.GetChild(0);
-            _zi.Find("块主体").GetComponent<MeshRenderer>().material.DOFade(1, 2);
-            _zi.Find("炸弹阴影").GetComponent<MeshRenderer>().material.DOFade(1, 2);
+            GameObject _newEnemy = Instantiate(_enemy2);
+            _newEnemy.GetComponent<DodgeGameEnemy2>().SetSpecies(species);
+            _newEnemy.transform.position = point.position;
+            _newEnemy.transform.parent = _enemys.transform;
+            Transform _child = _newEnemy.transform.GetChild(0);
+            _child.Find("块主体").GetComponent<MeshRenderer>().material.DOFade(1, 2);
+            _child.Find("炸弹阴影").GetComponent<MeshRenderer>().material.DOFade(1, 2);
         }
     }
 
