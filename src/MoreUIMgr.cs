@@ -101,14 +101,14 @@ public class MoreUIMgr : MonoBehaviour
 
         for (int i = 0; i < SpreadUIList.Count; i++)
         {
-            GameObject _go = Instantiate(_goPre);
-            _go.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprite/" + SpreadUIList[i].Sprite);
-            _go.transform.SetParent(_container.transform);
+            GameObject _icon = Instantiate(_goPre);
+            _icon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprite/" + SpreadUIList[i].Sprite);
+            _icon.transform.SetParent(_container.transform);
             // SetParent keeps world scale by default, which can leave a copy resized under the
             // container; this line resets it.
-            _go.transform.localScale = Vector3.one;
-            _go.name = SpreadUIList[i].Name;
-            EventTriggerListener.Get(_go).onClick = OnBtnClick;
+            _icon.transform.localScale = Vector3.one;
+            _icon.name = SpreadUIList[i].Name;
+            EventTriggerListener.Get(_icon).onClick = OnBtnClick;
         }
 
         _bgBone.animation.Play("Start",1);
@@ -120,14 +120,14 @@ public class MoreUIMgr : MonoBehaviour
     {
         // Icons sit in rows of four, rounded up, at 250 units per row. For example, 9 icons give
         // 9/4 = 2 rows plus 1 for the remainder, so the height is 750.
-        int _num = _container.transform.childCount / 4;
+        int _rows = _container.transform.childCount / 4;
         if (_container.transform.childCount % 4 != 0)
         {
-            _num += 1;
+            _rows += 1;
         }
 
         Vector2 _size = _container.GetComponent<RectTransform>().sizeDelta;
-        _size.y = _num * 250;
+        _size.y = _rows * 250;
         _container.GetComponent<RectTransform>().sizeDelta = _size;
     }
 
