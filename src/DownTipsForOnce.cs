@@ -19,9 +19,9 @@ public class DownTipsForOnce : MonoBehaviour
 
     void Start()
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  //获得Android当前类
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  //获得Android当前类
         // ajc must be set before InActiveMe runs, because both the timer and a tap use it.
-        ajc = up.GetStatic <AndroidJavaObject>("currentActivity");
+        ajc = unityPlayer.GetStatic <AndroidJavaObject>("currentActivity");
          Init();
 
 
