@@ -18,7 +18,7 @@ public class ShellTests : GameTest
     static Image Img(GameObject g) => g.GetComponent<Image>();
 
     [Fact]
-    public void SH1_StartTheGame()
+    public void StartTheGame()
     {
         var click = Clip("click");
         UI_Play play = null;
@@ -58,7 +58,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH2_InfoPanelMailAndRate()
+    public void InfoPanelMailAndRate()
     {
         var home = Home(Clip("click"));
         var info = home.ui_Info.GetComponent<UI_Info>();
@@ -84,7 +84,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH3_SoundSettingsSwitchOff()
+    public void SoundSettingsSwitchOff()
     {
         var click = Clip("click");
         var home = Home(click);
@@ -110,7 +110,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH4_MorePanelOpensStore()
+    public void MorePanelOpensStore()
     {
         var home = Home();
         var more = home.ui_More.GetComponent<UI_More>();
@@ -124,7 +124,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH4_BackOnlyResumes()
+    public void BackOnlyResumes()
     {
         var home = Home();
         home.showMore();
@@ -134,7 +134,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH5_ExitPanel()
+    public void ExitPanel()
     {
         UI_Exit exit = null;
         Host.Build(() => { var p = Panel("ExitPanel"); exit = p.gameObject.AddComponent<UI_Exit>(); exit.ui_Exit = p.gameObject; });
@@ -164,7 +164,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH6_CoinBalance()
+    public void CoinBalance()
     {
         GameData2.SetCoins(7);
         Text t = null;
@@ -197,7 +197,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH7_IceCreamShopUnlocks()
+    public void IceCreamShopUnlocks()
     {
         IceShop(25);
         Assert.Equal("n", GameData2.GetIceCreamIsLock());
@@ -209,7 +209,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH7_TooFewCoinsStaysLocked()
+    public void TooFewCoinsStaysLocked()
     {
         IceShop(5);
         Assert.Equal("y", GameData2.GetIceCreamIsLock());
@@ -220,7 +220,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH7_UnlockTipsAboveEightCoins()
+    public void UnlockTipsAboveEightCoins()
     {
         GameData2.SetCoins(10);
         var sp = new[] { IqKit.Spr(), IqKit.Spr() };
@@ -272,7 +272,7 @@ public class ShellTests : GameTest
     static GameObject[] Sparks => Host.SceneObjects.Where(o => o.name == "Sparkle(Clone)").ToArray();
 
     [Fact]
-    public void SH8_MenuBuysSaladAndDeepfry()
+    public void MenuBuysSaladAndDeepfry()
     {
         GameData2.SetCoins(12);
         var m = Menu();
@@ -301,7 +301,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH8_TooFewCoinsForDeepfry()
+    public void TooFewCoinsForDeepfry()
     {
         GameData2.SetCoins(7);
         var m = Menu();
@@ -316,7 +316,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH9_ChooseAShop()
+    public void ChooseAShop()
     {
         GameData2.SetSaladIsLock("n");
         var m = Menu();
@@ -333,7 +333,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH9_LockedDeepfryRefuses()
+    public void LockedDeepfryRefuses()
     {
         var m = Menu();
         menuCvs.enabled = true;
@@ -362,7 +362,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH10_SS1_PickASalad()
+    public void PickASalad()
     {
         GameData2.SaladSliceStep = 4;
         var p = Salad();
@@ -386,7 +386,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH10_SS1_CancelBackToMenu()
+    public void CancelSaladBackToMenu()
     {
         var p = Salad();
         p.Cancle();
@@ -411,7 +411,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH11_SS2_PickADeepfryMeat()
+    public void PickADeepfryMeat()
     {
         Host.RegisterScene("LoadingToFruitDeepfry", () => Add<UI_Loading2>("Loading").NextScene = "SteakHit");
         var p = Deepfry();
@@ -426,7 +426,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH11_SS2_CancelBackToMenu()
+    public void CancelDeepfryBackToMenu()
     {
         var p = Deepfry();
         p.Cancle();
@@ -438,7 +438,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH12_PassALoadingScreen()
+    public void PassALoadingScreen()
     {
         GameData2.CurrentOrderID = 5;
         GameData2.CurrentStageIndex = 3;
@@ -457,7 +457,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH12_NoRequestNoLoad()
+    public void NoRequestNoLoad()
     {
         Host.Build(() => { Add<UI_ShowAd>("Ads"); var l = Add<UI_Loading>("Loading"); l.nextScene = "JuicePickUp"; l.SendLoadMethodName = ""; });
         Host.Run(5f);
@@ -487,7 +487,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH13_PauseResumeReplayToTitle()
+    public void PauseResumeReplayToTitle()
     {
         Host.RegisterScene("Kitchen", HudObjects);
         Hud();
@@ -513,7 +513,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH14_HudToIQTest()
+    public void HudToIQTest()
     {
         Hud();
         hud.ToIQTest();
@@ -524,7 +524,7 @@ public class ShellTests : GameTest
     }
 
     [Fact]
-    public void SH15_HudOpensShopMenu()
+    public void HudOpensShopMenu()
     {
         GameData2.SetCoins(12);
         Hud();

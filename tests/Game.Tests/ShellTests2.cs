@@ -24,7 +24,7 @@ public class ShellTests2 : GameTest
     static GameObject Off(GameObject g) { g.SetActive(false); return g; }
     static GameObject UiAt(string n, float x, float y) { var g = Ui<Image>(n).gameObject; g.transform.localPosition = new Vector3(x, y, 0); return g; }
 
-    // ---- SH16 ----
+    // ---- sound toggles and slide panel ----
     SpreadUI spread;
     GameObject mask;
 
@@ -41,7 +41,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH16_SoundTogglesAndSlidePanel()
+    public void SoundTogglesAndSlidePanel()
     {
         var am = Singleton<AudioManager>.Instance;
         am.OnClickBGM();
@@ -65,7 +65,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH16_TogglesOffFollowSoundOn()
+    public void TogglesOffFollowSoundOn()
     {
         var am = Singleton<AudioManager>.Instance;
         Spread(false);
@@ -73,9 +73,9 @@ public class ShellTests2 : GameTest
         Assert.False(am.IsMuteBGM() || am.IsMuteEffect() || am.IsMuteVoice());
     }
 
-    // ---- SH17 ----
+    // ---- fan-out menu ----
     [Fact]
-    public void SH17_FanOutMenu()
+    public void FanOutMenu()
     {
         var (fan, items, mg) = Fan(true);
         Assert.All(items, i => Assert.True(i.localScale == Vector3.zero));
@@ -92,7 +92,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH17_NoMiniGamePanel()
+    public void NoMiniGamePanel()
     {
         var (fan, items, _) = Fan(false);
         Press(fan);
@@ -121,9 +121,9 @@ public class ShellTests2 : GameTest
         return (fan, items, mg);
     }
 
-    // ---- SH18 ----
+    // ---- more games panel ----
     [Fact]
-    public void SH18_MoreGamesPanel()
+    public void MoreGamesPanel()
     {
         var got = new List<string>();
         MessageCenter.AddMsgListener("MoreOfUsCanvas_OpenApp", e => got.Add((string)e.Value[0]));
@@ -158,7 +158,7 @@ public class ShellTests2 : GameTest
         Assert.Equal("按钮", Played.Last());
     }
 
-    // ---- SH19 ----
+    // ---- promoted apps panel ----
     RectTransform cont;
     GameObject target;
     UnityArmatureComponent bone;
@@ -182,7 +182,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH19_PromotedAppsPanel()
+    public void PromotedAppsPanel()
     {
         PlayerPrefs.SetInt("GamePlayTimes", 3);
         var list = Entries("Config/SpreadUIConfig");
@@ -205,7 +205,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH19_NoAutoShowBeforeThirdPlay()
+    public void NoAutoShowBeforeThirdPlay()
     {
         PlayerPrefs.SetInt("GamePlayTimes", 2);
         int n = Entries("Config/SpreadUIConfig").Count;
@@ -224,7 +224,7 @@ public class ShellTests2 : GameTest
         Assert.Equal(n, cont.childCount);
     }
 
-    // ---- SH20 ----
+    // ---- first-open tip ----
     GameObject tip;
     AudioClip tipSound;
 
@@ -244,7 +244,7 @@ public class ShellTests2 : GameTest
     static void Open(string pkg) => MessageCenter.DispatchMessage("MoreOfUsCanvas_OpenApp", new MessageEntity(null, pkg));
 
     [Fact]
-    public void SH20_OpenPromotedAppWithTip()
+    public void OpenPromotedAppWithTip()
     {
         Rec();
         Open("com.example.a");
@@ -262,7 +262,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH20_PressEndsTipAtOnce()
+    public void PressEndsTipAtOnce()
     {
         Rec();
         Open("com.example.a");
@@ -274,12 +274,12 @@ public class ShellTests2 : GameTest
         Assert.Equal(new object[] { "", "com.example.a" }, Last("RateUs"));
     }
 
-    // ---- SH21 ----
+    // ---- timed pop-ups ----
     const string RecP = "自动弹出游戏推荐Canvas", RateP = "自动弹出评分Canvas", MiniP = "自动弹出小游戏点击提示Canvas";
     static int Clones(string p) => Host.SceneObjects.Count(o => o.name == p + "(Clone)");
 
     [Fact]
-    public void SH21_TimedPopUps()
+    public void TimedPopUps()
     {
         GameObject note = null;
         Host.Build(() => { foreach (var p in new[] { RecP, RateP, MiniP }) Host.MakePrefab(Go(p), "Prefabs/" + p); });
@@ -308,7 +308,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH21_SecondCopyGoesFirstStays()
+    public void SecondCopyGoesFirstStays()
     {
         var lmu = Add<LoadMoreOfUs>("LMU");
         var two = Add<LoadMoreOfUs>("LMU2");
@@ -320,7 +320,7 @@ public class ShellTests2 : GameTest
         Assert.False(lmu == null);
     }
 
-    // ---- SH22 ----
+    // ---- rate us ----
     GameObject rateMask, ratePanel;
 
     RateUsCanvas Rate()
@@ -340,7 +340,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH22_RateUsPopUp()
+    public void RateUsPopUp()
     {
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         var r = Rate();
@@ -354,7 +354,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH22_DontLikeJustCloses()
+    public void DontLikeJustCloses()
     {
         Screen.orientation = ScreenOrientation.Portrait;
         var r = Rate();
@@ -365,7 +365,7 @@ public class ShellTests2 : GameTest
         Assert.Empty(Host.AndroidCalls);
     }
 
-    // ---- SH23 ----
+    // ---- about us and privacy ----
     static (Button about, Button xieyi, Button close, GameObject scroll) About(bool showXieYi)
     {
         Button a = null, x = null, c = null; GameObject s = null;
@@ -382,7 +382,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH23_AboutUsAndPrivacy()
+    public void AboutUsAndPrivacy()
     {
         var (about, xieyi, close, scroll) = About(true);
         Press(xieyi);
@@ -396,7 +396,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH23_PrivacyHiddenWhenOff()
+    public void PrivacyHiddenWhenOff()
     {
         var (_, xieyi, _, scroll) = About(false);
         Press(xieyi);
@@ -404,7 +404,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH24_LaunchAMiniGame()
+    public void LaunchAMiniGame()
     {
         Button second = null;
         Host.Build(() =>
@@ -420,7 +420,7 @@ public class ShellTests2 : GameTest
     }
 
     [Fact]
-    public void SH25_ClickMeHint()
+    public void ClickMeHint()
     {
         MiniGameCilckMe hint = null;
         RectTransform finger = null;
