@@ -8,9 +8,9 @@ using DragonBones;
 using StandIn;
 using Xunit;
 
-public class ShellTests2 : GameTest
+public class HomePanelTests : GameTest
 {
-    public ShellTests2() { MessageCenter.ClearMsgListener(); Effects("Level1Button", "Level2Button", "按钮"); }
+    public HomePanelTests() { MessageCenter.ClearMsgListener(); Effects("Level1Button", "Level2Button", "按钮"); }
 
     static List<string> Played => Host.AudioPlays;
     static object[] Last(string m) => Host.AndroidCalls.Last(c => c.Method == m).Args;
