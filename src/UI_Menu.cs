@@ -72,7 +72,7 @@ public class UI_Menu : MonoBehaviour {
 				SoundManager.instance.PlaySingle (ClipUnlock);
 				SoundManager.instance.PlayChannel2 (ClipUnlockNewShop);
 				Vector3 pos = this.ImageSalad.transform.position + new Vector3 (0, 0, -0.3f);
-				GameObject particle = Instantiate (this.UnlockParticle, pos, Quaternion.identity) as GameObject;
+				Instantiate (this.UnlockParticle, pos, Quaternion.identity);
 				// The unlock flag is saved before the 5 coins are taken, and UI_Coins_Refresh is
 				// posted only once the new total is stored.
 				GameData2.SetSaladIsLock ("n");
@@ -88,7 +88,7 @@ public class UI_Menu : MonoBehaviour {
 				SoundManager.instance.PlaySingle (ClipUnlock);
 				SoundManager.instance.PlayChannel2 (ClipUnlockNewShop);
 				Vector3 pos = this.ImageDeepfry  .transform.position + new Vector3 (0, 0, -0.3f);
-				GameObject particle = Instantiate (this.UnlockParticle, pos, Quaternion.identity) as GameObject;
+				Instantiate (this.UnlockParticle, pos, Quaternion.identity);
 				GameData2.SetDeepfryIsLock ("n");
 				GameData2.SetCoins(GameData2.GetCoins() - 5);
 				ImageDeepfry.GetComponent<Image> ().color = UnlockColor;
@@ -111,8 +111,8 @@ public class UI_Menu : MonoBehaviour {
 			SceneManager.LoadScene ("LoadingToIceCreamPickUp");
 		}else if (index == 3) {
 			GameData2.RestaurantIndex = 3;
-			string flag = GameData2.GetSaladIsLock ();
-			if (flag == "y") {
+			string isSaladLock = GameData2.GetSaladIsLock ();
+			if (isSaladLock == "y") {
 				SoundManager.instance.PlaySingle (ClipError);
 				SoundManager.instance.PlayChannel2 (ClipThisShopIsUnlock);
 			} else {
@@ -124,8 +124,8 @@ public class UI_Menu : MonoBehaviour {
 			}
 		}else if (index == 4) {
 			GameData2.RestaurantIndex = 4;
-			string flag = GameData2.GetDeepfryIsLock ();
-			if (flag == "y") {
+			string isDeepfryLock = GameData2.GetDeepfryIsLock ();
+			if (isDeepfryLock == "y") {
 				SoundManager.instance.PlaySingle (ClipError);
 				SoundManager.instance.PlayChannel2 (ClipThisShopIsUnlock);
 			} else {
