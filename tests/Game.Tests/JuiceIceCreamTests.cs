@@ -58,7 +58,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI1_TapShopNearestWalkerWalksIn()
+    public void TapShopNearestWalkerWalksIn()
     {
         HomeScene(0);
         var w2 = Find("W2").transform;
@@ -72,7 +72,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI1_LockedIceCreamShopIgnoresTap()
+    public void LockedIceCreamShopIgnoresTap()
     {
         HomeScene(1);
         Tap(new Vector3(2, 0, 0));
@@ -82,7 +82,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI2_CustomerWalksToTableMenuOpens()
+    public void CustomerWalksToTableMenuOpens()
     {
         Canvas cv = null;
         Host.Build(() =>
@@ -162,7 +162,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI3_PickAllFruitsIntoCart()
+    public void PickAllFruitsIntoCart()
     {
         GameData2.RestaurantIndex = 1;
         GameData2.SetJuiceFlavor2Played("y");
@@ -193,7 +193,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI3_FruitReleasedBesideCartReturns()
+    public void FruitReleasedBesideCartReturns()
     {
         GameData2.CurrentOrderID = 0;
         var (cart, _, f) = PickScene(false, (1, new[] { "AppleOnRack1" }, 2));
@@ -207,7 +207,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI3_AfterADropTheNextFruitReleasedBesideCartReturns()
+    public void AfterADropTheNextFruitReleasedBesideCartReturns()
     {
         GameData2.RestaurantIndex = 1;
         var (cart, _, f) = PickScene(false, (1, new[] { "AppleOnRack1", "AppleOnRack2" }, 2));
@@ -221,7 +221,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI4_IceCreamRackItemDropsOnceNextReturns()
+    public void IceCreamRackItemDropsOnceNextReturns()
     {
         GameData2.RestaurantIndex = 2;
         var (cart, _, f) = PickScene(null, (1, new[] { "AppleOnRack1", "AppleOnRack2" }, 2));
@@ -236,7 +236,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI4_IceCreamPicksThreeKinds()
+    public void IceCreamPicksThreeKinds()
     {
         GameData2.RestaurantIndex = 2;
         var (cart, anim, f) = PickScene(true, (1, new[] { "AppleOnRack1", "AppleOnRack2" }, 2), (7, new[] { "BerryOnRack1" }, 1), (3, new[] { "MangoOnRack1" }, 2));
@@ -274,7 +274,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI5_KitchenStagesInTurnAndHearts()
+    public void KitchenStagesInTurnAndHearts()
     {
         Kitchen();
         Assert.Equal(0.6f, hearts[0].fillAmount, 3);
@@ -294,7 +294,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI5_RepeatStageRebuildsItKeepsHearts()
+    public void RepeatStageRebuildsItKeepsHearts()
     {
         Kitchen();
         Post("SM_LoadNextStage");
@@ -353,7 +353,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI6_SliceTheFlyingFruit()
+    public void SliceTheFlyingFruit()
     {
         GameData2.CurrentOrderID = 1;
         var (cd, spy) = SliceScene();
@@ -381,7 +381,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI6_UnslicedFoodFallsEndsStage()
+    public void UnslicedFoodFallsEndsStage()
     {
         GameData2.CurrentOrderID = 1; GameData2.Stage1Score = 0;
         var (cd, spy) = SliceScene();
@@ -404,7 +404,7 @@ public class JuiceIceCreamTests : GameTest
     static void Pick(params float[] xs) { foreach (var x in xs) Press(new Vector3(x, 0, 0), 1.05f); }
 
     [Fact]
-    public void JI7_PickTheBerries()
+    public void PickTheBerries()
     {
         JiSpy spy = null; GameObject stick = null; Transform b1 = null;
         Host.Build(() =>
@@ -442,7 +442,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI8_IceCreamPrepThreeFlavours()
+    public void IceCreamPrepThreeFlavours()
     {
         (GameData2.IceCreamFlavor1, GameData2.IceCreamFlavor2, GameData2.IceCreamFlavor3) = (7, 1, 8);
         GameData2.IceCreamSliceStep = 1; GameData2.Stage1Score = 0;
@@ -491,7 +491,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI8_SlicerCountsEachRoundOnce()
+    public void SlicerCountsEachRoundOnce()
     {
         (GameData2.IceCreamFlavor1, GameData2.IceCreamFlavor2) = (1, 1);
         GameData2.IceCreamSliceStep = 1; GameData2.Stage1Score = 0;
@@ -510,7 +510,7 @@ public class JuiceIceCreamTests : GameTest
     static ParticleSystem Ps(string n, Transform parent = null) => Go(n, parent).AddComponent<ParticleSystem>();
 
     // The blend stage: blender with mouth, water and button (BlenderBlending), the percentage UI, a pour manager;
-    // with the cup and the kettle prefab (JI9), else as JI9 leaves it (pieces in the blender, button and UI on).
+    // with the cup and the kettle prefab, else as pouring them in leaves it (pieces in the blender, button and UI on).
     static (GameObject blender, BlenderBlending bb, Canvas cv, Image mask, JiSpy spy) BlendSet(bool cup)
     {
         GameObject bl = null; BlenderBlending bb = null; Canvas cv = null; Image mask = null; JiSpy spy = null;
@@ -555,7 +555,7 @@ public class JuiceIceCreamTests : GameTest
     static readonly Vector3 MouthAt = new Vector3(4, 2, 0);
 
     [Fact]
-    public void JI9_PourFruitAndWaterIntoBlender()
+    public void PourFruitAndWaterIntoBlender()
     {
         GameData2.CurrentOrderID = 1;
         var (bl, bb, cv, _, _) = BlendSet(true);
@@ -589,7 +589,7 @@ public class JuiceIceCreamTests : GameTest
     static void HoldButton(float seconds) { Host.PointerDown(new Vector3(4, -3, 0)); Host.Step(); Host.Run(seconds - 1 / 60f); }
 
     [Fact]
-    public void JI10_BlendReleaseInBestWindow()
+    public void BlendReleaseInBestWindow()
     {
         GameData2.CurrentOrderID = 1; GameData2.Stage2Score = 0;
         var (bl, _, cv, mask, spy) = BlendSet(false);
@@ -606,7 +606,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI10_OverBlendExplodesAndRepeats()
+    public void OverBlendExplodesAndRepeats()
     {
         GameData2.CurrentOrderID = 1; GameData2.Stage2Score = 0;
         var (bl, _, cv, mask, spy) = BlendSet(false);
@@ -622,7 +622,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI11_PourJuiceIntoCup()
+    public void PourJuiceIntoCup()
     {
         GameData2.CurrentOrderID = 1;
         JiSpy spy = null; BlenderPouringSprite bp = null; JuiceCup cup = null; SpriteRenderer juice = null;
@@ -680,7 +680,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI12_DecorateJuiceCup()
+    public void DecorateJuiceCup()
     {
         GameData2.CurrentOrderID = 1;
         var (ui, cup, cv, spy) = DecorateJuice();
@@ -707,7 +707,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI12_FirstRowOnlyGivesTwo()
+    public void FirstRowOnlyGivesTwo()
     {
         var (ui, _, _, _) = DecorateJuice();
         ui.JuiceCupDecorating_AddDecoration1(1);
@@ -722,7 +722,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     // Ice-cream stage 2: machine (mouth, disabled handle), milk level, pour manager with cups 1..3 and the milk;
-    // ready: as JI13 leaves it (cup under the machine, handle on).
+    // ready: as filling the machine leaves it (cup under the machine, handle on).
     static (IceCreamMachineHandle handle, JiSpy spy) MachineScene(bool ready)
     {
         (GameData2.IceCreamFlavor1, GameData2.IceCreamFlavor2, GameData2.IceCreamFlavor3) = (1, 2, 3);
@@ -757,7 +757,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI13_FillMachineWithFruitsAndMilk()
+    public void FillMachineWithFruitsAndMilk()
     {
         var (h, _) = MachineScene(false);
         var first = Find("Cup1");
@@ -796,7 +796,7 @@ public class JuiceIceCreamTests : GameTest
     static Transform[] Balls() => Find("IceCreamCup").GetComponentsInChildren<IceCreamBallSprite>().Select(b => b.transform).ToArray();
 
     [Fact]
-    public void JI14_PullThreeScoops()
+    public void PullThreeScoops()
     {
         var (h, spy) = MachineScene(true);
         var sprites = Resources.Load<GameObject>("IceCreamBall").GetComponent<IceCreamBallSprite>().sprites;
@@ -817,7 +817,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI15_DecorateIceCream()
+    public void DecorateIceCream()
     {
         UI_Decoration2 ui = null; IceCreamDecorating dec = null; Canvas cv = null; JiSpy spy = null;
         Host.Build(() =>
@@ -864,7 +864,7 @@ public class JuiceIceCreamTests : GameTest
     static Animator Seated() => GameObject.FindWithTag("Charactor").GetComponent<Animator>();
 
     [Fact]
-    public void JI16_CustomerDrinksJuice()
+    public void CustomerDrinksJuice()
     {
         GameData2.RestaurantIndex = 1; GameData2.CurrentOrderID = 7; GameData2.CurrentCharactorIndex = 1;
         GameData2.Stage1Score = GameData2.Stage2Score = GameData2.Stage3Score = 5;
@@ -902,7 +902,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI17_FeedThreeSpoonfuls()
+    public void FeedThreeSpoonfuls()
     {
         GameData2.RestaurantIndex = 2; GameData2.CurrentCharactorIndex = 0;
         GameData2.Stage1Score = GameData2.Stage2Score = GameData2.Stage3Score = 5;
@@ -954,7 +954,7 @@ public class JuiceIceCreamTests : GameTest
     }
 
     [Fact]
-    public void JI18_CollectCoinsCustomerWalksHome()
+    public void CollectCoinsCustomerWalksHome()
     {
         GameData2.SetCoins(4); GameData2.CurrentCharactorIndex = 0;
         GameData2.Stage1Score = 1; GameData2.Stage2Score = 2; GameData2.Stage3Score = 3;
