@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using StandIn;
 using Xunit;
 
-public class JiSpy : MonoBehaviour
+public class NotificationSpy : MonoBehaviour
 {
     public List<string> Got = new List<string>();
     void Awake() { foreach (var n in new[] { "SM_LoadNextStage", "SM_LoadCurrentStage", "SM_GoToDrink", "UI_Heart_UpdateHeart", "JuiceRestaurantManager_Reward", "UI_GoDown", "UI_GoDownDown", "charactorDrink_AfterDrink" }) NotificationCenter.DefaultCenter().AddObserver(this, n); }
@@ -29,7 +29,7 @@ public class JuiceIceCreamTests : GameTest
         var go = new GameObject(name, comps);
         return Host.MakePrefab(go, path);
     }
-    static JiSpy Spy() => Add<JiSpy>("Spy");
+    static NotificationSpy Spy() => Add<NotificationSpy>("Spy");
 
     static welcomToOurShop HomeScene(int restaurant)
     {
@@ -337,9 +337,9 @@ public class JuiceIceCreamTests : GameTest
             new[] { null, Pre("Piece", null, typeof(Rigidbody2D)) }, Popup(), Pre("PF"), new[] { Clip("splash") });
     }
 
-    static (CountDownLitter cd, JiSpy spy) SliceScene()
+    static (CountDownLitter cd, NotificationSpy spy) SliceScene()
     {
-        CountDownLitter cd = null; JiSpy spy = null;
+        CountDownLitter cd = null; NotificationSpy spy = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -406,7 +406,7 @@ public class JuiceIceCreamTests : GameTest
     [Fact]
     public void PickTheBerries()
     {
-        JiSpy spy = null; GameObject stick = null; Transform b1 = null;
+        NotificationSpy spy = null; GameObject stick = null; Transform b1 = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -446,7 +446,7 @@ public class JuiceIceCreamTests : GameTest
     {
         (GameData2.IceCreamFlavor1, GameData2.IceCreamFlavor2, GameData2.IceCreamFlavor3) = (7, 1, 8);
         GameData2.IceCreamSliceStep = 1; GameData2.Stage1Score = 0;
-        JiSpy spy = null;
+        NotificationSpy spy = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -511,9 +511,9 @@ public class JuiceIceCreamTests : GameTest
 
     // The blend stage: blender with mouth, water and button (BlenderBlending), the percentage UI, a pour manager;
     // with the cup and the kettle prefab, else as pouring them in leaves it (pieces in the blender, button and UI on).
-    static (GameObject blender, BlenderBlending bb, Canvas cv, Image mask, JiSpy spy) BlendSet(bool cup)
+    static (GameObject blender, BlenderBlending bb, Canvas cv, Image mask, NotificationSpy spy) BlendSet(bool cup)
     {
-        GameObject bl = null; BlenderBlending bb = null; Canvas cv = null; Image mask = null; JiSpy spy = null;
+        GameObject bl = null; BlenderBlending bb = null; Canvas cv = null; Image mask = null; NotificationSpy spy = null;
         Host.Build(() =>
         {
             Cam().gameObject.AddComponent<CameraShake>(); Sound(); spy = Spy();
@@ -625,7 +625,7 @@ public class JuiceIceCreamTests : GameTest
     public void PourJuiceIntoCup()
     {
         GameData2.CurrentOrderID = 1;
-        JiSpy spy = null; BlenderPouringSprite bp = null; JuiceCup cup = null; SpriteRenderer juice = null;
+        NotificationSpy spy = null; BlenderPouringSprite bp = null; JuiceCup cup = null; SpriteRenderer juice = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -659,9 +659,9 @@ public class JuiceIceCreamTests : GameTest
         Assert.Equal(new[] { "next" }, spy.Got);
     }
 
-    static (UI_Decoration ui, JuiceCupDecorating cup, Canvas cv, JiSpy spy) DecorateJuice()
+    static (UI_Decoration ui, JuiceCupDecorating cup, Canvas cv, NotificationSpy spy) DecorateJuice()
     {
-        UI_Decoration ui = null; JuiceCupDecorating cup = null; Canvas cv = null; JiSpy spy = null;
+        UI_Decoration ui = null; JuiceCupDecorating cup = null; Canvas cv = null; NotificationSpy spy = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -723,11 +723,11 @@ public class JuiceIceCreamTests : GameTest
 
     // Ice-cream stage 2: machine (mouth, disabled handle), milk level, pour manager with cups 1..3 and the milk;
     // ready: as filling the machine leaves it (cup under the machine, handle on).
-    static (IceCreamMachineHandle handle, JiSpy spy) MachineScene(bool ready)
+    static (IceCreamMachineHandle handle, NotificationSpy spy) MachineScene(bool ready)
     {
         (GameData2.IceCreamFlavor1, GameData2.IceCreamFlavor2, GameData2.IceCreamFlavor3) = (1, 2, 3);
         GameData2.IceCreamFruitFlavorStep = ready ? 4 : 1; GameData2.Stage2Score = 0;
-        IceCreamMachineHandle h = null; JiSpy spy = null;
+        IceCreamMachineHandle h = null; NotificationSpy spy = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -819,7 +819,7 @@ public class JuiceIceCreamTests : GameTest
     [Fact]
     public void DecorateIceCream()
     {
-        UI_Decoration2 ui = null; IceCreamDecorating dec = null; Canvas cv = null; JiSpy spy = null;
+        UI_Decoration2 ui = null; IceCreamDecorating dec = null; Canvas cv = null; NotificationSpy spy = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -869,7 +869,7 @@ public class JuiceIceCreamTests : GameTest
         GameData2.RestaurantIndex = 1; GameData2.CurrentOrderID = 7; GameData2.CurrentCharactorIndex = 1;
         GameData2.Stage1Score = GameData2.Stage2Score = GameData2.Stage3Score = 5;
         (GameData2.JuiceDecoration1Number, GameData2.JuiceDecoration2Number) = (1, 0);
-        JiSpy spy = null; JuiceCupReadyToDrink cup = null;
+        NotificationSpy spy = null; JuiceCupReadyToDrink cup = null;
         Host.Build(() =>
         {
             Cam(); Sound(); spy = Spy();
@@ -907,7 +907,7 @@ public class JuiceIceCreamTests : GameTest
         GameData2.RestaurantIndex = 2; GameData2.CurrentCharactorIndex = 0;
         GameData2.Stage1Score = GameData2.Stage2Score = GameData2.Stage3Score = 5;
         (GameData2.IceCreamDecoration1Number, GameData2.IceCreamDecoration2Number, GameData2.IceCreamDecoration3Number) = (1, 2, 1);
-        JiSpy spy = null; IceCreamReadyToEatSprite ice = null;
+        NotificationSpy spy = null; IceCreamReadyToEatSprite ice = null;
         var mouth = new Vector3(3, 1, 0);
         Host.Build(() =>
         {
