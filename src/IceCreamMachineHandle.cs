@@ -30,7 +30,7 @@ public class IceCreamMachineHandle : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-    GameObject go=(GameObject)Instantiate(TipsFingerDown);
+    GameObject go=Instantiate(TipsFingerDown);
 
         SoundManager.instance.PlayLongEffect(ClipPullHandle);
     }

@@ -34,7 +34,7 @@ public class IceCreamPourManager : MonoBehaviour
 
 		Debug.Log ("时间" + timePassed);
 
-		GameObject go2 = (GameObject)GameObject.Instantiate (AddScore2);
+		GameObject go2 = GameObject.Instantiate (AddScore2);
 		go2.GetComponent<AddScore3>().SetScore (starsEarned);
 
 		NotificationCenter.DefaultCenter().PostNotification(this, "UI_Heart_UpdateHeart");
@@ -71,7 +71,7 @@ public class IceCreamPourManager : MonoBehaviour
 				Destroy (CurrentFruit);
 			}
 
-			GameObject go1 = (GameObject)GameObject.Instantiate (Milk);
+			GameObject go1 = GameObject.Instantiate (Milk);
 
 		}
 		else{
@@ -91,7 +91,7 @@ public class IceCreamPourManager : MonoBehaviour
 
 			GameObject FruitNeedToCreate=Fruits[flavorIndex];
 
-			CurrentFruit = (GameObject)GameObject.Instantiate (FruitNeedToCreate);
+			CurrentFruit = GameObject.Instantiate (FruitNeedToCreate);
 			CurrentFruit.name=CurrentFruit.name.Replace ("(Clone)", string.Empty);
 		}
 		yield return null;

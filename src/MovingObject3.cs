@@ -65,7 +65,7 @@ public class MovingObject3 : MonoBehaviour {
 		if(isMouseDown){		
 			if(lastMousePosition != Vector3.zero){
 				Vector3 move = Camera.main.ScreenToWorldPoint(Input.mousePosition) - lastMousePosition;
-				((GameObject)GameObject.Find(whowasclicked)).transform.position += move;
+				GameObject.Find(whowasclicked).transform.position += move;
 			}
 			
 			lastMousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);

@@ -108,7 +108,7 @@ public class SliceManager2 : MonoBehaviour
         GameData2.IceCreamSliceStep++;
         tempTotalScore = 0;
         pause = false;
-        GameObject go = Instantiate(Foods[flavorName]) as GameObject;
+        GameObject go = Instantiate(Foods[flavorName]);
         go.name = go.name.Replace("(Clone)", string.Empty);
         RoastDuckSlice = GameObject.Find(go.name);
     }
@@ -209,14 +209,14 @@ public class SliceManager2 : MonoBehaviour
                 Destroy(RoastDuckSlice);
                 for (int j = 0; j < age; j++)
                 {
-                    GameObject go1 = Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity) as GameObject;
+                    GameObject go1 = Instantiate(FoodPiece[flavorName], SliceCountPos, Quaternion.identity);
                     go1.name = go1.name.Replace("(Clone)", string.Empty);
                     go1.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1f, 1f), Random.Range(0f, 1f)) * 8f, ForceMode2D.Impulse);
                 }
-                GameObject go2 = Instantiate(AddScore2) as GameObject;
+                GameObject go2 = Instantiate(AddScore2);
                 go2.GetComponent<AddScore3>().SetScore(tempScore);
                 SoundManager.instance.PlaySingle(ClipFinish);
-                GameObject go3 = Instantiate(ParticleFinish, SliceCountPos, Quaternion.identity) as GameObject;
+                GameObject go3 = Instantiate(ParticleFinish, SliceCountPos, Quaternion.identity);
                 StartCoroutine(StartNext2());
             }
             return;
@@ -296,15 +296,15 @@ public class SliceManager2 : MonoBehaviour
                     {
                         dir = Vector2.up;
                     }
-                    GameObject go = Instantiate(SliceCount, SliceCountPos, Quaternion.identity) as GameObject;
+                    GameObject go = Instantiate(SliceCount, SliceCountPos, Quaternion.identity);
                     go.GetComponent<Rigidbody2D>().AddForce(dir * Random.Range(40, 100));
                     go.GetComponent<TextMesh>().text = "+ " + i;
                     Quaternion rotation = Quaternion.Euler(new Vector3(fingerSegmentX, fingerSegmentY, SliceCountPos.z));
-                    GameObject go2 = Instantiate(SliceShadow, SliceCountPos, Quaternion.identity) as GameObject;
+                    GameObject go2 = Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
                     go2.GetComponent<ParticleSystem>().startRotation = rotation.x;
                     if (GetRandom())
                     {
-                        GameObject go3 = Instantiate(Dirts[Random.Range(0, 2)]) as GameObject;
+                        GameObject go3 = Instantiate(Dirts[Random.Range(0, 2)]);
                         go3.transform.position = new Vector3(Random.Range(-7f, 7f), Random.Range(-5f, 5f), go3.transform.position.z);
                         SoundManager.instance.PlaySingle(ClipAddDope);
                     }

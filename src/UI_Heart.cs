@@ -58,7 +58,7 @@ public class UI_Heart : MonoBehaviour
 
         float currentFill = image.fillAmount;
         float targetFill = 0;
-        targetFill=(float)score/GameData2.TotalScore;
+        targetFill=score/GameData2.TotalScore;
         for (float f = currentFill; f <=targetFill; f += 0.02f)
         {
             yield return new WaitForSeconds(0.02f);
