@@ -30,7 +30,7 @@ public class IceCreamMachineHandle : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-    GameObject go=Instantiate(TipsFingerDown);
+    Instantiate(TipsFingerDown);
 
         SoundManager.instance.PlayLongEffect(ClipPullHandle);
     }

@@ -71,7 +71,7 @@ public class IceCreamPourManager : MonoBehaviour
 				Destroy (CurrentFruit);
 			}
 
-			GameObject go1 = GameObject.Instantiate (Milk);
+			GameObject.Instantiate (Milk);
 
 		}
 		else{

@@ -63,7 +63,7 @@ public class JuiceCup : MonoBehaviour
 			transform.position=Vector3.Lerp(startPos,endPos,dur/time);
 			yield return null;
 		}
-		GameObject fp = Instantiate (FinishParticle, gameObject.transform.position, Quaternion.identity);
+		Instantiate (FinishParticle, gameObject.transform.position, Quaternion.identity);
 		SoundManager.instance.PlaySingle (ClipFinish);
 		yield return new WaitForSeconds(1.5f);
 

@@ -203,7 +203,7 @@ public class SliceManager : MonoBehaviour
                 GameObject go2 = Instantiate(AddScore2);
                 go2.GetComponent<AddScore3>().SetScore(tempScore);
                 SoundManager.instance.PlaySingle(ClipFinish);
-                GameObject go3 = Instantiate(ParticleFinish, SliceCountPos, Quaternion.identity);
+                Instantiate(ParticleFinish, SliceCountPos, Quaternion.identity);
                 StartCoroutine(StartNext());
             }
             return;
