@@ -19,7 +19,7 @@ public class SliceManager : MonoBehaviour
     public GameObject UI_Heart;
     public GameObject UI_Next;
 
-    private GameObject RoastDuckSlice;
+    private GameObject foodToSlice;
 
     void Start()
     {
@@ -52,7 +52,7 @@ public class SliceManager : MonoBehaviour
     private bool Within;
     private bool Froze;
     private float TotalSeconds;
-    private int i;
+    private int cutCount;
     private TrailRenderer m_TrailRenderer;
     private Vector3 SliceCountPos;
     private int tempScore;
@@ -97,12 +97,12 @@ public class SliceManager : MonoBehaviour
         pause = false;
         GameObject go = Instantiate(Foods[GameData2.CurrentOrderID]);
         go.name = go.name.Replace("(Clone)", string.Empty);
-        RoastDuckSlice = GameObject.Find(go.name);
+        foodToSlice = GameObject.Find(go.name);
     }
 
     bool sameDirection()
     {
-        string sd = string.Empty;
+        string direction = string.Empty;
         if (Mathf.Abs(fingerSegmentX) > Mathf.Abs(fingerSegmentY))
         {
             fingerSegmentY = 0;
@@ -115,34 +115,34 @@ public class SliceManager : MonoBehaviour
         {
             if (fingerSegmentY > 0)
             {
-                sd = "up";
+                direction = "up";
             }
             else
             {
-                sd = "down";
+                direction = "down";
             }
         }
         else if (fingerSegmentY == 0)
         {
             if (fingerSegmentX > 0)
             {
-                sd = "right";
+                direction = "right";
             }
             else
             {
-                sd = "left";
+                direction = "left";
             }
         }
 
         //判断是否真一致
-        if (sd == slideDirectioin || string.IsNullOrEmpty(slideDirectioin))
+        if (direction == slideDirectioin || string.IsNullOrEmpty(slideDirectioin))
         {
-            slideDirectioin = sd;
+            slideDirectioin = direction;
             return true;
         }
         else
         {
-            slideDirectioin = sd;
+            slideDirectioin = direction;
             return false;
         }
     }
@@ -160,48 +160,48 @@ public class SliceManager : MonoBehaviour
         {
             if (Froze)
             {
-                RoastDuckSlice.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
-                int age = 0;
-                if (i >= 0 && i < 0.2f * BestSliceCount)
+                foodToSlice.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+                int pieceCount = 0;
+                if (cutCount >= 0 && cutCount < 0.2f * BestSliceCount)
                 {
                     tempScore = 1;
-                    age = 2;
+                    pieceCount = 2;
                 }
-                else if (i >= 0.2f * BestSliceCount && i < 0.4f * BestSliceCount)
+                else if (cutCount >= 0.2f * BestSliceCount && cutCount < 0.4f * BestSliceCount)
                 {
                     tempScore = 2;
-                    age = 4;
+                    pieceCount = 4;
                 }
-                else if (i >= 0.4f * BestSliceCount && i < 0.6f * BestSliceCount)
+                else if (cutCount >= 0.4f * BestSliceCount && cutCount < 0.6f * BestSliceCount)
                 {
                     tempScore = 3;
-                    age = 8;
+                    pieceCount = 8;
                 }
-                else if (i >= 0.6f * BestSliceCount && i < 0.8f * BestSliceCount)
+                else if (cutCount >= 0.6f * BestSliceCount && cutCount < 0.8f * BestSliceCount)
                 {
                     tempScore = 4;
-                    age = 12;
+                    pieceCount = 12;
                 }
-                else if (i >= 0.8f * BestSliceCount && i < BestSliceCount)
+                else if (cutCount >= 0.8f * BestSliceCount && cutCount < BestSliceCount)
                 {
                     tempScore = 5;
-                    age = 15;
+                    pieceCount = 15;
                 }
                 else
                 {
                     tempScore = 5;
-                    age = 15;
+                    pieceCount = 15;
                 }
                 tempTotalScore += tempScore;
-                Destroy(RoastDuckSlice);
-                for (int j = 0; j < age; j++)
+                Destroy(foodToSlice);
+                for (int j = 0; j < pieceCount; j++)
                 {
-                    GameObject go1 = Instantiate(FoodPiece[GameData2.CurrentOrderID], SliceCountPos, Quaternion.identity);
-                    go1.name = go1.name.Replace("(Clone)", string.Empty);
-                    go1.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1f, 1f), Random.Range(0f, 1f)) * 8f, ForceMode2D.Impulse);
+                    GameObject piece = Instantiate(FoodPiece[GameData2.CurrentOrderID], SliceCountPos, Quaternion.identity);
+                    piece.name = piece.name.Replace("(Clone)", string.Empty);
+                    piece.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1f, 1f), Random.Range(0f, 1f)) * 8f, ForceMode2D.Impulse);
                 }
-                GameObject go2 = Instantiate(AddScore2);
-                go2.GetComponent<AddScore3>().SetScore(tempScore);
+                GameObject addScore2 = Instantiate(AddScore2);
+                addScore2.GetComponent<AddScore3>().SetScore(tempScore);
                 SoundManager.instance.PlaySingle(ClipFinish);
                 Instantiate(ParticleFinish, SliceCountPos, Quaternion.identity);
                 StartCoroutine(StartNext());
@@ -212,9 +212,9 @@ public class SliceManager : MonoBehaviour
         //划   
         if (Input.GetMouseButton(0) && m_TrailRenderer)
         {
-            Vector3 temp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            temp.z = -9;
-            m_TrailRenderer.transform.position = temp;
+            Vector3 trailPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            trailPosition.z = -9;
+            m_TrailRenderer.transform.position = trailPosition;
         }
 
         //stage
@@ -256,13 +256,13 @@ public class SliceManager : MonoBehaviour
                     {
                         Froze = true;
                         Debug.Log("把他变为静止");
-                        RoastDuckSlice.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
-                        SliceCountPos = new Vector3(RoastDuckSlice.transform.position.x, RoastDuckSlice.transform.position.y, RoastDuckSlice.transform.position.z - 1f); 
+                        foodToSlice.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+                        SliceCountPos = new Vector3(foodToSlice.transform.position.x, foodToSlice.transform.position.y, foodToSlice.transform.position.z - 1f); 
                     }
 
                     SoundManager.instance.PlaySingle2(ClipsSplash[0]);
 
-                    i++;
+                    cutCount++;
                     Vector2 dir;
                     if (slideDirectioin == "right")
                     {
@@ -286,14 +286,14 @@ public class SliceManager : MonoBehaviour
                     }
                     GameObject go = Instantiate(SliceCount, SliceCountPos, Quaternion.identity);
                     go.GetComponent<Rigidbody2D>().AddForce(dir * Random.Range(40, 100));
-                    go.GetComponent<TextMesh>().text = "+ " + i;
+                    go.GetComponent<TextMesh>().text = "+ " + cutCount;
                     Quaternion rotation = Quaternion.Euler(new Vector3(fingerSegmentX, fingerSegmentY, SliceCountPos.z));
-                    GameObject go2 = Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
-                    go2.GetComponent<ParticleSystem>().startRotation = rotation.x;
+                    GameObject shadow = Instantiate(SliceShadow, SliceCountPos, Quaternion.identity);
+                    shadow.GetComponent<ParticleSystem>().startRotation = rotation.x;
                     if (GetRandom())
                     {
-                        GameObject go3 = Instantiate(Dirts[Random.Range(0, 2)]);
-                        go3.transform.position = new Vector3(Random.Range(-7f, 7f), Random.Range(-5f, 5f), go3.transform.position.z);
+                        GameObject dirt = Instantiate(Dirts[Random.Range(0, 2)]);
+                        dirt.transform.position = new Vector3(Random.Range(-7f, 7f), Random.Range(-5f, 5f), dirt.transform.position.z);
                         SoundManager.instance.PlaySingle(ClipAddDope);
                     }
                     Enter = false;
@@ -307,7 +307,7 @@ public class SliceManager : MonoBehaviour
         fingerDistance = 0;
         Froze = false;
         TotalSeconds = 0f;
-        i = 0;
+        cutCount = 0;
         pause = true;
         Enter = false;
         Within = false;
@@ -326,12 +326,12 @@ public class SliceManager : MonoBehaviour
 
     public bool GetRandom()
     {
-        int i = 80;
-        List<int> list = new List<int> {
+        int range = 80;
+        List<int> dirtRolls = new List<int> {
             1,41,71
         };
-        int j = Random.Range(0, i);
-        if (list.Contains(j))
+        int roll = Random.Range(0, range);
+        if (dirtRolls.Contains(roll))
         {
             return true;
         }
