@@ -124,11 +124,11 @@ public class BlenderBlending : MonoBehaviour {
                 timeTotalPassed += Time.deltaTime;
                 //time从0到10，y从某个值到另外的值
                 ui_BlenderMask.GetComponent<UnityEngine.UI.Image>().fillAmount = (timePassed) / (BlendTotalTime);
-                float lastX = timePassed / BestTimeMax;
-                float thisY = ShaderWaveMaxY - lastX * (ShaderWaveMaxY - ShaderWaveMinY);
-                float staticY = ShaderStaticMaxY - lastX * (ShaderStaticMaxY - ShaderStaticMinY);
+                float progress = timePassed / BestTimeMax;
+                float thisY = ShaderWaveMaxY - progress * (ShaderWaveMaxY - ShaderWaveMinY);
+                float staticY = ShaderStaticMaxY - progress * (ShaderStaticMaxY - ShaderStaticMinY);
 
-                float BubbleY = lastX * (BubbleMaxY - BubbleMinY);
+                float BubbleY = progress * (BubbleMaxY - BubbleMinY);
 
                 nowX += ShaderWaveMinX + Time.deltaTime * XFloatSpeed;
                 if (nowX < ShaderWaveMinX) {
@@ -196,9 +196,9 @@ public class BlenderBlending : MonoBehaviour {
                 }
             }
             if (canShake) {
-                Vector2 hit = UnityEngine.Random.insideUnitCircle * amount;
-                Blender.transform.position = new Vector3(Blender.transform.position.x + hit.x
-                    , Blender.transform.position.y + hit.y, transform.position.z);
+                Vector2 shakeOffset = UnityEngine.Random.insideUnitCircle * amount;
+                Blender.transform.position = new Vector3(Blender.transform.position.x + shakeOffset.x
+                    , Blender.transform.position.y + shakeOffset.y, transform.position.z);
             } else if (Blender.transform.position != originaldBlenderPos) {
                 Blender.transform.position = originaldBlenderPos;
             }
