@@ -20,8 +20,8 @@ public class JuicePourManager : MonoBehaviour
 	}
 
 	void JuicePourManager_EnableButton (){
-		GameObject BBB=GameObject.Find (BlenderButtonName);
-		BBB.GetComponent<BlenderBlending> ().enabled = true;
+		GameObject blenderButton=GameObject.Find (BlenderButtonName);
+		blenderButton.GetComponent<BlenderBlending> ().enabled = true;
 
 		GameObject.Find (UI_BlenderPercentageName).GetComponentInChildren<Canvas>().enabled=true;
 	}
