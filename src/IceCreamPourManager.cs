@@ -34,8 +34,8 @@ public class IceCreamPourManager : MonoBehaviour
 
 		Debug.Log ("时间" + timePassed);
 
-		GameObject go2 = GameObject.Instantiate (AddScore2);
-		go2.GetComponent<AddScore3>().SetScore (starsEarned);
+		GameObject addScore2 = GameObject.Instantiate (AddScore2);
+		addScore2.GetComponent<AddScore3>().SetScore (starsEarned);
 
 		NotificationCenter.DefaultCenter().PostNotification(this, "UI_Heart_UpdateHeart");
 	}

@@ -41,9 +41,9 @@ public class IceCreamStep1Managers : MonoBehaviour
 	void IceCreamStep1Manager_Create(){
 		Debug.Log ("调用了IceCreamStep1Manager_Create");
 		//销毁上次做的slicesomething
-		GameObject[] iss=GameObject.FindGameObjectsWithTag("Ingrediant");
+		GameObject[] ingrediants=GameObject.FindGameObjectsWithTag("Ingrediant");
 
-		foreach (GameObject go in iss) {
+		foreach (GameObject go in ingrediants) {
 			if (gameObject.name != go.name) {
 				Destroy (go);
 			}
@@ -63,8 +63,8 @@ public class IceCreamStep1Managers : MonoBehaviour
 		string[] needToCreate=ObjectsToBeCreated.Split ('|');
 
 		if (step <= 3) {
-			foreach (string ots in needToCreate) {
-				GameObject.Instantiate(Resources.Load(ots));
+			foreach (string objectName in needToCreate) {
+				GameObject.Instantiate(Resources.Load(objectName));
 			}
 			
 			step++;
