@@ -12,7 +12,7 @@ public class charactorEat : MonoBehaviour {
 
 	private Animator animator;
 	public AudioClip clipEat;
-	private string sushiName;
+	private string foodName;
 	/// <summary>
 	/// Counts bites across afterEat calls in restaurants 2 and 4, and the third bite triggers
 	/// judging. It starts at 0 and is not reset in this class.
@@ -75,24 +75,24 @@ public class charactorEat : MonoBehaviour {
 	{
 		if(GameData2.RestaurantIndex == 2)
 		{
-			sushiName =(string)noti.data;
+			foodName =(string)noti.data;
 
 			// GameObject.Find returns the first active object with that name, so when two foods
 			// share a name one is left behind. A name with no match is skipped.
-			GameObject oldSushi  =  GameObject.Find(sushiName);
+			GameObject eatenFood  =  GameObject.Find(foodName);
 			
-			if(oldSushi!=null)
+			if(eatenFood!=null)
 			{
-				Destroy(oldSushi);
+				Destroy(eatenFood);
 			}
 
-			GameObject[] go=GameObject.FindGameObjectsWithTag("Ingrediant");
+			GameObject[] ingrediants=GameObject.FindGameObjectsWithTag("Ingrediant");
 
-			foreach(GameObject ggo in go)
+			foreach(GameObject ingrediant in ingrediants)
 			{
 				// Every object tagged Ingrediant must carry MovingObject3, or this line throws on
 				// the null component.
-				ggo.GetComponent<MovingObject3>().enabled =false;
+				ingrediant.GetComponent<MovingObject3>().enabled =false;
 			}
 
 			animator.SetTrigger("eat");
@@ -104,13 +104,13 @@ public class charactorEat : MonoBehaviour {
 		}
 		else if(GameData2.RestaurantIndex == 3)
 		{
-			sushiName =(string)noti.data;
+			foodName =(string)noti.data;
 
-			GameObject oldSushi  =  GameObject.Find(sushiName);
+			GameObject eatenFood  =  GameObject.Find(foodName);
 			
-			if(oldSushi!=null)
+			if(eatenFood!=null)
 			{
-				Destroy(oldSushi);
+				Destroy(eatenFood);
 			}
 
 			animator.SetTrigger("eat");
@@ -121,19 +121,19 @@ public class charactorEat : MonoBehaviour {
 		}
 		else if(GameData2.RestaurantIndex == 4)
 		{
-			sushiName =(string)noti.data;
+			foodName =(string)noti.data;
 
-			GameObject oldSushi  =  GameObject.Find(sushiName);
+			GameObject eatenFood  =  GameObject.Find(foodName);
 			
-			if(oldSushi!=null)
+			if(eatenFood!=null)
 			{
-				Destroy(oldSushi);
+				Destroy(eatenFood);
 			}
-			GameObject[] go=GameObject.FindGameObjectsWithTag("Ingrediant");
+			GameObject[] ingrediants=GameObject.FindGameObjectsWithTag("Ingrediant");
 
-			foreach(GameObject ggo in go)
+			foreach(GameObject ingrediant in ingrediants)
 			{
-				ggo.GetComponent<MovingObject3 >().enabled =false;
+				ingrediant.GetComponent<MovingObject3 >().enabled =false;
 			}
 
 			animator.SetTrigger("eat");
@@ -149,13 +149,13 @@ public class charactorEat : MonoBehaviour {
 	public void charactorEat_Eat2(Notification noti)
 	{
 		
-			sushiName =(string)noti.data;
+			foodName =(string)noti.data;
 
-			GameObject oldSushi  =  GameObject.Find(sushiName);
+			GameObject eatenFood  =  GameObject.Find(foodName);
 			
-			if(oldSushi!=null)
+			if(eatenFood!=null)
 			{
-				Destroy(oldSushi);
+				Destroy(eatenFood);
 			}
 
 			animator.SetTrigger("eat");
@@ -184,11 +184,11 @@ public class charactorEat : MonoBehaviour {
 				// 基本原料
 				if(foodEaten <3)
 				{
-                    GameObject[] go=GameObject.FindGameObjectsWithTag("Ingrediant");
+                    GameObject[] ingrediants=GameObject.FindGameObjectsWithTag("Ingrediant");
 
-				foreach(GameObject ggo in go)
+				foreach(GameObject ingrediant in ingrediants)
 				{
-					ggo.GetComponent<MovingObject3 >().enabled =true;
+					ingrediant.GetComponent<MovingObject3 >().enabled =true;
 				}
 					animator.SetTrigger("normalFace");
 
@@ -236,11 +236,11 @@ public class charactorEat : MonoBehaviour {
 				// 基本原料
 				if(foodEaten <3)
 				{
-                    GameObject[] go=GameObject.FindGameObjectsWithTag("Ingrediant");
+                    GameObject[] ingrediants=GameObject.FindGameObjectsWithTag("Ingrediant");
 
-				foreach(GameObject ggo in go)
+				foreach(GameObject ingrediant in ingrediants)
 				{
-					ggo.GetComponent<MovingObject3 >().enabled =true;
+					ingrediant.GetComponent<MovingObject3 >().enabled =true;
 				}
 					animator.SetTrigger("normalFace");
 

@@ -104,9 +104,9 @@ public class charactorEnterToShop : MonoBehaviour {
     {
         // Negating localScale.x mirrors the sprite and its children, and a second call restores
         // the original.
-        Vector3 serific = transform.localScale;
-        serific.x *= -1;
-        transform.localScale = serific;
+        Vector3 scale = transform.localScale;
+        scale.x *= -1;
+        transform.localScale = scale;
 
     }
 }

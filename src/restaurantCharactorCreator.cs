@@ -61,9 +61,9 @@ public class restaurantCharactorCreator : MonoBehaviour {
 	public void CreateAnimalSitting()
 	{
 
-		Vector3 scale = GameObject.Find(tableName).transform.Find("chairRight").position;
+		Vector3 chairPosition = GameObject.Find(tableName).transform.Find("chairRight").position;
 		
-		Vector3 scaleNew = new Vector3(scale.x,scale.y+0.7f,scale.z);
+		Vector3 sittingPosition = new Vector3(chairPosition.x,chairPosition.y+0.7f,chairPosition.z);
 
     }
 
