@@ -8,10 +8,10 @@ public class UI_Avoider : MonoBehaviour {
     public bool isTouchOnUI()
     {
         EventSystem eventSystem = this.gameObject.transform.Find("EventSystem").GetComponent<EventSystem>();
-        Transform[] o2 = GetComponentsInChildren<Transform>();
-        foreach (Transform o in o2)
+        Transform[] children = GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
-			GraphicRaycaster gr = o.GetComponent<GraphicRaycaster>();
+			GraphicRaycaster gr = child.GetComponent<GraphicRaycaster>();
 
             if (gr)
             {

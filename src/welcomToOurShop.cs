@@ -10,13 +10,13 @@ public class welcomToOurShop : MonoBehaviour {
 	void Start () {
 		
 	}
-GameObject GetClosestObject(GameObject[] enemies)
+GameObject GetClosestObject(GameObject[] candidates)
 {
     GameObject bestTarget = null;
     
     float closestDistance = Mathf.Infinity;
     Vector3 currentPosition = this.transform.position;
-    foreach(GameObject potentialTarget in enemies)
+    foreach(GameObject potentialTarget in candidates)
     {
         float distanceToTarget = Vector3.Distance(potentialTarget.transform.position, currentPosition);
         if(distanceToTarget < closestDistance)
